@@ -1,0 +1,173 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// One wave's spawn list, split by pen, where each pen runs its own clock from when that pen is
+/// started.
+/// </summary>
+[System.Serializable]
+public class CreepWave
+{
+	public List<CreepSpawn> spawns;
+	
+	private int lastSpawn = 0;
+	private int[] lastSpawns;
+
+	private float waveStartTime;
+
+	private float[] penStartTimes;
+
+	private List<List<CreepSpawn>> penSpawns;
+	/// <summary>
+	/// Must run before Init or Tick. It allocates per-pen state sized to the level's paths and
+	/// marks the latest-timed spawn in each pen.
+	/// </summary>
+	public void PreInit()
+	{
+
+		penStartTimes = new float[GameManager.instance.levelManager.paths.Count];
+		int[] maxTimes = new int[GameManager.instance.levelManager.paths.Count];
+		float[] maxHighmark = new float[GameManager.instance.levelManager.paths.Count];
+		for(int i = 0; i < maxHighmark.Length; i++)
+		{
+			maxHighmark[i] = -1f;
+			maxTimes[i] = -1;
+		}
+		
+		lastSpawns = new int[GameManager.instance.levelManager.paths.Count];
+
+
+		penSpawns = new List<List<CreepSpawn>>();
+		for(int i = 0; i < penStartTimes.Length; i++)
+		{
+			penStartTimes[i] = -1f;
+			lastSpawns[i] = 0;	
+			penSpawns.Add(new List<CreepSpawn>());
+			for(int j = 0; j < spawns.Count; j++)
+			{
+				
+				if(spawns[j].path == i)
+				{
+					// A strict > means ties keep the earliest listed spawn; with times 5, 9, 9 the
+					// first 9 is marked last.
+					if(spawns[j].spawnTime > maxHighmark[i])
+					{
+						maxHighmark[i] = spawns[j].spawnTime;
+						maxTimes[i] = penSpawns[i].Count;
+					}
+
+					penSpawns[i].Add(spawns[j]);
+				}
+			}
+		}
+
+
+		//Choose a pen to guarantee a baby chick
+		if(PersistentData.data.Cherub)
+		{
+
+			int randomLevelChosen = Random.Range(0, penSpawns.Count);
+			// Picks only pens that have spawns; with no spawns in any pen this loop never ends.
+			while(maxTimes[randomLevelChosen] < 0)
+			{
+				randomLevelChosen = Random.Range(0, penSpawns.Count);
+			}
+			penSpawns[randomLevelChosen][maxTimes[randomLevelChosen]].isGuaranteedBaby = true;
+
+		}
+
+
+		for(int i = 0; i < maxTimes.Length; i++)
+		{
+			if(maxTimes[i] >= 0)
+			{
+				penSpawns[i][maxTimes[i]].isLastCreep = true;
+			}
+		}
+	}
+
+	public void Init(bool instaStart = false)
+	{
+		for(int i = 0; i < lastSpawns.Length; i++)
+		{
+			// -1 marks a pen that has not started; Init restarts none that are already running.
+			if(penStartTimes[i] == -1)
+			{
+					penStartTimes[i] = Time.time;
+			}
+		}
+
+		Tick();
+		for(int i = 0; i < GameManager.instance.levelManager.startBuildings.Count; i ++)
+		{
+			if(GameManager.instance.levelManager.startBuildings[i].deactivated)
+			{
+				continue;
+			}
+		}
+	}
+
+	public void Init(int pathToInit)
+	{
+		if(penStartTimes[pathToInit] == -1)
+		{
+			penStartTimes[pathToInit] = Time.time;
+			Tick (); // Spawn that first animal
+		}
+
+	}
+	
+	public void Tick()
+	{
+		if(NoMoreSpawns())
+		{
+			return;
+		}
+
+		for(int i = 0; i < lastSpawns.Length; i++)
+		{
+			if(penStartTimes[i] == -1)
+			{
+				continue;
+			}
+			int j = lastSpawns[i];
+			float passedTime = Time.time - penStartTimes[i];
+			// Spawns are assumed sorted by time within a pen. The loop continues past a future
+			// spawn, so an earlier entry listed later can still fire.
+			for(; j < penSpawns[i].Count; j++)
+			{
+				
+				if(passedTime >= penSpawns[i][j].spawnTime)
+				{
+					// The notification plays only when the pen's first spawn fires.
+					if(j == 0)
+					{
+						JalvazoAudio.PlayAndForget("WaveNotification-NEW", GameManager.instance.levelManager.startBuildings[i].transform.position);
+					}
+					GameManager.instance.SpawnCreep((int)penSpawns[i][j].creepType,penSpawns[i][j].path, penSpawns[i][j].isLastCreep, penSpawns[i][j].isGuaranteedBaby);
+					lastSpawns[i] = j+1;
+				}
+
+				
+			}
+			
+		}
+	}
+
+	/// <summary>
+	/// True once every pen has spawned all of its list; pens that never started count as
+	/// unfinished.
+	/// </summary>
+	public bool NoMoreSpawns()
+	{
+		for(int i = 0; i < lastSpawns.Length; i++)
+		{
+			if(lastSpawns[i] < penSpawns[i].Count)
+			{
+
+				return false;
+			}
+		}
+		return true;
+	}
+}

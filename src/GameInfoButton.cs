@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class GameInfoButton : MonoBehaviour
+{
+
+    /// <summary>
+    /// NGUI press callback: path infos show while the button is held and hide on release.
+    /// </summary>
+    void OnPress(bool isDown)
+    {
+        LevelManager level = GameManager.instance.levelManager;
+        if(isDown)
+        {
+            GameManager.instance.showPathInfos();
+        }
+        else
+        {
+            GameManager.instance.hidePathInfos();
+        }
+    }
+
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MainMenuLevel : MonoBehaviour {
+	public UILabel levelName;
+	public UISprite[] checkboxes;
+	public UILabel[] starReqs;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class RestorePurchasesButton : MonoBehaviour {
+	void OnClick () {
+		UnibillHelper.RestorePurchases();
+	}
+}
