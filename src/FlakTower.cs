@@ -67,9 +67,9 @@ public class FlakTower : Tower {
 			} else if ( Time.time - lastShotTime >= CurrSettings.shotInterval ) {
 				List<FlakTarget> targetsInRange = GameManager.instance.GetFlakTargetsInRange( transform.position, CurrSettings.range );
 				
-				// The target is only reselected in First mode. In any other mode lastFlakTarget
+				// The target is only reselected in LockUntilOutOfRange mode. In any other mode lastFlakTarget
 				// keeps whatever it last held.
-				if ( CurrSettings.targetingMode == TargetingMode.First ) {
+				if ( CurrSettings.targetingMode == TowerSettings.TargetingMode.LockUntilOutOfRange ) {
 					// A locked target is kept while it stays in range, even if another one is now
 					// first in the list.
 					if ( targetsInRange.Contains(lastFlakTarget) ) {

@@ -191,7 +191,7 @@ public class GameUIManager : MonoBehaviour {
                 LevelTutorials.completeTutorial(LevelTutorials.TutorialType.tapWaveReleaseButton, LevelTutorials.TowerType.antibiotics);
                 // Before the first wave the button acts as a plain start with no reward; after
                 // that it pays earlyReleaseMurderbux and opens only pen 0 at once.
-                if (GameManager.instance.gameState == GameState.PreWave && GameManager.instance.levelManager.currentWave == 0)
+                if (GameManager.instance.gameState == GameState.WaitingForWaveStart && GameManager.instance.levelManager.currentWave == 0)
                 {
                     GameManager.instance.uiManager.StartWave();
                 }
@@ -283,12 +283,12 @@ public class GameUIManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// From PreWave this starts the first wave. At any other time it releases every pen at once and
+    /// From WaitingForWaveStart this starts the first wave. At any other time it releases every pen at once and
     /// re-arms protester and UFO spawns for the current wave.
     /// </summary>
     public void StartWave()
     {
-        if(GameManager.instance.gameState == GameState.PreWave)
+        if(GameManager.instance.gameState == GameState.WaitingForWaveStart)
         {
             GameManager.instance.gameState = GameState.DoingWave;
             // The first wave is initialised here with false before newWave() runs; the order
@@ -393,7 +393,7 @@ public class GameUIManager : MonoBehaviour {
         starReqs[2].text = GameManager.instance.levelManager.levelGoals.getGoalDesc();
 
         // Set level names.
-        if (GameManager.instance.levelManager.whichShift == LevelManager.ShiftType.first)
+        if (GameManager.instance.levelManager.whichShift == LevelManager.FarmShift.firstShift)
         {
             shiftName.text = Language.Get("first_shift", "Level Names");
         }
@@ -500,7 +500,7 @@ public class GameUIManager : MonoBehaviour {
         gameOverStarReqs[2].text = GameManager.instance.levelManager.levelGoals.getGoalDesc();
 
         gameOverLevelName.text = Language.Get(GameManager.instance.levelManager.locationID, "Level Names");
-        if (GameManager.instance.levelManager.whichShift == LevelManager.ShiftType.first)
+        if (GameManager.instance.levelManager.whichShift == LevelManager.FarmShift.firstShift)
         {
             gameOverShiftName.text = Language.Get("first_shift", "Level Names");
         }

@@ -388,7 +388,7 @@ public class MainMenuLevelSelect : MonoBehaviour
 	/// </summary>
 	public void refreshFarmHero()
 	{
-		if ( PersistentData.activeHero == PersistentData.FarmHero.NoHero )
+		if ( PersistentData.activeHero == PersistentData.FarmHero.None )
 		{
 			NGUITools.SetActive( heroStuff, false );
 			NGUITools.SetActive( heroStuffNone, true );

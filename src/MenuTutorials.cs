@@ -178,7 +178,7 @@ public class MenuTutorials : MonoBehaviour {
 		// arrow stuff
 		public HelperArrow.ArrowType arrowType = HelperArrow.ArrowType.none;
 		public GameObject arrowTarget;
-		public HelperArrow.ArrowAnchorPoint arrowAnchorPoint = HelperArrow.ArrowAnchorPoint.BOTTOM_RIGHT;
+		public HelperArrow.ArrowAnchorPoint arrowAnchorPoint = HelperArrow.ArrowAnchorPoint.bottom;
 		public float topAnchorOffset = 0f;
 		public float bottomAnchorOffset = 0f;
 		public float leftAnchorOffset = 0f;

@@ -561,7 +561,7 @@ public class PersistentData : MonoBehaviour
 	public int relocationCost = 5;
 	public int RelocationCost {
 		get {
-			if ((GameManager.instance.gameState == GameState.Shopping) && (GameManager.instance.levelManager.currentWave == 0))
+			if ((GameManager.instance.gameState == GameState.WaitingForWaveStart) && (GameManager.instance.levelManager.currentWave == 0))
 				return 0;
 			return relocationCost;
 		}

@@ -658,11 +658,11 @@ public class PowerupsPanel : MonoBehaviour
 	}
 
 	/// <summary>
-	/// During staging before the first wave, only the meat barrel and currency bag may be used.
+	/// While waiting for the first wave to start, only the meat barrel and currency bag may be used.
 	/// </summary>
 	public bool isPowerUpAllowed(PowerupsPanel.SelectedPowerup powerUp)
 	{
-		return GameManager.instance.gameState != GameState.Staging || GameManager.instance.levelManager.currentWave != 0 || powerUp == PowerupsPanel.SelectedPowerup.MurderBuxBag || powerUp == PowerupsPanel.SelectedPowerup.MeatBarrel;
+		return GameManager.instance.gameState != GameState.WaitingForWaveStart || GameManager.instance.levelManager.currentWave != 0 || powerUp == PowerupsPanel.SelectedPowerup.MurderBuxBag || powerUp == PowerupsPanel.SelectedPowerup.MeatBarrel;
 	}
 
 	public bool isSelectedPowerUpAllowed()

@@ -86,14 +86,14 @@ public class StartBuilding : MouseoverPiece
         {
             if ((int)wave.spawns[i].path == pathId)
             {
-                creepsCurrInPen.Add(GameManager.instance.SpawnBabbyCreep((int)creepType, this));
+                creepsCurrInPen.Add(GameManager.instance.SpawnBabbyCreep((int)creepType, this, creepsCurrInPen.Count % internalPaths.Count));
             }
         }
 
         if (creepsCurrInPen.Count > 0) {
-            // True only on the title screen before any wave has run. In that case the overlay
+            // True only while waiting for the first wave to start. In that case the overlay
             // starts the game instead of offering an early release.
-            bool showEarlyWave = GameManager.instance.gameState == GameState.Title && GameManager.instance.levelManager.currentWave == 0;
+            bool showEarlyWave = GameManager.instance.gameState == GameState.WaitingForWaveStart && GameManager.instance.levelManager.currentWave == 0;
 
             if (LevelTutorials.canReleaseEarly() || showEarlyWave) {
                 GameManager.instance.uiManager.showEarlyReleaseButton(showEarlyWave);
@@ -174,7 +174,7 @@ public class StartBuilding : MouseoverPiece
             JalvazoAudio.PlayAndForget("HUDConfirm");
             LevelTutorials.completeTutorial(LevelTutorials.TutorialType.tapWaveReleaseButton, LevelTutorials.TowerType.antibiotics);
             //start the game
-            if (GameManager.instance.gameState == GameState.Title && GameManager.instance.levelManager.currentWave == 0) {
+            if (GameManager.instance.gameState == GameState.WaitingForWaveStart && GameManager.instance.levelManager.currentWave == 0) {
                 GameManager.instance.uiManager.StartWave();
             }
             //start an early spawn

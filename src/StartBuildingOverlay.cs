@@ -13,14 +13,14 @@ public class StartBuildingOverlay : OverlayElement
 	
 	public GameObject letOutButton;
 	/// <summary>
-	/// Once past the first wave, or outside the regular state, the label shows the live
+	/// Once past the first wave, or outside WaitingForWaveStart, the label shows the live
 	/// early-release bonus every frame.
 	/// </summary>
 	private void Update()
 	{
 		if (murderBuxRewardLabel != null)
 		{
-			if (GameManager.instance.levelManager.currentWave > 0 || GameManager.instance.gameState != GameState.Regular)
+			if (GameManager.instance.levelManager.currentWave > 0 || GameManager.instance.gameState != GameState.WaitingForWaveStart)
 			{
 				murderBuxRewardLabel.text = "BONUS +$" + GameManager.instance.earlyReleaseMurderbux;
 				GameManager.instance.uiManager.updateEarlyReleaseLabel(false);

@@ -124,7 +124,7 @@ public class Tower : MouseoverPiece
 		get {
 			// Before the first wave, selling refunds everything invested, including every
 			// hired-hand level bought. Once play has started, sale values are used instead.
-			if (GameManager.instance.gameState == GameManager.GameState.Precombat && GameManager.instance.levelManager.currentWave == 0)
+			if (GameManager.instance.gameState == GameState.WaitingForWaveStart && GameManager.instance.levelManager.currentWave == 0)
 			{	
 				int investment = investedMoney();
 				if (myPaulBlart)
@@ -238,9 +238,9 @@ public class Tower : MouseoverPiece
 				List<Creep> creeps = GameManager.instance.GetCreepsInRange (transform.position, CurrSettings.range);
 
 				//by mode, get a candidate
-				if (CurrSettings.targetingMode == TowerSettings.TargetingMode.FireAtFirst)
+				if (CurrSettings.targetingMode == TowerSettings.TargetingMode.LockUntilOutOfRange)
 				{
-					// FireAtFirst keeps its current target while that target is still in range,
+					// LockUntilOutOfRange keeps its current target while that target is still in range,
 					// and only otherwise takes the first creep in the list.
 					if (creeps.Contains(lastTarget)) {
 					} else if(creeps.Count > 0) {

@@ -1,0 +1,50 @@
+// Helpers that the scene and prefab methods build with: plain objects, labels, sprites and buttons with blank placeholder art.
+using System;
+using UnityEngine;
+
+public static class Kit
+{
+	public static GameObject Obj(string name, Transform parent = null, params Type[] components)
+	{
+		GameObject g = new GameObject(name, components);
+		if (parent != null)
+		{
+			g.transform.parent = parent;
+			g.transform.localPosition = Vector3.zero;
+			g.transform.localRotation = Quaternion.identity;
+			g.transform.localScale = Vector3.one;
+			g.layer = parent.gameObject.layer;
+		}
+		return g;
+	}
+
+	public static T Add<T>(string name, Transform parent = null) where T : Component => Obj(name, parent).AddComponent<T>();
+
+	public static UILabel Label(string name, Transform parent, string text = "")
+	{
+		UILabel l = Add<UILabel>(name, parent);
+		l.text = text;
+		return l;
+	}
+
+	public static UISprite Sprite(string name, Transform parent, string spriteName = "")
+	{
+		UISprite s = Add<UISprite>(name, parent);
+		s.spriteName = spriteName;
+		return s;
+	}
+
+	// A button: a sprite with a collider; with a function, a UIButtonMessage sends it to target on a click.
+	public static GameObject Button(string name, Transform parent, GameObject target = null, string function = null)
+	{
+		GameObject g = Sprite(name, parent).gameObject;
+		g.AddComponent<BoxCollider>();
+		if (function != null)
+		{
+			UIButtonMessage m = g.AddComponent<UIButtonMessage>();
+			m.target = target;
+			m.functionName = function;
+		}
+		return g;
+	}
+}

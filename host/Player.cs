@@ -1,0 +1,123 @@
+// Starts the game as the Unity player does, and carries out the typed commands (click, tap, key, wait, screen, quit).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static class Player
+{
+	// Starts afresh: prefs from the named file, the host's scenes and prefabs, then the first scene.
+	public static void Start(string prefsFile)
+	{
+		PlayerLoop.Reset();
+		PlayerPrefs.filePath = prefsFile;
+		PlayerLoop.sceneLoader = Scenes.Load;
+		PlayerLoop.assetLoader = Prefabs.Load;
+		PlayerLoop.LoadLevel(Scenes.First);
+		PlayerLoop.Step();
+	}
+
+	public static void Stop()
+	{
+		PlayerPrefs.Save();
+	}
+
+	public static void Frames(float seconds)
+	{
+		for (int i = Mathf.Max(1, Mathf.RoundToInt(seconds / PlayerLoop.step)); i > 0 && !PlayerLoop.quitRequested; i--)
+			PlayerLoop.Step();
+	}
+
+	public static void Execute(string line)
+	{
+		line = line.Trim();
+		int space = line.IndexOf(' ');
+		string verb = space < 0 ? line : line.Substring(0, space);
+		string rest = space < 0 ? "" : line.Substring(space + 1).Trim();
+		switch (verb)
+		{
+			case "": case "#": break;
+			case "click": Click(Find(rest, true)); break;
+			case "tap": Tap(Find(rest, false)); break;
+			case "key": Key(rest); break;
+			case "wait": Frames(Seconds(rest)); break;
+			case "screen": Console.Write(Screen()); break;
+			case "quit": PlayerLoop.quitRequested = true; break;
+			default: Console.WriteLine("unknown command: " + verb + " (click NAME, tap NAME, key KEY [SECONDS], wait SECONDS, screen, quit)"); break;
+		}
+	}
+
+	static float Seconds(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
+	// NGUI's tap: the object is hovered, pressed, released and clicked, then a frame runs.
+	public static void Click(GameObject go)
+	{
+		UICamera.hoveredObject = go;
+		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		if (go) go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		PlayerLoop.Step();
+		UICamera.hoveredObject = null;
+	}
+
+	// A mouse click on a world object: the pointer is put over its collider, the button goes down for a frame, then up.
+	public static void Tap(GameObject go)
+	{
+		Collider c = go.GetComponent<Collider>() ?? go.GetComponentInChildren<Collider>();
+		Camera cam = Camera.main;
+		Input.mousePosition = cam.WorldToScreenPoint(c != null ? c.bounds.center : go.transform.position);
+		Input.SetMouseButton(0, true);
+		PlayerLoop.Step();
+		Input.SetMouseButton(0, false);
+		PlayerLoop.Step();
+	}
+
+	static void Key(string rest)
+	{
+		string[] p = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), p[0], true);
+		Input.SetKey(key, true);
+		Frames(p.Length > 1 ? Seconds(p[1]) : PlayerLoop.step);
+		Input.SetKey(key, false);
+		PlayerLoop.Step();
+	}
+
+	// The active object of that name; for a click, one that answers a click first.
+	public static GameObject Find(string name, bool clickable)
+	{
+		List<GameObject> all = Active().Where(g => g.name == name).ToList();
+		GameObject go = all.FirstOrDefault(g => !clickable || IsButton(g)) ?? all.FirstOrDefault();
+		if (go == null) throw new ArgumentException("no active object named '" + name + "'");
+		return go;
+	}
+
+	static IEnumerable<GameObject> Active() =>
+		((Transform[])UnityEngine.Object.FindObjectsOfType(typeof(Transform))).Select(t => t.gameObject).Where(g => g.activeInHierarchy);
+
+	static readonly string[] handlers = { "OnClick", "OnPress" };
+
+	// A button: an active object with an enabled collider and a component that answers a click or a press.
+	public static bool IsButton(GameObject g)
+	{
+		Collider c = g.GetComponent<Collider>();
+		if (c == null || !c.enabled) return false;
+		foreach (MonoBehaviour m in g.GetComponents<MonoBehaviour>())
+			foreach (string h in handlers)
+				if (m.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(x => x.Name == h)) return true;
+		return false;
+	}
+
+	// Every active label's text, then the active buttons' names.
+	public static string Screen()
+	{
+		System.Text.StringBuilder s = new System.Text.StringBuilder("scene: " + Application.loadedLevelName + "\n");
+		List<GameObject> all = Active().ToList();
+		foreach (GameObject g in all)
+			foreach (UILabel l in g.GetComponents<UILabel>())
+				if (l.enabled && !string.IsNullOrEmpty(l.text)) s.Append("label ").Append(g.name).Append(": ").Append(l.text.Replace("\n", " / ")).Append('\n');
+		s.Append("buttons: ").Append(string.Join(" | ", all.Where(IsButton).Select(g => g.name).Distinct())).Append('\n');
+		return s.ToString();
+	}
+}

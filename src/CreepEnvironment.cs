@@ -1,0 +1,9 @@
+public enum CreepEnvironment
+{
+	None,
+	Regular,
+	Mud,
+	Pasture,
+	Plains,
+	Water
+}

@@ -1,0 +1,11 @@
+public enum DamageTypes
+{
+	Regular,
+	Food,
+	Drink,
+	GrowthHormones,
+	Antibiotics,
+	Geneto,
+	Flak,
+	FatBomb
+}

@@ -1,0 +1,7 @@
+public enum GameState
+{
+	WaitingForWaveStart,
+	DoingWave,
+	BetweenWaves,
+	GameOver
+}

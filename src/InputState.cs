@@ -1,0 +1,4 @@
+public enum InputState
+{
+	World = 0
+}

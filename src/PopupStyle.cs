@@ -1,0 +1,6 @@
+public enum PopupStyle
+{
+	OKOnly,
+	OKCancel,
+	CancelOnly
+}

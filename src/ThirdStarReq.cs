@@ -1,0 +1,10 @@
+public enum ThirdStarReq
+{
+	EndTheLevelWithXOrMoreBux,
+	LoseXOrLessLivestock,
+	RelocateXOrLessTowers,
+	SellXOrLessTowers,
+	UpgradeXOrMoreTowers,
+	UseXOrLessHiredHands,
+	UseXOrLessTowers
+}

@@ -1,0 +1,8 @@
+public enum TowerState
+{
+	Empty,
+	Building,
+	TowerPlaced,
+	MovingTo,
+	Removing
+}

@@ -1,0 +1,6 @@
+// Stand-in for NGUI's UIAnchor: a marker component; anchors nothing.
+using UnityEngine;
+
+public class UIAnchor : MonoBehaviour
+{
+}

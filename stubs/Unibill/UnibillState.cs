@@ -1,0 +1,5 @@
+// Stand-in for Unibill's UnibillState: the result onBillerReady reports.
+public enum UnibillState
+{
+	SUCCESS
+}
