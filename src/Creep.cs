@@ -980,7 +980,7 @@ public class Creep : MouseoverPiece
     {
         int pieceType = GetPotentialStepAmount();
         
-        if ( pieceType == 4 )
+        if ( pieceType >= 4 )
         {
             return settings.xlValue;
         }
@@ -999,15 +999,14 @@ public class Creep : MouseoverPiece
     }
     
     /// <summary>
-    /// Class 5 falls into the last branch here and gets the skinny meat amount. Each extra limb
-    /// adds valuePerExtraLimb before Big Boned scaling and rounding. For example, skinny 4 plus 2
-    /// limbs × 1, times 1.5, gives 9.
+    /// Each extra limb adds valuePerExtraLimb before Big Boned scaling and rounding. For example,
+    /// skinny 4 plus 2 limbs × 1, times 1.5, gives 9.
     /// </summary>
     public int GetMeatReward()
     {
         int pieceType = GetStepAmount();
         
-        if ( pieceType == 4 )
+        if ( pieceType >= 4 )
         {
             return Mathf.RoundToInt((this.settings.xlValueMeat + this.extraLimbs * this.settings.valuePerExtraLimb) * bigBoned);
         }
@@ -1029,7 +1028,7 @@ public class Creep : MouseoverPiece
     {
         int pieceType = GetPotentialStepAmount();
         
-        if ( pieceType == 4 )
+        if ( pieceType >= 4 )
         {
             return Mathf.RoundToInt((this.settings.xlValueMeat + this.extraLimbs * this.settings.valuePerExtraLimb) * bigBoned);
         }
@@ -1119,7 +1118,7 @@ public class Creep : MouseoverPiece
         
         string funString = (Mathf.RoundToInt(currentSize * 10) * 0.1f).ToString();
 
-        if ( pieceType == 4 )
+        if ( pieceType >= 4 )
         {
             funString += " XL";
         }
@@ -1436,7 +1435,7 @@ public class Creep : MouseoverPiece
     /// <summary>
     /// The base speed depends on the ground type and is scaled by the multiplier plus the single
     /// largest active boost. When another walking creep is close ahead, the speed is capped at
-    /// slowdownPerc.
+    /// slowdownPerc of its speed.
     /// </summary>
     public float GetSpeed()
     {
@@ -1466,13 +1465,12 @@ public class Creep : MouseoverPiece
         Creep creepInFront = creepInFrontOfMe();
         if ( creepInFront != null )
         {
-            // This recursive call on the creep ahead walks the whole queue each frame. The
-            // computed otherSpeed does not feed the cap below.
+            // This recursive call on the creep ahead walks the whole queue each frame.
             float otherSpeed = creepInFront.GetSpeed();
             otherSpeed *= slowdownPerc;
-            if ( funRet > slowdownPerc )
+            if ( funRet > otherSpeed )
             {
-                funRet = slowdownPerc;
+                funRet = otherSpeed;
             }
         }
         return funRet;

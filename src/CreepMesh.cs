@@ -93,9 +93,9 @@ public class CreepMesh : MouseoverPiece {
 		}
 		else {
 			if (mySize > 4) {
-				// Above size 4 the target pulses between 60 and 85 with Time.time; targetValue is
-				// not applied anywhere in this method.
+				// Above size 4 the target pulses between 60 and 85 with Time.time.
 				targetValue = 60 + Mathf.PingPong(Time.time * 4, 1) * 25;
+				SetBlendWeights(targetValue);
 			}
 			else if(stepAmount == 4 && lastStepAmount != 4 && !isTweening) {
 				StartSizeTween(75);

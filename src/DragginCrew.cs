@@ -160,9 +160,6 @@ public class DragginCrew : MonoBehaviour {
 					}
 					collectedCorpses1.Clear();
 					
-                    // target1 is also in collectedCorpses1, so GotDragged is called on it a second
-                    // time here.
-                    target1.myCreep.GotDragged(target1.isDupe);
                     target1 = null;
 					target2 = null;
 					cms1 = cms2 = CrewManState.Idle;

@@ -223,7 +223,7 @@ public class GameManager : MonoBehaviour
                     if (creepsInPlay[i].Tick())
                     {
                         if (creepsInPlay[i].creepState != CreepState.AbductedOrRotten && creepsInPlay[i].creepState != CreepState.BeingDropped
-                            && creepsInPlay[i].creepState != CreepState.Draggin && !creepsInPlay[i].corpseDragged && !creepsInPlay[i].dupeDragged)
+                            && creepsInPlay[i].creepState != CreepState.Draggin && creepsInPlay[i].creepState != CreepState.Dead && !creepsInPlay[i].corpseDragged && !creepsInPlay[i].dupeDragged)
                         {
                             if (creepsInPlay[i] is CreepChicken)
                             {
@@ -405,7 +405,7 @@ public class GameManager : MonoBehaviour
                     }
                     uiManager.hideEarlyReleaseButton();
                 }
-                else if (!showedFinalWave && count <= 2.0f && levelManager.currentWave + 1 == levelManager.funWaves.Length)
+                else if (!showedFinalWave && count <= 2.0f && levelManager.currentWave + 2 == levelManager.funWaves.Length)
                 {
                     uiManager.FadeUpFinalWaveLabel();
                 }
@@ -476,7 +476,7 @@ public class GameManager : MonoBehaviour
         }
         else if (gameState == GameState.DoingWave)
         {
-            if (levelManager.funWaves[levelManager.currentWave].NoMoreSpawns())
+            if (levelManager.funWaves[levelManager.currentWave].NoMoreSpawns() && levelManager.currentWave < levelManager.funWaves.Length - 1)
                 levelManager.newWave();
 
             levelManager.funWaves[levelManager.currentWave].Init(false);
@@ -612,8 +612,7 @@ public class GameManager : MonoBehaviour
 
     void UpdateHUD()
     {
-        uiManager.murderbuxText.text = string.Format(CultureInfo.InvariantCulture,
-                                    "{0:c}", murderbux);
+        uiManager.murderbuxText.text = "$" + murderbux;
 
         if (gameState == GameState.DoingWave)
         {

@@ -29,9 +29,7 @@ public class LevelGoals
 
 	public bool isGoalMet()
 	{
-		// A strict > against requiredMeatLbs3 directly, not requiredMeat3: with the default -1,
-		// any meatbux of zero or more passes.
-		if(GameManager.instance.meatbux > requiredMeatLbs3)
+		if(GameManager.instance.meatbux >= requiredMeat3())
 		{
 			return isNonMeatGoalMet();
 		}

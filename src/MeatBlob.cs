@@ -139,7 +139,7 @@ public class MeatBlob : PooledObject {
 	}
 	
 	void OnCollisionEnter( Collision collisionInfo ) {
-		if ( physicsOn && collisionInfo.collider.gameObject.layer == LayerMasks.groundTypesOnly ) {
+		if ( physicsOn && collisionInfo.collider.gameObject.layer == LayerMasks.groundLayer ) {
 			stopPhysics();
 		}
 	}
