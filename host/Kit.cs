@@ -47,4 +47,30 @@ public static class Kit
 		}
 		return g;
 	}
+
+	// An Animation with one clip (name and length in seconds).
+	public static Animation Anim(GameObject g, string clip, float length, bool loop = false)
+	{
+		Animation a = g.AddComponent<Animation>();
+		a.AddClip(clip, length, loop);
+		return a;
+	}
+
+	// A box collider of that size and centre, a trigger or not.
+	public static BoxCollider Box(GameObject g, Vector3 size, Vector3 center, bool trigger = false)
+	{
+		BoxCollider b = g.AddComponent<BoxCollider>();
+		b.size = size;
+		b.center = center;
+		b.isTrigger = trigger;
+		return b;
+	}
+
+	// An object placed at a local position.
+	public static GameObject At(string name, Transform parent, Vector3 localPosition)
+	{
+		GameObject g = Obj(name, parent);
+		g.transform.localPosition = localPosition;
+		return g;
+	}
 }

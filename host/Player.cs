@@ -8,14 +8,14 @@ using UnityEngine;
 
 public static class Player
 {
-	// Starts afresh: prefs from the named file, the host's scenes and prefabs, then the first scene.
+	// Starts afresh: prefs from the named file, the host's scenes and prefabs, then the first scene (or GAME_SCENE's).
 	public static void Start(string prefsFile)
 	{
 		PlayerLoop.Reset();
 		PlayerPrefs.filePath = prefsFile;
 		PlayerLoop.sceneLoader = Scenes.Load;
 		PlayerLoop.assetLoader = Prefabs.Load;
-		PlayerLoop.LoadLevel(Scenes.First);
+		PlayerLoop.LoadLevel(Environment.GetEnvironmentVariable("GAME_SCENE") ?? Scenes.First);
 		PlayerLoop.Step();
 	}
 

@@ -11,6 +11,14 @@ public static class Prefabs
 	{
 		{ "MasterAudio", MenuPrefabs.MasterAudio },
 		{ "PersistentData", MenuPrefabs.PersistentData },
+		{ "LoveGuru", () => LevelPrefabs.Hero("LoveGuru") },
+		{ "Doctor", () => LevelPrefabs.Hero("Doctor") },
+		{ "WhipCracker", () => LevelPrefabs.Hero("WhipCracker") },
+		{ "MadScientist", () => LevelPrefabs.Hero("MadScientist") },
+		{ "CaptainBulk", () => LevelPrefabs.Hero("CaptainBulk") },
+		{ "Powerups/FatBomb", LevelPrefabs.FatBomb },
+		{ "LivestockPenTrigger", LevelPrefabs.LivestockPenTrigger },
+		{ "RelocationCrate", LevelPrefabs.RelocationCrate },
 	};
 
 	public static UnityEngine.Object Load(string path)

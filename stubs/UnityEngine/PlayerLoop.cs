@@ -75,11 +75,12 @@ namespace UnityEngine
 		}
 
 		// Builds a prefab: the returned root and its hierarchy are never in the scene, never get messages, and survive loads and Reset.
+		// Loaded during a frame, it wakes nothing in the scene.
 		public static GameObject Asset(Func<GameObject> build)
 		{
-			GameObject g = null;
-			Build(() => { g = build(); g.asset = true; });
-			return g;
+			building++;
+			try { GameObject g = build(); g.asset = true; return g; }
+			finally { building--; }
 		}
 
 		// Loads at once: destroys scene objects not kept by DontDestroyOnLoad, then builds the scene through sceneLoader.
