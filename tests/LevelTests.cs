@@ -42,4 +42,21 @@ public class LevelTests
 		Assert.Contains("WaveText: Place your towers...", s);
 		Assert.Equal(new[] { 2, 1, 1 }, Level.Game.levelManager.startBuildings.Select(b => b.creepsCurrInPen.Count));
 	}
+
+	[Fact]
+	public void L2_APenStartsTheFirstWaveFreeAndAnEarlyReleasePaysItsShrinkingBonus()
+	{
+		Level.Start();
+		string s = Level.Do("tap ChickenPen");
+		Assert.Contains("WaveText: Wave #1/2", s);
+		Assert.Contains("MurderbuxText: $200\n", s);
+		Assert.Contains("EarlyReleaseReward: +$", Level.Do("wait 13"));
+		int bonus = Level.Game.earlyReleaseMurderbux;
+		Assert.InRange(bonus, 2, 99);
+		s = Level.Do("click EarlyReleaseButton");
+		Assert.Contains("WaveText: Wave #2/2", s);
+		Assert.Contains("MurderbuxText: $" + (200 + bonus) + "\n", s);
+		// After the last wave's last spawn, a tapped pen has no wave to advance to.
+		Assert.Contains("WaveText: Wave #2/2", Level.Do("wait 3", "tap CowPen"));
+	}
 }
