@@ -59,4 +59,19 @@ public class LevelTests
 		// After the last wave's last spawn, a tapped pen has no wave to advance to.
 		Assert.Contains("WaveText: Wave #2/2", Level.Do("wait 3", "tap CowPen"));
 	}
+
+	[Fact]
+	public void L3_LivestockFeedAndDrinkByTheGroundAndAreSoldAtTheSlaughterhouse()
+	{
+		Level.Start();
+		Level.Do("click StartWaveButton", "wait 14");
+		Creep chicken = Level.Game.creepsInPlay.First(c => c is CreepChicken), pig = Level.Game.creepsInPlay.First(c => c is CreepPig);
+		Assert.True(chicken.currentHydration > 3f && pig.currentHydration < 1f, "only the chicken's path crosses water");
+		Assert.True(pig.currentSize > chicken.currentSize + 0.2f, "the pig ate in the mud more lately than the chicken on the plains");
+		string s = Level.Do("wait 6");
+		Assert.Contains("MurderbuxText: $230\n", s);
+		Assert.Contains("MeatText: 14 / 20 lbs.", s);
+		StatTracker t = StatTracker.instance;
+		Assert.Equal((2, 1, 1, 30, 14), (t.chickensSlaughtered, t.pigsSlaughtered, t.cowsSlaughtered, t.murderBuxEarned, t.meatEarned));
+	}
 }
