@@ -18,8 +18,12 @@ public static class Level
 		Environment.SetEnvironmentVariable("GAME_SCENE", "Level_01");
 		Player.Start(PlayerPrefs.filePath);
 		Environment.SetEnvironmentVariable("GAME_SCENE", null);
+		PersistentData.data.chanceBabyChicken = PersistentData.data.chanceBabyPig = PersistentData.data.chanceBabyCow = new[] { births };
 		return Do("wait 0.02");
 	}
+
+	// The chance that a pen's last animal is born pregnant: none, so that a level's figures come out the same each run.
+	public static float births;
 
 	// Types the commands and returns what `screen` prints after them; the game must have thrown nothing.
 	public static string Do(params string[] commands)
@@ -73,5 +77,24 @@ public class LevelTests
 		Assert.Contains("MeatText: 14 / 20 lbs.", s);
 		StatTracker t = StatTracker.instance;
 		Assert.Equal((2, 1, 1, 30, 14), (t.chickensSlaughtered, t.pigsSlaughtered, t.cowsSlaughtered, t.murderBuxEarned, t.meatEarned));
+	}
+
+	[Fact]
+	public void L14_TheLevelEndsWithStarsAndGoldSavedAndNextGoesToTheMap()
+	{
+		Level.Start(("MetalDetector", 1), ("Gold", 0));
+		Level.Do("click StartWaveButton", "wait 19");
+		Assert.Equal(GameState.BetweenWaves, Level.Game.gameState);
+		Level.Do("wait 3.5");
+		Assert.True(Level.Game.showedFinalWave && Level.Game.gameState == GameState.BetweenWaves, "the final wave is announced before it starts");
+		string s = Level.Do("wait 25");
+		Assert.Contains("MeatCollected: 28\n", s);
+		Assert.Contains("LivestockLost: 0\n", s);
+		// 28 lbs with none lost is three stars, worth 30 gold the first time, plus 260 murderbux / 100; doubled, and doubled again.
+		Assert.Contains("GoldEarned: 128\n", s);
+		Assert.Equal((3, 3, 128), (LevelList.getStars("Level_01"), PlayerValues.getStars(), PlayerValues.getGold()));
+		Assert.Equal(new[] { "ReplayButton", "NextButton", "ExitToMenu" }, Level.Game.uiManager.gameOverButtons.Where(b => b.activeInHierarchy).Select(b => b.name));
+		Assert.Contains("scene: TitleScreen_01", Level.Do("click NextButton", "wait 0.1"));
+		Assert.Equal("Level_01", LoadScreen.levelToFocusOn);
 	}
 }
