@@ -97,4 +97,26 @@ public class LevelTests
 		Assert.Contains("scene: TitleScreen_01", Level.Do("click NextButton", "wait 0.1"));
 		Assert.Equal("Level_01", LoadScreen.levelToFocusOn);
 	}
+
+	[Fact]
+	public void L15_PauseSpeedSettingsRestartAndExitToTheMap()
+	{
+		Level.Start();
+		foreach (string speed in new[] { "2x", "4x", ".5x", "1x", "2x" }) Assert.Contains("SpeedText: " + speed + "\n", Level.Do("click SpeedButton"));
+		string s = Level.Do("key Escape");
+		Assert.Contains("StarReq1: 10 meatUnits", s);
+		Assert.Contains("ResumeButton", s);
+		Assert.Equal(0.25f, Time.timeScale);
+		s = Level.Do("click SettingsButton");
+		Assert.Contains("SettingsXOut", s);
+		Assert.DoesNotContain("ResumeButton", s);
+		Assert.Contains("ResumeButton", Level.Do("click SettingsXOut"));
+		Assert.DoesNotContain("ResumeButton", Level.Do("click ResumeButton"));
+		Assert.Equal(2f, Time.timeScale);
+		s = Level.Do("click StartWaveButton", "wait 2", "click PauseButton", "click RestartLevel", "wait 0.1");
+		Assert.Contains("WaveText: Place your towers...", s);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Contains("scene: TitleScreen_01", Level.Do("click PauseButton", "click ExitToMenu", "wait 0.1"));
+		Assert.Equal("Level_01", LoadScreen.levelToFocusOn);
+	}
 }
