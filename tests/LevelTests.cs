@@ -119,4 +119,29 @@ public class LevelTests
 		Assert.Contains("scene: TitleScreen_01", Level.Do("click PauseButton", "click ExitToMenu", "wait 0.1"));
 		Assert.Equal("Level_01", LoadScreen.levelToFocusOn);
 	}
+
+	// Whether the overlay is where the game camera sees point, on the UI camera.
+	static bool Over(OverlayElement o, Vector3 point)
+	{
+		Vector3 a = Level.Game.gameCamera.WorldToScreenPoint(point), b = UICamera.mainCamera.WorldToScreenPoint(o.transform.position);
+		return Mathf.Abs(a.x - b.x) < 0.5f && Mathf.Abs(a.y - b.y) < 0.5f;
+	}
+
+	[Fact]
+	public void L19_OverlaysFollowTheirObjectsAndReturnToThePool()
+	{
+		Level.Start();
+		Level.Do("click StartWaveButton", "wait 3");
+		Creep cow = Level.Game.creepsInPlay.First(c => c is CreepCow);
+		CreepHealthOverlay bars = cow.myHealthOverlay;
+		Vector3 was = bars.transform.position;
+		Level.Do("key D 0.5", "wait 1");
+		Assert.NotEqual(was, bars.transform.position);
+		Assert.True(Over(bars, cow.healthOverlayPosition.position));
+		StartBuilding pen = Level.Game.levelManager.startBuildings[0];
+		Assert.True(Over(pen.myOverlay, pen.overlayTextPos.position) && Over(Level.Game.levelManager.slaughterhouse.overlay, Vector3.zero));
+		Assert.Contains("murderbuxPopup(Clone): [FF0000]-100[FFFFFF]", Level.Do("tap SlaughterhouseBuilding", "click Draggers"));
+		Assert.DoesNotContain("murderbuxPopup", Level.Do("wait 15"));
+		Assert.True(!bars.gameObject.activeSelf && bars.transform.parent == PoolManager.p.transform && cow == null);
+	}
 }
