@@ -291,13 +291,11 @@ public class GameUIManager : MonoBehaviour {
         if(GameManager.instance.gameState == GameState.WaitingForWaveStart)
         {
             GameManager.instance.gameState = GameState.DoingWave;
-            // The first wave is initialised here with false before newWave() runs; the order
-            // matters because newWave() works from currentWave as adjusted on the next line.
-            GameManager.instance.levelManager.funWaves[0].Init(false);
             // newWave() advances currentWave, so it is stepped back first to keep the first wave
             // at the same index instead of skipping it.
             --GameManager.instance.levelManager.currentWave;
             GameManager.instance.levelManager.newWave();
+            GameManager.instance.levelManager.funWaves[0].Init(false);
             for (int i = 0; i < GameManager.instance.levelManager.startBuildings.Count; i++)
             {
                 GameManager.instance.levelManager.startBuildings[i].myOverlay.ToggleLetOutButton(false);

@@ -144,4 +144,20 @@ public class LevelTests
 		Assert.DoesNotContain("murderbuxPopup", Level.Do("wait 15"));
 		Assert.True(!bars.gameObject.activeSelf && bars.transform.parent == PoolManager.p.transform && cow == null);
 	}
+
+	[Fact]
+	public void L18_HoldingSpaceShowsTheBarsAndTheCountsOnThePaths()
+	{
+		Level.Start();
+		Level.Do("click StartWaveButton", "wait 5");
+		Input.SetKey(KeyCode.Space, true);
+		string s = Level.Do("wait 0.1");
+		Input.SetKey(KeyCode.Space, false);
+		// On each path: the animals on it out of this wave's; at the slaughterhouse, the cow's meat now and at its potential.
+		foreach (string count in new[] { "PenCount: 2/2", "PenCount: 1/1", "SlaughterhouseCount: 6/6" }) Assert.Contains(count, s);
+		Assert.Equal(4, s.Split("SizeLabel: ").Length - 1);
+		s = Level.Do("wait 0.1");
+		Assert.DoesNotContain("PenCount", s);
+		Assert.DoesNotContain("SizeLabel", s);
+	}
 }
