@@ -160,4 +160,42 @@ public class LevelTests
 		Assert.DoesNotContain("PenCount", s);
 		Assert.DoesNotContain("SizeLabel", s);
 	}
+
+	static Creep Animal<T>() where T : Creep => Level.Game.creepsInPlay.First(c => c is T);
+
+	// Blows the animal up, and waits for its meat blobs to land.
+	static void Explode(Creep c)
+	{
+		c.ApplyDamage(500f, DamageTypes.Regular);
+		Level.Do("wait 1");
+	}
+
+	[Fact]
+	public void L8_CorpsesRotIntoCloudsAndExplosionsIntoBlobsCollectedByHoverTapAndTheSlaughterhouse()
+	{
+		Level.Start();
+		Level.Do("click StartWaveButton", "wait 5");
+		Creep corpse = Animal<CreepChicken>();
+		corpse.ApplyDamage(100f, DamageTypes.Regular);
+		Explode(Level.Game.creepsInPlay.Last(c => c is CreepChicken));
+		Assert.Equal((CreepState.Dead, 0, 0), (corpse.creepState, Level.Game.murderbux - 200, Level.Game.meatbux));
+		Input.mousePosition = Camera.main.WorldToScreenPoint(Level.Game.meatBlobs[0].transform.position);
+		Level.Do("wait 0.1");
+		Assert.Empty(Level.Game.meatBlobs);
+		Explode(Animal<CreepCow>());
+		Level.Do("tap meatBlobCow(Clone)");
+		Creep pig = Animal<CreepPig>();
+		while (pig.transform.position.x > 4.8f) Player.Frames(0.02f);
+		Explode(pig);
+		// Each blob, collected, pays 5 lbs and $5; the explosions themselves pay nothing.
+		Assert.Equal((0, Level.Game.meatbux, 0, 4), (Level.Game.meatBlobs.Count, Level.Game.murderbux - 200, Level.Game.meatbux % 5, Level.Game.livestockLost));
+		Assert.InRange(Level.Game.meatbux, 15, 40);
+		StatTracker t = StatTracker.instance;
+		Assert.Equal((1, 1, 1, 0), (t.chickensExploded, t.cowsExploded, t.pigsExploded, t.chickensSlaughtered));
+		Assert.False(GameObject.Find("deathCloud(Clone)"));
+		Level.Do("wait 20");
+		Assert.True(GameObject.Find("deathCloud(Clone)") && corpse);
+		Level.Do("wait 5");
+		Assert.False(corpse);
+	}
 }

@@ -16,9 +16,11 @@ namespace UnityEngine
 			}
 		}
 
+		// On: enabled and active, so raycasts hit it; Live: also touching others, unless its Rigidbody's detectCollisions is off.
+		internal bool On => this != null && enabled && gameObject.activeInHierarchy;
 		internal bool Live
 		{
-			get { if (this == null || !enabled || !gameObject.activeInHierarchy) return false; Rigidbody r = attachedRigidbody; return r == null || r.detectCollisions; }
+			get { if (!On) return false; Rigidbody r = attachedRigidbody; return r == null || r.detectCollisions; }
 		}
 
 		// World AABB of a local box (center, half-extents) under the transform's rotation and accumulated scale.
