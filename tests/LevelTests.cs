@@ -198,4 +198,25 @@ public class LevelTests
 		Level.Do("wait 5");
 		Assert.False(corpse);
 	}
+
+	[Fact]
+	public void L9_APensLastAnimalGivesBirthAndTheBabyFlipsBackOntoThePath()
+	{
+		Level.births = 1f;
+		try { Level.Start(); }
+		finally { Level.births = 0f; }
+		Level.Do("click StartWaveButton");
+		Creep baby = null;
+		for (int i = 0; i < 900 && baby == null; i++)
+		{
+			Player.Frames(0.02f);
+			baby = Level.Game.creepsInPlay.FirstOrDefault(c => c.creepState == CreepState.FlippingOut);
+		}
+		Assert.True(baby != null && GameManager.birthThisRound && baby.currentSize == 0.5f, "a baby is born");
+		Level.Do("wait 2.3");
+		Assert.NotEqual(CreepState.FlippingOut, baby.creepState);
+		Level.Do("wait 2");
+		Assert.Equal(CreepState.WalkingOnPath, baby.creepState);
+		Assert.Equal(baby.myPath.splines[0].GetPositionOnSpline(baby.pointOnSpline), baby.transform.position);
+	}
 }
