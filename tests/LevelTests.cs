@@ -219,4 +219,38 @@ public class LevelTests
 		Assert.Equal(CreepState.WalkingOnPath, baby.creepState);
 		Assert.Equal(baby.myPath.splines[0].GetPositionOnSpline(baby.pointOnSpline), baby.transform.position);
 	}
+
+	[Fact]
+	public void SizeClassFiveIsPaidAndLabelledXlAndAnXlBodyPulses()
+	{
+		Level.Start(("ActiveHero", (int)PersistentData.FarmHero.CaptainBulk));
+		Level.Do("click StartWaveButton", "wait 1.5");
+		Creep c = Animal<CreepCow>();
+		c.currentSize = c.currentMaxSize = 5.5f;
+		Assert.Equal((5, 24, 24, 48, "5.5 XL"), (c.GetStepAmount(), c.GetMeatReward(), c.GetPotentialMeatReward(), c.GetPotentialMurderbuxReward(), c.GetSizeText()));
+		c = Animal<CreepPig>();
+		c.currentSize = 4.5f;
+		Level.Do("wait 0.1");
+		Assert.InRange(c.mainMesh.smr.GetBlendShapeWeight(0), 60f, 85f);
+	}
+
+	[Fact]
+	public void AnAnimalCloseBehindAnotherWalksAtHalfItsSpeed()
+	{
+		Level.Start();
+		Level.Do("click StartWaveButton", "wait 2.1");
+		Creep front = Animal<CreepChicken>(), back = Level.Game.creepsInPlay.Last(c => c is CreepChicken);
+		back.PutOnPath(front.myPath, front.pointOnSpline - 1f / 32f);
+		Assert.Equal(front.GetSpeed() * back.slowdownPerc, back.GetSpeed());
+	}
+
+	[Fact]
+	public void TheCrewsTwoManCarryPaysForTheCorpseOnce()
+	{
+		Level.Start();
+		Level.Do("click StartWaveButton", "tap SlaughterhouseBuilding", "click Draggers", "wait 8.5");
+		Animal<CreepPig>().ApplyDamage(100f, DamageTypes.Regular);
+		Level.Do("wait 15");
+		Assert.Equal((1, 14, 130), (StatTracker.instance.pigsDraggedIn, Level.Game.meatbux, Level.Game.murderbux));
+	}
 }
