@@ -34,6 +34,21 @@ public static class Kit
 		return s;
 	}
 
+	// Labels or sprites named prefix1..prefixN.
+	public static UILabel[] Labels(string prefix, Transform parent, int n)
+	{
+		UILabel[] a = new UILabel[n];
+		for (int i = 0; i < n; i++) a[i] = Label(prefix + (i + 1), parent);
+		return a;
+	}
+
+	public static UISprite[] Sprites(string prefix, Transform parent, int n)
+	{
+		UISprite[] a = new UISprite[n];
+		for (int i = 0; i < n; i++) a[i] = Sprite(prefix + (i + 1), parent);
+		return a;
+	}
+
 	// A button: a sprite with a collider; with a function, a UIButtonMessage sends it to target on a click.
 	public static GameObject Button(string name, Transform parent, GameObject target = null, string function = null)
 	{

@@ -16,6 +16,8 @@ public static class Player
 		PlayerLoop.sceneLoader = Scenes.Load;
 		PlayerLoop.assetLoader = Prefabs.Load;
 		PlayerLoop.LoadLevel(Scenes.First);
+		// The loading screen loads the title at the end of the first frame; the second frame starts it.
+		PlayerLoop.Step();
 		PlayerLoop.Step();
 	}
 
