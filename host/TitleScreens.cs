@@ -62,6 +62,7 @@ public static partial class TitleScene
 			MainMenuUpgradesSubmenu s = u.submenus[i] = Kit.Add<MainMenuUpgradesSubmenu>(upgrades[i].type + "Upgrades", u.transform);
 			s.upgradeType = upgrades[i].type;
 			s.upgradesMenu = u;
+			s.gameObject.SetActive(false);
 			Kit.Label("Title", s.transform, upgrades[i].type.ToString());
 			s.buttons = new MainMenuUpgradesButton[upgrades[i].keys.Length];
 			for (int j = 0; j < s.buttons.Length; j++)
@@ -92,6 +93,7 @@ public static partial class TitleScene
 			MainMenuHeroesSubmenu s = h.submenus[i] = Kit.Add<MainMenuHeroesSubmenu>(heroes[i].hero + "Page", h.transform);
 			s.heroesMenu = h;
 			s.farmHero = heroes[i].hero;
+			s.gameObject.SetActive(false);
 			foreach (string part in new[] { "", "Pro", "Con" }) Kit.Label("Hero" + part, s.transform, heroes[i].key + part);
 			GameObject b = Kit.Button(heroes[i].hero.ToString(), s.transform);
 			b.AddComponent<UIButtonColor>();

@@ -13,4 +13,15 @@ public class MenuTests
 		Assert.Contains("| modesto_ca |", screens[2]);
 		Assert.DoesNotContain("roswell_nm", screens[2]);
 	}
+
+	[Fact]
+	public void EscapeStepsBackToTheTitleAndTheQuitPopupsYesEndsTheGame()
+	{
+		string[] screens = Session.Play(Session.NewPrefs(), "click PressToStart", "click Upgrades", "key Escape", "screen", "key Escape",
+			"screen", "key Escape", "screen", "click NoButton", "key Escape", "click YesButton", "screen").Split("scene: ");
+		Assert.Contains("| modesto_ca |", screens[1]);
+		Assert.Contains("PressToStart", screens[2]);
+		Assert.Contains("label Header: exitGame", screens[3]);
+		Assert.Equal(4, screens.Length);
+	}
 }
