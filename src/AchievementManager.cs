@@ -263,10 +263,8 @@ public class AchievementManager : MonoBehaviour
                     break;
 
                 case AchievementType.runOffXProtestorsOverall:
-                    // This reads the towers-upgraded total, the same value that
-                    // upgradeXTowersOverall uses.
-                    percComplete = (StatTracker.getTotalTowersUpgraded() / x);
-                    isCompleted = (StatTracker.getTotalTowersUpgraded() >= x);
+                    percComplete = (StatTracker.instance.protestorsRunOff / x);
+                    isCompleted = (StatTracker.instance.protestorsRunOff >= x);
                     break;
 
                 case AchievementType.upgradeXTowersOverall:

@@ -64,8 +64,7 @@ public class LevelList : MonoBehaviour {
 	}
 	public string getLastUnlockedLevel(){
 		string result = levels[0];
-		// The loop stops two short of the end, so the last level is never returned here.
-		for(int i = 0; i < levels.Length-2; i ++){
+		for(int i = 0; i < levels.Length-1; i ++){
 			if(isLevelComplete(levels[i]))
 				result = levels[i+1];
 			else

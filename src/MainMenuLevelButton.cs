@@ -37,6 +37,7 @@ public class MainMenuLevelButton : MonoBehaviour {
 		// Single-level locations start directly; multi-level locations open an options list.
 		if (levelIds.Length == 1)
 		{
+			MainMenuLevelSelect.instance.currLocation = locationID;
 			MainMenuLevelSelect.instance.LevelButtonPressed(levelIds[0],0);
 		}
 		else

@@ -299,8 +299,8 @@ public class MainMenuLevelSelect : MonoBehaviour
 			shiftName.text = Language.Get("second_shift", "Level Names");
 		}
 
-        // The title comes from currLocation, which is set by LevelOptionsButtonPressed, so that
-        // method has to run first.
+        // The title comes from currLocation, which LevelOptionsButtonPressed or the location
+        // button sets first.
         levelName.text = Language.Get(currLocation, "Level Names");
 		levelDescription.text = Language.Get( levelId, "Level Descriptions");
 
@@ -469,7 +469,7 @@ public class MainMenuLevelSelect : MonoBehaviour
 
 	/// <summary>
 	/// Centres the map on the location that holds the given level, clamped to the scale-1 limits.
-	/// The z coordinate is taken from the panel's current x.
+	/// The panel keeps its z.
 	/// </summary>
 	public void focusOnLevel(string levelName)
 	{
@@ -480,7 +480,7 @@ public class MainMenuLevelSelect : MonoBehaviour
 
 						slideyPanel.transform.localPosition = new Vector3 (-locationButtons[i].transform.localPosition.x,
 					                                                        -locationButtons[i].transform.localPosition.y,
-					                                                        slideyPanel.transform.localPosition.x);
+					                                                        slideyPanel.transform.localPosition.z);
 						Vector2 min = slideyPanelMin;
 						Vector2 max = slideyPanelMax;
 						slideyPanel.transform.localPosition = slideyPanel.transform.localPosition.Clamp( min, max );

@@ -8,8 +8,8 @@ using UnityEngine;
 public class MainMenuPowerUpsMenu : MonoBehaviour
 {
 	/// <summary>
-	/// Assigned in OnEnable and cleared in OnDestroy, so the static Refresh only reaches a live
-	/// menu.
+	/// Assigned in OnEnable and cleared in OnDisable and OnDestroy, so the static Refresh only
+	/// reaches an open menu.
 	/// </summary>
 	public static MainMenuPowerUpsMenu instance;
 
@@ -43,7 +43,7 @@ public class MainMenuPowerUpsMenu : MonoBehaviour
 		instance = this;
     }
 
-	private void onDisable(){
+	private void OnDisable(){
 		instance = null;
 	}
 

@@ -372,10 +372,6 @@ public class PersistentData : MonoBehaviour
 			c ++;
 		if (PizzaPrefs.GetInt("FUpgrade_ProteinPunch", 0) == 1) 
 			c ++;
-		if (PizzaPrefs.GetInt("FUpgrade_ProteinPunch", 0) == 1) 
-			c ++;
-		if (PizzaPrefs.GetInt("FUpgrade_ProteinPunch", 0) == 1) 
-			c ++;
 		if (PizzaPrefs.GetInt("FUpgrade_PowerNozzle", 0) == 1) 
 			c ++;
 		if (PizzaPrefs.GetInt("FUpgrade_WaterRights", 0) == 1) 

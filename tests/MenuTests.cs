@@ -1,7 +1,19 @@
+using System.Linq;
+using UnityEngine;
 using Xunit;
 
 public class MenuTests
 {
+	// A new prefs file holding these ints.
+	static string Prefs(params (string key, int value)[] ints)
+	{
+		Session.DropMemoryPrefs();
+		PlayerPrefs.filePath = Session.NewPrefs();
+		foreach (var (key, value) in ints) PizzaPrefs.SetInt(key, value);
+		PizzaPrefs.SaveToDisk();
+		return PlayerPrefs.filePath;
+	}
+
 	[Fact]
 	public void TheTitleReachesTheMapByClicks()
 	{
@@ -23,5 +35,32 @@ public class MenuTests
 		Assert.Contains("PressToStart", screens[2]);
 		Assert.Contains("label Header: exitGame", screens[3]);
 		Assert.Equal(4, screens.Length);
+	}
+
+	[Fact]
+	public void StarsUnlockLevelsWhosePopupShowsGoalsAndPlaysTheLevel()
+	{
+		string[] screens = Session.Play(Prefs(("modesto_ca_01Stars", 2), ("woodland_wa_02Stars", 1), ("TutorialFarmUpgrades", 1)),
+			"click PressToStart", "click washington_dc", "screen", "click PopupX", "click modesto_ca", "screen", "click LevelButton2", "screen",
+			"click PlayButton", "wait 0.1", "screen").Split("scene: ");
+		Assert.DoesNotContain("roswell_nm", screens[1]);
+		Assert.Contains("label LevelName: washington_dc", screens[1]);
+		Assert.Contains("LevelButton2", screens[2]);
+		Assert.Contains("label LevelName: modesto_ca", screens[3]);
+		Assert.Contains("label ShiftName: second_shift", screens[3]);
+		Assert.Contains("label StarReq2: 450 meatUnits", screens[3]);
+		Assert.StartsWith("modesto_ca_02\n", screens[4]);
+	}
+
+	[Fact]
+	public void TheLastLevelIsReachedAndEachCountReadsItsOwnKeys()
+	{
+		Prefs(MenuPrefabs.Levels.SkipLast(1).Select(l => (l + "Stars", 1)).Append(("FUpgrade_ProteinPunch", 1)).Append(("ProtestorsRunOff", 25)).ToArray());
+		PlayerLoop.Reset();
+		PlayerLoop.Build(() => MenuPrefabs.PersistentData());
+		Assert.Equal("washington_dc_01", LevelList.instance.getLastUnlockedLevel());
+		Assert.Equal(1, PersistentData.HowManyFarmUpgrades());
+		Assert.True(AchievementManager.instance.achievements.Single(a => a.myType == AchievementManager.AchievementType.runOffXProtestorsOverall).checkIfConditionsMet());
+		PlayerLoop.Reset();
 	}
 }
