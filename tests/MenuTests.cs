@@ -53,6 +53,18 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void GoldBuysAHeroThatTheLevelPopupThenPicks()
+	{
+		string[] screens = Session.Play(Session.NewPrefs(), "click PressToStart", "click FarmHeroes", "click MadScientist", "click Cherub", "screen",
+			"click BackToLevels", "click modesto_ca", "click LevelButton1", "click SelectHeroButton", "click Cherub", "click MadScientist", "screen").Split("scene: ");
+		Assert.Contains("label GoldLabel: 1000", screens[1]);
+		Assert.Contains("label Cost: purchased", screens[1]);
+		Assert.Contains("label Cost: 1500", screens[1]);
+		Assert.Contains("label HeroName: madScientist", screens[2]);
+		Assert.Contains("label GoldLabel: 1000", screens[2]);
+	}
+
+	[Fact]
 	public void TheLastLevelIsReachedAndEachCountReadsItsOwnKeys()
 	{
 		Prefs(MenuPrefabs.Levels.SkipLast(1).Select(l => (l + "Stars", 1)).Append(("FUpgrade_ProteinPunch", 1)).Append(("ProtestorsRunOff", 25)).ToArray());
