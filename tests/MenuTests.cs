@@ -65,6 +65,16 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void PowerUpsAreBoughtWithGoldWhileItLasts()
+	{
+		string screen = Session.Play(Session.NewPrefs(), "click PressToStart", "click Powerups", "click FatBombButton", "click FatBombButton",
+			"click FatBombButton", "screen").Split("scene: ")[1];
+		Assert.Contains("label GoldLabel: 200", screen);
+		Assert.Contains("label Count: x2", screen);
+		Assert.Contains("label Cost: 900", screen);
+	}
+
+	[Fact]
 	public void TheLastLevelIsReachedAndEachCountReadsItsOwnKeys()
 	{
 		Prefs(MenuPrefabs.Levels.SkipLast(1).Select(l => (l + "Stars", 1)).Append(("FUpgrade_ProteinPunch", 1)).Append(("ProtestorsRunOff", 25)).ToArray());
