@@ -75,6 +75,18 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void StarsBuyFarmUpgradesInOrderInTheUnlockedCategoriesAndResetRefundsThem()
+	{
+		string[] screens = Session.Play(Prefs(("Stars", 5), ("modesto_ca_01Stars", 1), ("modesto_ca_02Stars", 1), ("TutorialFarmUpgrades", 1), ("TutorialPowerUps", 1)),
+			"click PressToStart", "click Upgrades", "click Kernelizer", "click CheapoFeed", "click CobShooter", "click CornLauncher", "click CobShooter",
+			"click PrevCategory", "wait 0.5", "screen", "click ResetUpgrades", "click YesButton", "screen").Split("scene: ");
+		Assert.Contains("label StarsLabel: 1", screens[1]);
+		Assert.Contains("label Title: HiredHand", screens[1]);
+		Assert.DoesNotContain("Antibiotics", screens[1]);
+		Assert.Contains("label StarsLabel: 5", screens[2]);
+	}
+
+	[Fact]
 	public void TheLastLevelIsReachedAndEachCountReadsItsOwnKeys()
 	{
 		Prefs(MenuPrefabs.Levels.SkipLast(1).Select(l => (l + "Stars", 1)).Append(("FUpgrade_ProteinPunch", 1)).Append(("ProtestorsRunOff", 25)).ToArray());
