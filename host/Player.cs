@@ -45,9 +45,10 @@ public static class Player
 			case "tap": Tap(Find(rest, false)); break;
 			case "key": Key(rest); break;
 			case "wait": Frames(Seconds(rest)); break;
+			case "set": Set(rest); break;
 			case "screen": Console.Write(Screen()); break;
 			case "quit": PlayerLoop.quitRequested = true; break;
-			default: Console.WriteLine("unknown command: " + verb + " (click NAME, tap NAME, key KEY [SECONDS], wait SECONDS, screen, quit)"); break;
+			default: Console.WriteLine("unknown command: " + verb + " (click NAME, tap NAME, key KEY [SECONDS], wait SECONDS, set NAME VALUE, screen, quit)"); break;
 		}
 	}
 
@@ -86,6 +87,24 @@ public static class Player
 		PlayerLoop.Step();
 	}
 
+	// Moves a slider to VALUE (0..1), picks VALUE in a popup list or sets a toggle (true/false); then its onChange runs, and a frame.
+	static void Set(string rest)
+	{
+		int space = rest.LastIndexOf(' ');
+		GameObject go = Find(rest.Substring(0, space), false);
+		string value = rest.Substring(space + 1);
+		UISlider slider = go.GetComponent<UISlider>();
+		UIToggle toggle = UIToggle.current = go.GetComponent<UIToggle>();
+		UIPopupList list = UIPopupList.current = go.GetComponent<UIPopupList>();
+		if (slider != null) slider.value = Seconds(value);
+		if (toggle != null) toggle.value = bool.Parse(value);
+		if (list != null) list.value = value;
+		EventDelegate.Execute(slider?.onChange ?? toggle?.onChange ?? list.onChange);
+		UIToggle.current = null;
+		UIPopupList.current = null;
+		PlayerLoop.Step();
+	}
+
 	// The active object of that name; for a click, one that answers a click first.
 	public static GameObject Find(string name, bool clickable)
 	{
@@ -111,14 +130,19 @@ public static class Player
 		return false;
 	}
 
-	// Every active label's text, then the active buttons' names.
+	// The window, every active label's text and slider, toggle or popup list's value, then the active buttons' names.
 	public static string Screen()
 	{
 		System.Text.StringBuilder s = new System.Text.StringBuilder("scene: " + Application.loadedLevelName + "\n");
+		s.Append("window: ").Append(UnityEngine.Screen.width).Append('x').Append(UnityEngine.Screen.height).Append(UnityEngine.Screen.fullScreen ? " fullscreen\n" : " windowed\n");
 		List<GameObject> all = Active().ToList();
 		foreach (GameObject g in all)
-			foreach (UILabel l in g.GetComponents<UILabel>())
-				if (l.enabled && !string.IsNullOrEmpty(l.text)) s.Append("label ").Append(g.name).Append(": ").Append(l.text.Replace("\n", " / ")).Append('\n');
+			foreach (Component c in g.GetComponents<Component>())
+			{
+				string v = c is UILabel l ? (l.enabled && !string.IsNullOrEmpty(l.text) ? l.text.Replace("\n", " / ") : null)
+					: c is UISlider sl ? sl.value.ToString(CultureInfo.InvariantCulture) : c is UIToggle t ? t.value.ToString() : (c as UIPopupList)?.value;
+				if (v != null) s.Append(c is UILabel ? "label " : "value ").Append(g.name).Append(": ").Append(v).Append('\n');
+			}
 		s.Append("buttons: ").Append(string.Join(" | ", all.Where(IsButton).Select(g => g.name).Distinct())).Append('\n');
 		return s.ToString();
 	}

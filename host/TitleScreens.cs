@@ -32,13 +32,14 @@ public static partial class TitleScene
 	{
 		MainMenuSettings s = Page<MainMenuSettings>("SettingsMenu", m);
 		Transform t = s.transform;
-		s.musicSlider = Kit.Add<UISlider>("MusicSlider", t);
-		s.sfxSlider = Kit.Add<UISlider>("SfxSlider", t);
-		s.voiceSlider = Kit.Add<UISlider>("VoiceSlider", t);
+		EventDelegate Changed(string method) => new EventDelegate { target = s, methodName = method };
+		(s.musicSlider = Kit.Add<UISlider>("MusicSlider", t)).onChange.Add(Changed("musicSliderChanged"));
+		(s.sfxSlider = Kit.Add<UISlider>("SfxSlider", t)).onChange.Add(Changed("sfxSliderChanged"));
+		(s.voiceSlider = Kit.Add<UISlider>("VoiceSlider", t)).onChange.Add(Changed("voiceSliderChanged"));
 		GameObject resolution = Kit.Obj("Resolution", t);
 		resolution.SetActive(false);
-		s.resolutionList = Kit.Add<UIPopupList>("ResolutionList", resolution.transform);
-		s.fullscreenToggle = Kit.Add<UIToggle>("FullscreenToggle", t);
+		(s.resolutionList = Kit.Add<UIPopupList>("ResolutionList", resolution.transform)).onChange.Add(Changed("ResolutionChanged"));
+		(s.fullscreenToggle = Kit.Add<UIToggle>("FullscreenToggle", t)).onChange.Add(Changed("ToggleFullscreen"));
 		s.towerOptionsLabel = Kit.Label("TowerOptionsLabel", t, "towerOptions");
 		s.restorePurchasesButton = Kit.Button("RestorePurchases", t);
 		s.restorePurchasesButton.AddComponent<RestorePurchasesButton>();

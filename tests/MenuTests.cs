@@ -87,6 +87,16 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void SettingsApplyTheWindowAndKeepTheVolumesForTheNextRun()
+	{
+		string prefs = Session.NewPrefs();
+		string first = Session.Play(prefs, "click Settings", "set MusicSlider 0.25", "set FullscreenToggle true", "set ResolutionList 1920x1080", "screen", "click BackHome");
+		Assert.Contains("window: 1920x1080 fullscreen", first);
+		string second = Session.Play(prefs, "click Settings", "screen");
+		Assert.Contains("value MusicSlider: 0.25", second);
+	}
+
+	[Fact]
 	public void TheLastLevelIsReachedAndEachCountReadsItsOwnKeys()
 	{
 		Prefs(MenuPrefabs.Levels.SkipLast(1).Select(l => (l + "Stars", 1)).Append(("FUpgrade_ProteinPunch", 1)).Append(("ProtestorsRunOff", 25)).ToArray());
