@@ -97,6 +97,18 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void PurchasesAndThePickedHeroLastIntoTheNextRun()
+	{
+		string prefs = Session.NewPrefs();
+		Session.Play(prefs, "click PressToStart", "click FarmHeroes", "click MadScientist", "click BackToLevels", "click modesto_ca", "click LevelButton1",
+			"click SelectHeroButton", "click MadScientist", "click Powerups", "click FatBombButton");
+		string[] screens = Session.Play(prefs, "click PressToStart", "click modesto_ca", "click LevelButton1", "screen", "click Powerups", "screen").Split("scene: ");
+		Assert.Contains("label HeroName: madScientist", screens[1]);
+		Assert.Contains("label GoldLabel: 100", screens[2]);
+		Assert.Contains("label Count: x1", screens[2]);
+	}
+
+	[Fact]
 	public void TheLastLevelIsReachedAndEachCountReadsItsOwnKeys()
 	{
 		Prefs(MenuPrefabs.Levels.SkipLast(1).Select(l => (l + "Stars", 1)).Append(("FUpgrade_ProteinPunch", 1)).Append(("ProtestorsRunOff", 25)).ToArray());
