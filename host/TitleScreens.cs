@@ -261,6 +261,8 @@ public static partial class TitleScene
 		MenuTutorials.TutorialStep narrative = Step(MenuTutorials.TutorialType.narrative, "tutUpgradesIntro");
 		narrative.popupPrefab = narrativePopupPrefab;
 		narrative.characterPortrait = global::NarrativePopup.CharacterPortrait.MelendezPointer;
+		MenuTutorials.TutorialStep buyCorn = Step(MenuTutorials.TutorialType.buyTowerUpgrade, "tutBuyUpgrade");
+		buyCorn.upgradeType = U.Corn;
 		MenuTutorials.TutorialStep buyPen = Step(MenuTutorials.TutorialType.purchasePowerUp, "tutBuyPen");
 		buyPen.powerupType = MenuTutorials.PowerupType.Pen;
 		buyPen.goldToAdd = 200;
@@ -271,7 +273,7 @@ public static partial class TitleScene
 		{
 			Tutorial("FarmUpgrades", MenuPrefabs.Levels[0], narrative,
 				Step(MenuTutorials.TutorialType.tapFarmUpgradesOption, "tutTapUpgrades", ui.upgradesButtonLong),
-				Step(MenuTutorials.TutorialType.buyTowerUpgrade, "tutBuyUpgrade"),
+				buyCorn,
 				Step(MenuTutorials.TutorialType.pressBackButton, "tutPressBack", ui.backButton)),
 			Tutorial("PowerUps", MenuPrefabs.Levels[1],
 				Step(MenuTutorials.TutorialType.pressPowerUpsButton, "tutTapPowerups", ui.powerupsButtonLong),
