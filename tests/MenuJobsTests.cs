@@ -1,0 +1,52 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+public class MenuJobsTests
+{
+	static string Prefs(params (string key, int value)[] ints)
+	{
+		Session.DropMemoryPrefs();
+		PlayerPrefs.filePath = Session.NewPrefs();
+		foreach (var (key, value) in ints) PizzaPrefs.SetInt(key, value);
+		PizzaPrefs.SaveToDisk();
+		return PlayerPrefs.filePath;
+	}
+
+	// Starts the game in this process and carries out the commands; for what the output can't show.
+	static void Run(string prefs, params string[] commands)
+	{
+		if (prefs != null) Player.Start(prefs);
+		foreach (string c in commands) Player.Execute(c);
+		Assert.Empty(PlayerLoop.exceptions);
+	}
+
+	[Fact]
+	public void LaunchInitialisesOnceThoughLoadingLandLoadsAgain()
+	{
+		string output = Session.Play(Session.NewPrefs(), "click PressToStart", "click modesto_ca", "click LevelButton1", "click PlayButton", "wait 0.1");
+		Assert.Single(Regex.Matches(output, "FirstAwake"));
+		Assert.Single(Regex.Matches(output, "FirstStart"));
+		Assert.Single(Regex.Matches(output, "onBillerReady:SUCCESS"));
+	}
+
+	[Fact]
+	public void TheMusicPlayerStepsThroughTheTracksBothWays()
+	{
+		string[] screens = Session.Play(Session.NewPrefs(), "click Settings", "click RightArrow", "screen", "click LeftArrow", "click LeftArrow", "screen").Split("scene: ");
+		Assert.Contains("label TrackName: 01_Modesto_Lvl01_demo02", screens[1]);
+		Assert.Contains("label TrackName: 02_Roswell_Lvl01", screens[2]);
+	}
+
+	[Fact]
+	public void TheStatsScreenShowsTheLifetimeFigures()
+	{
+		string screen = Session.Play(Prefs(("EarnedMurderbux", 345), ("CornTowersBuilt", 2), ("FlakTowersBuilt", 3), ("PigsSlaughtered", 4), ("CowsSlaughtered", 5), ("UFOsDestroyed", 6)),
+			"click Stats", "screen");
+		Assert.Contains("label MurderbuxEarned: 345", screen);
+		Assert.Contains("label TowersBuilt: 5", screen);
+		Assert.Contains("label AnimalsSlaughtered: 9", screen);
+		Assert.Contains("label UfosDestroyed: 6", screen);
+	}
+}
