@@ -9,10 +9,12 @@ public static partial class TitleScene
 
 	public static void Build()
 	{
+		// NGUI's UIRoot scales the UI to 2 / height world units, and its camera sees one unit up and down.
 		Transform root = Kit.Obj("UI Root").transform;
+		root.localScale = Vector3.one * (2f / 720f);
 		Camera cam = Kit.Add<Camera>("Camera", root);
 		cam.orthographic = true;
-		cam.orthographicSize = 360f;
+		cam.orthographicSize = 1f;
 		cam.transform.localPosition = new Vector3(0f, 0f, -500f);
 		cam.tag = "MainCamera";
 		cam.gameObject.AddComponent<UICamera>();

@@ -49,4 +49,14 @@ public class MenuJobsTests
 		Assert.Contains("label AnimalsSlaughtered: 9", screen);
 		Assert.Contains("label UfosDestroyed: 6", screen);
 	}
+
+	[Fact]
+	public void TheCreditsScroll()
+	{
+		Run(Prefs(), "click Credits");
+		Transform roll = GameObject.Find("CreditsRoll").transform;
+		float y = roll.localPosition.y;
+		Player.Execute("wait 10");
+		Assert.Equal(y + 360f, roll.localPosition.y, 1f);
+	}
 }
