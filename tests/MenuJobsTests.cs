@@ -40,6 +40,18 @@ public class MenuJobsTests
 	}
 
 	[Fact]
+	public void AStatUnlocksAnAchievementThatIsListedFirstAndReportedToSteam()
+	{
+		Run(Prefs(("Stars", 1), ("ProtestorsRunOff", 25)), "click PressToStart", "click Upgrades", "click Kernelizer");
+		Assert.Contains("label Name: Bouncer", Player.Screen());
+		Assert.Contains("ACH_BOUNCER", Steamworks.SteamInterface.Stats.Stored);
+		Player.Execute("click BackToLevels");
+		Player.Execute("click BackHome");
+		Player.Execute("click GameCenter");
+		Assert.Contains("label Name: Bouncer\nlabel Description: BouncerDesc\nlabel Unlocked: unlocked\nlabel Name: FirstShift", Player.Screen());
+	}
+
+	[Fact]
 	public void TheStatsScreenShowsTheLifetimeFigures()
 	{
 		string screen = Session.Play(Prefs(("EarnedMurderbux", 345), ("CornTowersBuilt", 2), ("FlakTowersBuilt", 3), ("PigsSlaughtered", 4), ("CowsSlaughtered", 5), ("UFOsDestroyed", 6)),
