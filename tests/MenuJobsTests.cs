@@ -71,4 +71,15 @@ public class MenuJobsTests
 		Player.Execute("wait 10");
 		Assert.Equal(y + 360f, roll.localPosition.y, 1f);
 	}
+
+	[Fact]
+	public void PurchasesAnswerUnpaidAndOnlyATestsOwnPurchaseIsGrantedOnRestore()
+	{
+		Run(Prefs(), "click PressToStart", "click GoldNugs", "click NuggetsSmall", "click FarmBundle", "click RestorePurchases", "click ClosePremiumMenu");
+		Assert.Contains("label GoldLabel: 2000", Player.Screen());
+		Unibiller.RecordPurchaseForTest("farmbundle");
+		Run(null, "click GoldNugs", "click RestorePurchases", "click ClosePremiumMenu");
+		Assert.Contains("label GoldLabel: 7000", Player.Screen());
+		Assert.Equal(1, PizzaPrefs.GetInt("MetalDetector", 0));
+	}
 }
