@@ -258,9 +258,14 @@ public static partial class TitleScene
 		});
 		narrativePopupPrefab = narrativePopupPrefab ?? PlayerLoop.Asset(NarrativePopup);
 
-		MenuTutorials.TutorialStep narrative = Step(MenuTutorials.TutorialType.narrative, "tutUpgradesIntro");
-		narrative.popupPrefab = narrativePopupPrefab;
-		narrative.characterPortrait = global::NarrativePopup.CharacterPortrait.MelendezPointer;
+		// The story popup is kept off-screen between its steps and goes with the last, so the tutorial ends on one.
+		MenuTutorials.TutorialStep Narrative(string desc, global::NarrativePopup.CharacterPortrait portrait)
+		{
+			MenuTutorials.TutorialStep n = Step(MenuTutorials.TutorialType.narrative, desc);
+			n.popupPrefab = narrativePopupPrefab;
+			n.characterPortrait = portrait;
+			return n;
+		}
 		MenuTutorials.TutorialStep buyCorn = Step(MenuTutorials.TutorialType.buyTowerUpgrade, "tutBuyUpgrade");
 		buyCorn.upgradeType = U.Corn;
 		MenuTutorials.TutorialStep buyPen = Step(MenuTutorials.TutorialType.purchasePowerUp, "tutBuyPen");
@@ -271,10 +276,11 @@ public static partial class TitleScene
 		powerupsPopup.popupPrefab = heroesPopup.popupPrefab = tutorialPopupPrefab;
 		t.tutorials = new[]
 		{
-			Tutorial("FarmUpgrades", MenuPrefabs.Levels[0], narrative,
+			Tutorial("FarmUpgrades", MenuPrefabs.Levels[0], Narrative("tutUpgradesIntro", global::NarrativePopup.CharacterPortrait.MelendezPointer),
 				Step(MenuTutorials.TutorialType.tapFarmUpgradesOption, "tutTapUpgrades", ui.upgradesButtonLong),
 				buyCorn,
-				Step(MenuTutorials.TutorialType.pressBackButton, "tutPressBack", ui.backButton)),
+				Step(MenuTutorials.TutorialType.pressBackButton, "tutPressBack", ui.backButton),
+				Narrative("tutUpgradesDone", global::NarrativePopup.CharacterPortrait.Congrats)),
 			Tutorial("PowerUps", MenuPrefabs.Levels[1],
 				Step(MenuTutorials.TutorialType.pressPowerUpsButton, "tutTapPowerups", ui.powerupsButtonLong),
 				buyPen, powerupsPopup,

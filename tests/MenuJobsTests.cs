@@ -82,4 +82,16 @@ public class MenuJobsTests
 		Assert.Contains("label GoldLabel: 7000", Player.Screen());
 		Assert.Equal(1, PizzaPrefs.GetInt("MetalDetector", 0));
 	}
+
+	[Fact]
+	public void MenuTutorialsOpenTheGatedButtonsAsTheirPopupsAndStepsComplete()
+	{
+		string[] screens = Session.Play(Prefs(("modesto_ca_01Stars", 1), ("modesto_ca_02Stars", 1), ("Stars", 1)),
+			"click PressToStart", "wait 0.6", "click OKButton", "wait 0.6", "click Powerups", "screen", "click Upgrades", "click Kernelizer", "click BackToLevels",
+			"wait 0.6", "click BackHome", "click CongratsOKButton", "wait 0.6", "click BackHome", "click PressToStart", "click Powerups", "click TempHoldingPenButton",
+			"wait 0.6", "click OKButton", "wait 0.6", "screen").Split("scene: ");
+		Assert.Contains("label HelpLabel: tutTapUpgrades", screens[1]);
+		Assert.DoesNotContain("FatBombButton", screens[1]);
+		Assert.Contains("label HelpLabel: tutPressBack", screens[2]);
+	}
 }
