@@ -1,18 +1,10 @@
-using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
 public class MenuJobsTests
 {
-	static string Prefs(params (string key, int value)[] ints)
-	{
-		Session.DropMemoryPrefs();
-		PlayerPrefs.filePath = Session.NewPrefs();
-		foreach (var (key, value) in ints) PizzaPrefs.SetInt(key, value);
-		PizzaPrefs.SaveToDisk();
-		return PlayerPrefs.filePath;
-	}
+	static string Prefs(params (string, int)[] ints) => MenuTests.Prefs(ints);
 
 	// Starts the game in this process and carries out the commands; for what the output can't show.
 	static void Run(string prefs, params string[] commands)

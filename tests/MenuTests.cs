@@ -5,7 +5,7 @@ using Xunit;
 public class MenuTests
 {
 	// A new prefs file holding these ints.
-	static string Prefs(params (string key, int value)[] ints)
+	internal static string Prefs(params (string key, int value)[] ints)
 	{
 		Session.DropMemoryPrefs();
 		PlayerPrefs.filePath = Session.NewPrefs();
