@@ -19,11 +19,6 @@ namespace DarkTonic.MasterAudio
 			Position = position;
 		}
 
-		public bool IsPlaying
-		{
-			get { return global::MasterAudio.Playing.Contains(this); }
-		}
-
 		public void Stop(bool stopEndDetection = false)
 		{
 			global::MasterAudio.Playing.Remove(this);

@@ -10,11 +10,4 @@ public class MegaMorph : MonoBehaviour
 	{
 		percents[channel] = percent;
 	}
-
-	public float GetPercent(int channel)
-	{
-		float p;
-		percents.TryGetValue(channel, out p);
-		return p;
-	}
 }

@@ -19,7 +19,6 @@ namespace UnityEngine
 		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
 		public Color GetColor(string propertyName) => colors.TryGetValue(propertyName, out Color c) ? c : default;
 		public void SetColor(string propertyName, Color color) => colors[propertyName] = color;
-		public Vector2 GetTextureOffset(string propertyName) => offsets.TryGetValue(propertyName, out Vector2 o) ? o : default;
 		public void SetTextureOffset(string propertyName, Vector2 offset) => offsets[propertyName] = offset;
 	}
 }

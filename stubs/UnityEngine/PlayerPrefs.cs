@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.PlayerPrefs (Unity 4 API): kept in memory, and in the text file at filePath (null = memory
-// only), one "key<TAB>type<TAB>value" line each. The file is read on first use after filePath is set; Save writes it.
+// only), one "key<TAB>int|float<TAB>value" line each. The file is read on first use after filePath is set; Save writes it.
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -26,8 +26,7 @@ namespace UnityEngine
 					{
 						string[] f = line.Split('\t');
 						if (f.Length != 3) continue;
-						prefs[Regex.Unescape(f[0])] = f[1] == "int" ? int.Parse(f[2], CultureInfo.InvariantCulture)
-							: f[1] == "float" ? float.Parse(f[2], CultureInfo.InvariantCulture) : (object)Regex.Unescape(f[2]);
+						prefs[Regex.Unescape(f[0])] = f[1] == "int" ? int.Parse(f[2], CultureInfo.InvariantCulture) : (object)float.Parse(f[2], CultureInfo.InvariantCulture);
 					}
 				return prefs;
 			}
@@ -35,19 +34,15 @@ namespace UnityEngine
 
 		public static int GetInt(string key, int defaultValue = 0) => P.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
 		public static float GetFloat(string key, float defaultValue = 0f) => P.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-		public static string GetString(string key, string defaultValue = "") => P.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
 		public static void SetInt(string key, int value) => P[key] = value;
 		public static void SetFloat(string key, float value) => P[key] = value;
-		public static void SetString(string key, string value) => P[key] = value ?? "";
 		public static bool HasKey(string key) => P.ContainsKey(key);
-		public static void DeleteKey(string key) => P.Remove(key);
-		public static void DeleteAll() => P.Clear();
 
 		public static void Save()
 		{
 			if (path == null) return;
 			File.WriteAllLines(path, P.Select(kv => Esc(kv.Key) + "\t" + (kv.Value is int i ? "int\t" + i.ToString(CultureInfo.InvariantCulture)
-				: kv.Value is float f ? "float\t" + f.ToString("R", CultureInfo.InvariantCulture) : "string\t" + Esc((string)kv.Value))));
+				: "float\t" + ((float)kv.Value).ToString("R", CultureInfo.InvariantCulture))));
 		}
 
 		static string Esc(string s) => s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");

@@ -1,13 +1,11 @@
-// Stand-in for UnityEngine.Random (Unity 4 API): random numbers from a seedable System.Random.
+// Stand-in for UnityEngine.Random (Unity 4 API): random numbers from System.Random.
 using System;
 
 namespace UnityEngine
 {
 	public static class Random
 	{
-		static System.Random rng = new System.Random();
-		static int s;
-		public static int seed { get => s; set { s = value; rng = new System.Random(value); } }
+		static readonly System.Random rng = new System.Random();
 
 		public static float value => rng.Next(0x1000001) / (float)0x1000000;
 		public static float Range(float min, float max) => min + (max - min) * value;

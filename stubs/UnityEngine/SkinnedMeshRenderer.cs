@@ -8,6 +8,5 @@ namespace UnityEngine
 		readonly Dictionary<int, float> weights = new Dictionary<int, float>();
 
 		public void SetBlendShapeWeight(int index, float value) => weights[index] = value;
-		public float GetBlendShapeWeight(int index) => weights.TryGetValue(index, out float w) ? w : 0f;
 	}
 }
