@@ -2,6 +2,7 @@
 // Three pens (chickens, pigs, cows) send their livestock along paths over plains, water, mud and pasture to the
 // slaughterhouse at the centre; two waves of all three kinds.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public static class LevelScene
@@ -40,7 +41,9 @@ public static class LevelScene
 		overlays.overlayElements = new List<OverlayElement>();
 
 		LevelManager lm = Kit.Add<LevelManager>("LevelManager");
-		lm.locationID = levelId;
+		(string id, string[] levels) location = MenuPrefabs.Locations.FirstOrDefault(l => l.levels.Contains(levelId));
+		lm.locationID = location.id ?? levelId;
+		lm.whichShift = location.id != null && location.levels[0] != levelId ? LevelManager.FarmShift.secondShift : LevelManager.FarmShift.firstShift;
 		lm.startingMurderbux = 200;
 		lm.cameraMinimumPosition = gc.minimumPosition;
 		lm.cameraMaximumPosition = gc.maximumPosition;

@@ -231,7 +231,8 @@ public class LevelTests
 		c = Animal<CreepPig>();
 		c.currentSize = 4.5f;
 		Level.Do("wait 0.1");
-		Assert.InRange(c.mainMesh.smr.GetBlendShapeWeight(0), 60f, 85f);
+		// The mutations sit as far up as the blend weight (0 to 100) goes.
+		Assert.InRange(c.mainMesh.topMutation.transform.localPosition.y, 0.6f, 0.85f);
 	}
 
 	[Fact]
