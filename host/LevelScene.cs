@@ -7,13 +7,6 @@ using UnityEngine;
 
 public static class LevelScene
 {
-	// The level's meat goals: 10 and 20 lbs, and 28 lbs with no livestock lost for the third star.
-	public static LevelGoalPair Goals(string levelId) => new LevelGoalPair
-	{
-		levelId = levelId,
-		levelGoals = new LevelGoals { requiredMeatLbs1 = 10, requiredMeatLbs2 = 20, requiredMeatLbs3 = 28, thirdStarRequirementType = ThirdStarReq.LoseXOrLessLivestock },
-	};
-
 	public static void Build(string levelId)
 	{
 		LevelPrefabs.Make();

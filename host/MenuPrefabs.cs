@@ -25,8 +25,8 @@ public static class MenuPrefabs
 		return Kit.Obj("MasterAudio", null, typeof(MasterAudio));
 	}
 
-	static LevelGoals Goals(int lbs1, int lbs2, T third, int value) =>
-		new LevelGoals { requiredMeatLbs1 = lbs1, requiredMeatLbs2 = lbs2, thirdStarRequirementType = third, thirdStarRequirementValue = value };
+	static LevelGoals Goals(int lbs1, int lbs2, T third, int value, int lbs3 = -1) =>
+		new LevelGoals { requiredMeatLbs1 = lbs1, requiredMeatLbs2 = lbs2, requiredMeatLbs3 = lbs3, thirdStarRequirementType = third, thirdStarRequirementValue = value };
 
 	static AchievementManager.Achievement Ach(string name, A type, float x, params string[] levels) =>
 		new AchievementManager.Achievement { name = name, GameCenterId = "ACH_" + name.ToUpperInvariant(), myType = type, x = x, levels = levels };
@@ -36,7 +36,7 @@ public static class MenuPrefabs
 		GameObject g = Kit.Obj("PersistentData");
 		LevelGoals[] goals =
 		{
-			Goals(150, 300, T.LoseXOrLessLivestock, 5), Goals(250, 450, T.UseXOrLessTowers, 8),
+			Goals(10, 20, T.LoseXOrLessLivestock, 0, 28), Goals(250, 450, T.UseXOrLessTowers, 8),
 			Goals(300, 550, T.EndTheLevelWithXOrMoreBux, 500), Goals(350, 650, T.SellXOrLessTowers, 2),
 			Goals(400, 750, T.UpgradeXOrMoreTowers, 6), Goals(450, 850, T.RelocateXOrLessTowers, 1),
 			Goals(500, 950, T.UseXOrLessHiredHands, 2), Goals(550, 1050, T.LoseXOrLessLivestock, 3),
@@ -44,7 +44,6 @@ public static class MenuPrefabs
 		};
 		PersistentData data = g.AddComponent<PersistentData>();
 		data.levels = Levels.Select((id, i) => new LevelGoalPair { levelId = id, levelGoals = goals[i] }).ToList();
-		data.levels.Add(LevelScene.Goals("Level_01"));
 		data.chanceBabyChicken = new[] { 0.25f, 0.5f, 0.75f, 1f };
 		data.chanceBabyCow = new[] { 0.15f, 0.3f, 0.6f, 1f };
 		data.chanceBabyPig = new[] { 0.2f, 0.4f, 0.7f, 1f };

@@ -81,6 +81,8 @@ public class MeatBlob : PooledObject {
 		if ( Time.time - startTime > stayTime ) {
 			rb.useGravity = false;
 			boxCollider.enabled = false;
+			pickUpCollider.enabled = false;
+			physicsOn = rb.detectCollisions = true;
 			inPlay = false;
 			
 			// The rot cloud is spawned at ground level, unparented, and ticked by the pool
@@ -116,6 +118,8 @@ public class MeatBlob : PooledObject {
 		
 		rb.useGravity = false;
 		boxCollider.enabled = false;
+		pickUpCollider.enabled = false;
+		physicsOn = rb.detectCollisions = true;
 		inPlay = false;
 		
 		JalvazoAudio.PlayAndForget( "MeatletCollect", transform.position );

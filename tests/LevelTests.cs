@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Plays Level_01 in this process, as `GAME_SCENE=Level_01 dotnet run --project host` does, so a test can also hold keys and
+// Plays modesto_ca_01 in this process, as `GAME_SCENE=modesto_ca_01 dotnet run --project host` does, so a test can also hold keys and
 // look at the scene.
 public static class Level
 {
@@ -15,7 +15,7 @@ public static class Level
 		foreach ((string key, int value) in prefs) PizzaPrefs.SetInt(key, value);
 		PizzaPrefs.SaveToDisk();
 		Session.DropMemoryPrefs();
-		Environment.SetEnvironmentVariable("GAME_SCENE", "Level_01");
+		Environment.SetEnvironmentVariable("GAME_SCENE", "modesto_ca_01");
 		Player.Start(PlayerPrefs.filePath);
 		Environment.SetEnvironmentVariable("GAME_SCENE", null);
 		PersistentData.data.chanceBabyChicken = PersistentData.data.chanceBabyPig = PersistentData.data.chanceBabyCow = new[] { births };
@@ -92,10 +92,10 @@ public class LevelTests
 		Assert.Contains("LivestockLost: 0\n", s);
 		// 28 lbs with none lost is three stars, worth 30 gold the first time, plus 260 murderbux / 100; doubled, and doubled again.
 		Assert.Contains("GoldEarned: 128\n", s);
-		Assert.Equal((3, 3, 128), (LevelList.getStars("Level_01"), PlayerValues.getStars(), PlayerValues.getGold()));
+		Assert.Equal((3, 3, 128), (LevelList.getStars("modesto_ca_01"), PlayerValues.getStars(), PlayerValues.getGold()));
 		Assert.Equal(new[] { "ReplayButton", "NextButton", "ExitToMenu" }, Level.Game.uiManager.gameOverButtons.Where(b => b.activeInHierarchy).Select(b => b.name));
 		Assert.Contains("scene: TitleScreen_01", Level.Do("click NextButton", "wait 0.1"));
-		Assert.Equal("Level_01", LoadScreen.levelToFocusOn);
+		Assert.Equal("modesto_ca_02", LoadScreen.levelToFocusOn);
 	}
 
 	[Fact]
@@ -117,7 +117,7 @@ public class LevelTests
 		Assert.Contains("WaveText: Place your towers...", s);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Contains("scene: TitleScreen_01", Level.Do("click PauseButton", "click ExitToMenu", "wait 0.1"));
-		Assert.Equal("Level_01", LoadScreen.levelToFocusOn);
+		Assert.Equal("modesto_ca_01", LoadScreen.levelToFocusOn);
 	}
 
 	// Whether the overlay is where the game camera sees point, on the UI camera.
