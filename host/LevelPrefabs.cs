@@ -20,7 +20,7 @@ public static class LevelPrefabs
 	public static GameObject LivestockPenTrigger()
 	{
 		GameObject g = Kit.Obj("LivestockPenTrigger", null, typeof(LivestockPen));
-		Kit.Box(g, new Vector3(4f, 2f, 4f), Vector3.up, true).enabled = false;
+		Kit.Box(g, new Vector3(4f, 2f, 4f), Vector3.zero, true).enabled = false;
 		g.AddComponent<Rigidbody>().isKinematic = true;
 		return g;
 	}
