@@ -80,10 +80,10 @@ public static class Player
 	static void Key(string rest)
 	{
 		string[] p = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-		KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), p[0], true);
-		Input.SetKey(key, true);
+		KeyCode[] keys = p[0].Split('+').Select(k => (KeyCode)Enum.Parse(typeof(KeyCode), k, true)).ToArray();
+		foreach (KeyCode k in keys) Input.SetKey(k, true);
 		Frames(p.Length > 1 ? Seconds(p[1]) : PlayerLoop.step);
-		Input.SetKey(key, false);
+		foreach (KeyCode k in keys) Input.SetKey(k, false);
 		PlayerLoop.Step();
 	}
 
@@ -135,6 +135,8 @@ public static class Player
 	{
 		System.Text.StringBuilder s = new System.Text.StringBuilder("scene: " + Application.loadedLevelName + "\n");
 		s.Append("window: ").Append(UnityEngine.Screen.width).Append('x').Append(UnityEngine.Screen.height).Append(UnityEngine.Screen.fullScreen ? " fullscreen\n" : " windowed\n");
+		Transform cam = ((GameCamera)UnityEngine.Object.FindObjectOfType(typeof(GameCamera)))?.transform;
+		if (cam != null) s.Append("camera: ").Append(cam.position).Append(" angles ").Append(cam.eulerAngles).Append('\n');
 		List<GameObject> all = Active().ToList();
 		foreach (GameObject g in all)
 			foreach (Component c in g.GetComponents<Component>())

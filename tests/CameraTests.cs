@@ -1,0 +1,26 @@
+using UnityEngine;
+using Xunit;
+
+public class CameraTests
+{
+	[Fact]
+	public void L17_WasdPansWithinTheBoundsQeOrbitsRTogglesOverheadAndCtrlWsZooms()
+	{
+		Level.Start();
+		GameCamera cam = Camera.main.GetComponent<GameCamera>();
+		Transform pivot = cam.pivot;
+		Level.Do("key D 0.5");
+		Assert.Equal(17.5f, pivot.position.x, 1);
+		Level.Do("key D 5", "key W 5", "key Q 0.5");
+		Assert.Equal((50f, 50f, 270), (pivot.position.x, pivot.position.z, Mathf.RoundToInt(pivot.eulerAngles.y)));
+		Level.Do("key LeftControl+W");
+		Assert.Equal(8f, cam.notFov);
+		Level.Do("key LeftControl+S 0.2");
+		Assert.Equal(-43.75f, cam.notFov);
+		// Overhead eases to 30 degrees' pitch facing north, and Q/E can't turn it; R again eases back.
+		Level.Do("key R", "key Q 0.5", "wait 0.5");
+		Assert.Equal((30, 0), (Mathf.RoundToInt(pivot.eulerAngles.x), Mathf.RoundToInt(pivot.eulerAngles.y) % 360));
+		Level.Do("key R", "wait 1.5");
+		Assert.Equal((0, 270), (Mathf.RoundToInt(pivot.eulerAngles.x), Mathf.RoundToInt(pivot.eulerAngles.y)));
+	}
+}
