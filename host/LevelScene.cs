@@ -77,6 +77,7 @@ public static class LevelScene
 		gm.particlePlayer = Kit.Add<ParticlePlayer>("ParticlePlayer");
 		gm.particlePlayer.particles = LevelPrefabs.Particles();
 		Kit.Add<PoolManager>("PoolManager").pools = LevelPrefabs.Pools();
+		LevelTutorialSteps.Build(levelId, uiRoot.transform, ui, map);
 	}
 
 	// One wave: two chickens, a pig and a cow, each from its own pen.

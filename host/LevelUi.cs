@@ -62,7 +62,6 @@ public static class LevelUi
 			(ui.buxSpriteDupeys[i] = Kit.Add<FakeMeatMoney>("BuxDupe", hud)).gameObject.SetActive(false);
 		}
 		ui.tutorialPanel = Kit.Obj("TutorialPanel", t);
-		ui.tutorialPanel.SetActive(false);
 
 		Transform pause = (ui.pauseObject = Kit.Obj("Pause", t)).transform;
 		Transform buttons = (ui.pauseButtonGroup = Kit.Obj("PauseButtons", pause)).transform;

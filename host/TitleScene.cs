@@ -168,7 +168,7 @@ public static partial class TitleScene
 		return ls;
 	}
 
-	static void Popup(Transform m)
+	public static void Popup(Transform m)
 	{
 		MainMenuPopup p = Kit.Add<MainMenuPopup>("Popup", m);
 		Transform s = (p.popupStuff = Kit.Obj("PopupStuff", p.transform)).transform;

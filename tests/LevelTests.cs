@@ -7,12 +7,13 @@ using Xunit;
 // look at the scene.
 public static class Level
 {
-	// Starts the level on a new prefs file holding these ints, and runs a frame; returns what `screen` prints.
+	// Starts the level on a new prefs file holding these ints (its tutorial skipped, unless they say otherwise), and runs a frame;
+	// returns what `screen` prints.
 	public static string Start(params (string key, int value)[] prefs)
 	{
 		Session.DropMemoryPrefs();
 		PlayerPrefs.filePath = Session.NewPrefs();
-		foreach ((string key, int value) in prefs) PizzaPrefs.SetInt(key, value);
+		foreach ((string key, int value) in prefs.Prepend(("modesto_ca_01Skip", 1))) PizzaPrefs.SetInt(key, value);
 		PizzaPrefs.SaveToDisk();
 		Session.DropMemoryPrefs();
 		Environment.SetEnvironmentVariable("GAME_SCENE", "modesto_ca_01");

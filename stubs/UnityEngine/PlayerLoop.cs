@@ -56,13 +56,18 @@ namespace UnityEngine
 			routines.RemoveAll(r => r.done);
 			Physics.Simulate();
 			foreach (Component c in live.ToArray()) if (c.on && c.started) Send(c, "LateUpdate");
+			Bury();
+			if (pendingLevel != null) LoadLevel(pendingLevel);
+		}
+
+		static void Bury()
+		{
 			while (doomed.Count > 0)
 			{
 				Object[] d = doomed.ToArray();
 				doomed.Clear();
 				foreach (Object o in d) Kill(o);
 			}
-			if (pendingLevel != null) LoadLevel(pendingLevel);
 		}
 
 		// Runs build with Awake/OnEnable held back, then sends them to every active scene object, as a scene load does.
@@ -90,6 +95,7 @@ namespace UnityEngine
 			foreach (GameObject g in objects.ToArray()) if (g.transform.p is null && !g.asset && !g.keep) Kill(g);
 			Application.loadedLevelName = name;
 			Build(() => sceneLoader?.Invoke(name));
+			Bury(); // What the scene's Awakes destroy is gone before its first frame, so it never starts.
 			if (pendingLoad != null) pendingLoad.isDone = true;
 			pendingLoad = null;
 		}
