@@ -484,7 +484,7 @@ public class FatCatCEO : MonoBehaviour {
                             if (meat1 == meat2) {
                                 return FunkyEx.XZDist(transform.position, c1.transform.position).CompareTo(FunkyEx.XZDist(transform.position, c2.transform.position));
                             } else {
-                                return meat2.CompareTo(meat1);
+                                return meat1.CompareTo(meat2);
                             }
                         });
                         break;
@@ -503,7 +503,7 @@ public class FatCatCEO : MonoBehaviour {
                                 if (meat1 == meat2) {
                                     return FunkyEx.XZDist(transform.position, c1.transform.position).CompareTo(FunkyEx.XZDist(transform.position, c2.transform.position));
                                 } else {
-                                    return meat2.CompareTo(meat1);
+                                    return meat1.CompareTo(meat2);
                                 }
                             }
                         });
@@ -524,7 +524,7 @@ public class FatCatCEO : MonoBehaviour {
                                 if (meat1 == meat2) {
                                     return FunkyEx.XZDist(transform.position, c1.transform.position).CompareTo(FunkyEx.XZDist(transform.position, c2.transform.position));
                                 } else {
-                                    return meat2.CompareTo(meat1);
+                                    return meat1.CompareTo(meat2);
                                 }
                             }
                         });
@@ -545,7 +545,7 @@ public class FatCatCEO : MonoBehaviour {
                                 if (meat1 == meat2) {
                                     return FunkyEx.XZDist(transform.position, c1.transform.position).CompareTo(FunkyEx.XZDist(transform.position, c2.transform.position));
                                 } else {
-                                    return meat2.CompareTo(meat1);
+                                    return meat1.CompareTo(meat2);
                                 }
                             }
                         });
@@ -559,7 +559,7 @@ public class FatCatCEO : MonoBehaviour {
                             if (meat1 == meat2) {
                                 return FunkyEx.XZDist(transform.position, c1.transform.position).CompareTo(FunkyEx.XZDist(transform.position, c2.transform.position));
                             } else {
-                                return meat1.CompareTo(meat2);
+                                return meat2.CompareTo(meat1);
                             }
                         });
                         break;
@@ -578,7 +578,7 @@ public class FatCatCEO : MonoBehaviour {
                                 if (meat1 == meat2) {
                                     return FunkyEx.XZDist(transform.position, c1.transform.position).CompareTo(FunkyEx.XZDist(transform.position, c2.transform.position));
                                 } else {
-                                    return meat1.CompareTo(meat2);
+                                    return meat2.CompareTo(meat1);
                                 }
                             }
                         });
@@ -599,7 +599,7 @@ public class FatCatCEO : MonoBehaviour {
                                 if (meat1 == meat2) {
                                     return FunkyEx.XZDist(transform.position, c1.transform.position).CompareTo(FunkyEx.XZDist(transform.position, c2.transform.position));
                                 } else {
-                                    return meat1.CompareTo(meat2);
+                                    return meat2.CompareTo(meat1);
                                 }
                             }
                         });
@@ -620,7 +620,7 @@ public class FatCatCEO : MonoBehaviour {
                                 if (meat1 == meat2) {
                                     return FunkyEx.XZDist(transform.position, c1.transform.position).CompareTo(FunkyEx.XZDist(transform.position, c2.transform.position));
                                 } else {
-                                    return meat1.CompareTo(meat2);
+                                    return meat2.CompareTo(meat1);
                                 }
                             }
                         });

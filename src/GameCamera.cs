@@ -681,9 +681,9 @@ public class GameCamera : MonoBehaviour
                 LevelTutorials.moveTutorialDown(LevelTutorials.TutorialType.rotateCamera);
             }
         }
-            // The net result is orbit.x = delta.y * mod and orbit.y = -delta.x * mod. Both axes
-            // use rotYSpeedModifier.
-            orbitSpeed.x = -dragInfo.delta.y * rotYSpeedModifier;
+            // The net result is orbit.x = delta.y * rotXSpeedModifier and orbit.y = -delta.x *
+            // rotYSpeedModifier.
+            orbitSpeed.x = -dragInfo.delta.y * rotXSpeedModifier;
             orbitSpeed.y = dragInfo.delta.x * rotYSpeedModifier;
             orbitSpeed.x *= -1;
             orbitSpeed.y *= -1;
@@ -819,7 +819,7 @@ public class GameCamera : MonoBehaviour
         notFov -= FunkyTimer.funkyTime * zoomSpeed * 2.25f;
         
         float wv = Input.GetAxis("Vertical");
-        if (Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl) && wv != 0)
+        if ((Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl)) && wv != 0)
         {
             notFov += wv * 8.0f;
         }

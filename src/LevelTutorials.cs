@@ -342,11 +342,9 @@ public class LevelTutorials : MonoBehaviour
             if (cameraIgnoresBounds)
             {
                 // Only a next step that starts straight after this one (previousTutorialFinished)
-                // and also ignores bounds keeps the camera unbounded. The check against Length - 1
-                // means the final array entry is never looked at, so if the next step is the last
-                // one, bounds are restored anyway. The early return also skips the arrow hiding
-                // below.
-                if (LevelTutorials.instance.activeTutorialIndex + 1 < LevelTutorials.instance.tutorials.Length - 1
+                // and also ignores bounds keeps the camera unbounded. The early return also skips
+                // the arrow hiding below.
+                if (LevelTutorials.instance.activeTutorialIndex + 1 < LevelTutorials.instance.tutorials.Length
                     && LevelTutorials.instance.tutorials[LevelTutorials.instance.activeTutorialIndex + 1].cameraIgnoresBounds
                     && LevelTutorials.instance.tutorials[LevelTutorials.instance.activeTutorialIndex+1].startTrigger == LevelTutorials.TutorialTriggers.previousTutorialFinished)
                 {
