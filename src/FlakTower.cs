@@ -97,11 +97,12 @@ public class FlakTower : Tower {
 				// Closer than 0.3 units counts as a hit.
 				if ( Vector3.Distance( activeProjectiles[p].projectile.transform.position, activeProjectiles[p].flakTarget.transform.position ) < 0.3f ) {
 					// when projectiles hit the destination, play the relevant effect and damage the target
-					if ( !activeProjectiles[p].flakTarget.Damage( CurrSettings.damagePerShot ) && CurrSettings.projectileImpactEffect != string.Empty ) {
+					bool downed = activeProjectiles[p].flakTarget.Damage( CurrSettings.damagePerShot );
+					if ( !downed && CurrSettings.projectileImpactEffect != string.Empty ) {
 						GameManager.instance.particlePlayer.playParticleEffect( CurrSettings.projectileImpactEffect, activeProjectiles[p].flakTarget.transform, 0 );
 					}
 					
-					if ( !activeProjectiles[p].flakTarget.Damage( CurrSettings.damagePerShot ) && CurrSettings.projectileImpactSound != string.Empty ) {
+					if ( !downed && CurrSettings.projectileImpactSound != string.Empty ) {
 						JalvazoAudio.PlayAndForget( CurrSettings.projectileImpactSound, activeProjectiles[p].flakTarget.transform );
 					}
 					

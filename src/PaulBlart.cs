@@ -15,8 +15,6 @@ public class PaulBlart : HiredHand
 	public float chaseRange = 6;
 	public Protester chasingGuy;
 
-	public int level = 1;
-
 	public string shootSound;
 	public float shootingRange = 5;
 	public float shotInterval = 0.5f;

@@ -235,9 +235,9 @@ public class Protester : MonoBehaviour
 				}
 				else
 				{
-					// Ascending money value, so when protester counts tie the cheaper tower still
-					// comes first.
-					return t1.monetaryValue.CompareTo(t2.monetaryValue);
+					// Descending money value, so when protester counts tie the dearer tower comes
+					// first.
+					return t2.monetaryValue.CompareTo(t1.monetaryValue);
 				}
 		
 			case ProtesterSpawnPoint.ProtesterSpawnType.LowestValueUnprotestedTower:

@@ -75,6 +75,8 @@ public class ProtesterDrone : FlakTarget
 			}
 		}
 		
+		// Kept current before each move, so a crash heads on from where the drone last was.
+		lastPosition = transform.position;
 		
 		if(state == DroneState.Spawning)
 		{
@@ -164,9 +166,6 @@ public class ProtesterDrone : FlakTarget
 		}
 		else if(state == DroneState.ReturningToPortal)
 		{
-			// Keeps lastPosition current while flying home. Damage in this state never starts a
-			// crash, so the value goes unused here.
-			lastPosition = transform.position;
 			transform.position = Vector3.MoveTowards(transform.position, mySpawnPoint.transform.position, Time.deltaTime * standardSpeed);
 			
 			if(Vector3.Distance(transform.position, mySpawnPoint.transform.position) < 1.0f)
@@ -249,8 +248,9 @@ public class ProtesterDrone : FlakTarget
 		hackingParticle.SetActive(false);
 	}
 
-	void OnDestroy()
+	protected override void OnDestroy()
 	{
+		base.OnDestroy();
 		MasterAudio.StopAllSoundsOfTransform(transform);
 	}
 }

@@ -181,7 +181,7 @@ public class ProtesterSpawnPoint : MonoBehaviour
 				}
 				else
 				{
-					return t1.monetaryValue.CompareTo(t2.monetaryValue);
+					return t2.monetaryValue.CompareTo(t1.monetaryValue);
 				}
 		
 			case ProtesterSpawnPoint.ProtesterSpawnType.LowestValueUnprotestedTower:

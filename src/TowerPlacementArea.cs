@@ -179,7 +179,7 @@ public class TowerPlacementArea : MouseoverPiece {
 			else if(myTower is FlakTower) StatTracker.upgradeFlakTower();
 			else StatTracker.upgradeGenetoTower();
 			
-			myTower.monetaryValue = myTower.UpgradeSettings.buildCost;
+			myTower.monetaryValue = myTower.CurrSettings.buildCost;
 			myTower.SetVisualMode(myTower.currentLevel);
 			// Only upgrades up to level 3 are counted in the game statistic.
 			if(myTower.currentLevel <= 3) GameManager.instance.towersUpgraded += 1;

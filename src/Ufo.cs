@@ -282,6 +282,9 @@ FindAlternateTarget
 		if (myCow == null) { //No available cows, go back
 			state = UfoState.ReturningToPortal;
 		}
+		else {
+			myCow.targetedBy = this;
+		}
 	}
 
 /// <summary>
