@@ -81,6 +81,7 @@ public static class LevelScene
 		gm.particlePlayer = Kit.Add<ParticlePlayer>("ParticlePlayer");
 		gm.particlePlayer.particles = LevelPrefabs.Particles();
 		Kit.Add<PoolManager>("PoolManager").pools = LevelPrefabs.Pools();
+		LevelTowers.Build(gm, map);
 	}
 
 	// One wave: two chickens, a pig and a cow, each from its own pen.

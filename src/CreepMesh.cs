@@ -256,15 +256,15 @@ public class CreepMesh : MouseoverPiece {
 		// be assigned for each count used. Nothing here switches them off.
 		if (mutCount > 0) {
 		//1+ mutations
-			topMutation.smr.enabled = true;
+			topMutation.renderer.enabled = true;
 		}
 		if (mutCount > 1) {
 		//2+ mutations
-			rightMutation.smr.enabled = true;
+			rightMutation.renderer.enabled = true;
 		}
 		if (mutCount > 2) {
 		//3+ mutations
-			leftMutation.smr.enabled = true;
+			leftMutation.renderer.enabled = true;
 		}
 		// Brings the newly shown mutations to the current weight at once instead of waiting for
 		// the next tween.

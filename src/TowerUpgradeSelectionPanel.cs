@@ -1,8 +1,9 @@
+using System;
 using UnityEngine;
 
 /// <summary>
 /// Slide-out panel for the selected tower, after TowerSelectionPanel. Only one panel is open at a
-/// time; its upgrade buttons come with the towers' actions.
+/// time. Its buttons upgrade, sell or relocate the tower, and buy or upgrade its guard and prodder.
 /// </summary>
 public class TowerUpgradeSelectionPanel : MonoBehaviour
 {
@@ -11,6 +12,11 @@ public class TowerUpgradeSelectionPanel : MonoBehaviour
 	public static Tower selectedTower;
 
 	public static TowerUpgradeSelectionPanel instance = null;
+
+	// In this order: UpgradeButton, SellButton, RelocateButton, SecurityButton, ProdderButton.
+	public UISprite[] buttons;
+
+	public UILabel[] texts;
 
 	private void Awake()
 	{
@@ -31,10 +37,80 @@ public class TowerUpgradeSelectionPanel : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Nothing to refresh until the panel has its upgrade buttons.
+	/// A press on a button whose sprite is "_Inactive" (maxed, unaffordable or held by the
+	/// tutorial) does nothing.
+	/// </summary>
+	public void ButtonPressed(string buttonId)
+	{
+		if (!isExtended || selectedTower == null)
+		{
+			return;
+		}
+		if (Array.Find(buttons, b => b.name == buttonId).spriteName.EndsWith("_Inactive"))
+		{
+			JalvazoAudio.PlayAndForget("HUDNull");
+			return;
+		}
+		Tower tower = selectedTower;
+		deselect();
+		JalvazoAudio.PlayAndForget("HUDConfirm");
+		switch (buttonId)
+		{
+		case "UpgradeButton":
+			tower.myBase.UpgradeTower();
+			LevelTutorials.completeTutorial(LevelTutorials.TutorialType.upgradeSelectedTower);
+			break;
+		case "SellButton":
+			tower.myBase.startRemoving();
+			LevelTutorials.completeTutorial(LevelTutorials.TutorialType.sellTower);
+			break;
+		case "RelocateButton":
+			tower.myBase.MoveCurrentTower();
+			LevelTutorials.completeTutorial(LevelTutorials.TutorialType.selectRelocateOption);
+			break;
+		case "SecurityButton":
+			tower.BuyPaulBlart();
+			LevelTutorials.completeTutorial(LevelTutorials.TutorialType.purchaseSecurity);
+			break;
+		case "ProdderButton":
+			tower.BuyProdder();
+			LevelTutorials.completeTutorial(LevelTutorials.TutorialType.purchaseProdder);
+			break;
+		}
+	}
+
+	/// <summary>
+	/// Sets each button's price (or "max") and sprite from the selected tower, money and unlocks,
+	/// with the limits of TowerRadialMenu.Show.
 	/// </summary>
 	public void updateButtonSprites()
 	{
+		if (!isExtended || selectedTower == null)
+		{
+			return;
+		}
+		Tower t = selectedTower;
+		PersistentData d = PersistentData.data;
+		LevelManager lm = GameManager.instance.levelManager;
+		int guard = t.myPaulBlart != null ? t.myPaulBlart.level : 0;
+		int prod = t.prodder != null ? t.prodder.level : 0;
+		bool up = t.currentLevel == 1 || t.CanBuildLevel3();
+		bool moreGuard = guard < d.paulBlartUpgradeCost.Length && (guard != 2 || d.MallCopSegway);
+		bool moreProd = prod < 3 && (prod != 2 || d.MegaProd);
+		SetButton(0, true, up, up ? t.UpgradeSettings.buildCost : 0, LevelTutorials.canUpgradeTower());
+		SetButton(1, true, true, -t.CashMoneyValU, LevelTutorials.canSellTower());
+		SetButton(2, lm.allowRelocate, true, d.RelocationCost, LevelTutorials.canChooseRelocateOption());
+		SetButton(3, lm.allowSecurity, moreGuard, moreGuard ? d.SecurityCost(guard) : 0, LevelTutorials.canPurchaseSecurity());
+		SetButton(4, lm.allowProdder, moreProd, moreProd ? d.ProdderCost(prod) : 0, LevelTutorials.canPurchaseProdder());
+	}
+
+	// A negative cost is a refund, shown as +$.
+	private void SetButton(int i, bool shown, bool more, int cost, bool allowed)
+	{
+		buttons[i].gameObject.SetActive(shown);
+		texts[i].text = !more ? Language.Get("max", "General Strings") : cost < 0 ? "+$" + -cost : "$" + cost;
+		bool active = more && allowed && cost <= GameManager.instance.murderbux;
+		buttons[i].spriteName = buttons[i].name + (active ? "" : "_Inactive");
 	}
 
 	private void Update()

@@ -1,0 +1,45 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class TowerTests
+{
+	static Creep Cow => Level.Game.creepsInPlay.First(c => c is CreepCow);
+
+	static float Need(DamageTypes type) => type == DamageTypes.Geneto ? Cow.extraLimbs : Cow.GetDamagePercentage(type);
+
+	[Theory]
+	[InlineData("CornButton", DamageTypes.Food, 170)]
+	[InlineData("WaterButton", DamageTypes.Drink, 160)]
+	[InlineData("HormoneButton", DamageTypes.GrowthHormones, 160)]
+	[InlineData("AntibioButton", DamageTypes.Antibiotics, 150)]
+	[InlineData("GenetoButton", DamageTypes.Geneto, 140)]
+	public void L4_ATappedPadBuildsTheTowerPickedForItsCostAndTheTowerActsOnTheCowInRange(string button, DamageTypes type, int left)
+	{
+		Level.Start();
+		Assert.Contains("MurderbuxText: $" + left + "\n", Level.Do("tap CowPad", "click " + button, "wait 2.5", "click StartWaveButton", "wait 5"));
+		// The cow walks into range: without the tower each of these would fall or stay.
+		float before = Need(type);
+		Level.Do("wait 2");
+		Assert.True(Need(type) > before, type + " " + before + " -> " + Need(type));
+	}
+
+	[Fact]
+	public void L5_ATappedTowerIsUpgradedRelocatedAndSoldThroughItsPanel()
+	{
+		Level.Start();
+		string s = Level.Do("tap CowPad", "click CornButton", "wait 2.5", "tap CowPad");
+		Assert.Contains("UpgradeText: $60\n", s);
+		Assert.Contains("SellText: +$30\n", s);
+		s = Level.Do("click UpgradeButton", "wait 2.5", "tap CowPad");
+		Assert.Contains("MurderbuxText: $110\n", s);
+		Assert.Contains("UpgradeText: max\n", s);
+		Tower corn = Level.Game.towerPlacements[2].myTower;
+		Assert.Equal(2, corn.currentLevel);
+		Level.Do("click RelocateButton", "tap PigPad", "wait 4");
+		Assert.Equal(corn, Level.Game.towerPlacements[1].myTower);
+		// Before the first wave a sale gives back all that was paid.
+		Assert.Contains("MurderbuxText: $200\n", Level.Do("tap PigPad", "click SellButton", "wait 1.5"));
+		Assert.True(corn == null && Level.Game.towerPlacements.All(p => p.towerState == TowerState.Empty));
+	}
+}
