@@ -1,5 +1,6 @@
-// A level's towers and their hired hands: the six tower prefabs and their projectiles in the pool, the prodder and
-// the guard, the tower upgrade panel's buttons, and the pads named by the path they watch (ChickenPad, PigPad, CowPad).
+// A level's towers and hired hands: the six tower prefabs and their projectiles in the pool, the prodder and the guard,
+// the tower upgrade panel's buttons, the pads named by the path they watch (ChickenPad, PigPad, CowPad), and the meat
+// truck parked by the slaughterhouse.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -21,6 +22,16 @@ public static class LevelTowers
 		pool.pools = pool.pools.Concat(shots.Select(s => new PoolManager.PoolEntry { prefab = s, count = 4 })).ToArray();
 		TowerPlacementArea[] pads = map.GetComponentsInChildren<TowerPlacementArea>();
 		for (int i = 0; i < pads.Length; i++) pads[i].name = new[] { "ChickenPad", "PigPad", "CowPad" }[i];
+
+		// The truck finds the slaughterhouse itself at Start, so the slaughterhouse does not hide it before then.
+		Slaughterhouse house = gm.levelManager.slaughterhouse;
+		GameObject truck = Kit.At("MeatTruck", map, house.murdermobileGoto.position);
+		truck.AddComponent<NavMeshAgent>();
+		Meatmobile m = truck.AddComponent<Meatmobile>();
+		m.idleSpot = house.murdermobileGoto;
+		m.vehicleModels = new[] { Kit.Obj("TruckLv1", truck.transform), Kit.Obj("TruckLv2", truck.transform), Kit.Obj("TruckLv3", truck.transform) };
+		Kit.Box(truck, new Vector3(2f, 2f, 3f), Vector3.up, true);
+		truck.AddComponent<Rigidbody>().isKinematic = true;
 
 		TowerUpgradeSelectionPanel panel = gm.uiManager.GetComponentInChildren<TowerUpgradeSelectionPanel>();
 		string[] names = { "UpgradeButton", "SellButton", "RelocateButton", "SecurityButton", "ProdderButton" };

@@ -5,6 +5,7 @@ using Xunit;
 public class TowerTests
 {
 	static Creep Cow => Level.Game.creepsInPlay.First(c => c is CreepCow);
+	static Creep Pig => Level.Game.creepsInPlay.First(c => c is CreepPig);
 
 	static float Need(DamageTypes type) => type == DamageTypes.Geneto ? Cow.extraLimbs : Cow.GetDamagePercentage(type);
 
@@ -41,5 +42,23 @@ public class TowerTests
 		// Before the first wave a sale gives back all that was paid.
 		Assert.Contains("MurderbuxText: $200\n", Level.Do("tap PigPad", "click SellButton", "wait 1.5"));
 		Assert.True(corn == null && Level.Game.towerPlacements.All(p => p.towerState == TowerState.Empty));
+	}
+
+	[Fact]
+	public void L7_TheBoughtTruckBringsInTheMeatBlobsAndTheDraggersTheCorpse()
+	{
+		Level.Start();
+		string s = Level.Do("tap SlaughterhouseBuilding", "click Meatmobile", "tap SlaughterhouseBuilding", "click Draggers", "tap SlaughterhouseBuilding");
+		Assert.Contains("MurderbuxText: $0\n", s);
+		Assert.Contains("MeatmobileText: upgrade / $200\n", s);
+		Assert.Contains("DraggersText: upgrade / $200\n", s);
+		Level.Do("click StartWaveButton", "wait 13");
+		Creep pig = Pig;
+		Cow.ApplyDamage(500f, DamageTypes.Regular);
+		pig.ApplyDamage(100f, DamageTypes.Regular);
+		// The chickens are sold for 4 lbs; the pig's corpse brings 4, and the cow's two blobs 10 once the truck is back.
+		Assert.Contains("MeatText: 8 / 10 lbs.", Level.Do("wait 8"));
+		Assert.True(pig == null && Level.Game.meatBlobs.All(b => !b.gameObject.activeSelf));
+		Assert.Contains("MeatText: 18 / 20 lbs.", Level.Do("wait 2"));
 	}
 }

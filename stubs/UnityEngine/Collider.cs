@@ -16,12 +16,8 @@ namespace UnityEngine
 			}
 		}
 
-		// On: enabled and active, so raycasts hit it; Live: also touching others, unless its Rigidbody's detectCollisions is off.
-		internal bool On => this != null && enabled && gameObject.activeInHierarchy;
-		internal bool Live
-		{
-			get { if (!On) return false; Rigidbody r = attachedRigidbody; return r == null || r.detectCollisions; }
-		}
+		// Enabled and active: raycasts hit it and triggers see it, whatever its Rigidbody's detectCollisions.
+		internal bool Live => this != null && enabled && gameObject.activeInHierarchy;
 
 		// World AABB of a local box (center, half-extents) under the transform's rotation and accumulated scale.
 		protected Bounds Box(Vector3 center, Vector3 extents)

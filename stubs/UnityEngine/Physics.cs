@@ -8,10 +8,10 @@ namespace UnityEngine
 		public const int DefaultRaycastLayers = ~4;
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-		static List<Collider> Live(bool raycast = false)
+		static List<Collider> Live()
 		{
 			List<Collider> l = new List<Collider>();
-			foreach (Object o in Object.FindObjectsOfType(typeof(Collider))) { Collider c = (Collider)o; if (raycast ? c.On : c.Live) l.Add(c); }
+			foreach (Object o in Object.FindObjectsOfType(typeof(Collider))) { Collider c = (Collider)o; if (c.Live) l.Add(c); }
 			return l;
 		}
 
@@ -24,7 +24,7 @@ namespace UnityEngine
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
 		{
 			hitInfo = default;
-			foreach (Collider c in Live(true))
+			foreach (Collider c in Live())
 				if ((layerMask & 1 << c.gameObject.layer) != 0 && c.bounds.IntersectRay(ray, out float d) && d >= 0f && d <= maxDistance && (hitInfo.collider == null || d < hitInfo.distance))
 				{
 					hitInfo.collider = c;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Rigidbody (Unity 4 API): holds its values; no forces, no gravity. detectCollisions = false takes its colliders out of trigger messages (raycasts still hit them).
+// Stand-in for UnityEngine.Rigidbody (Unity 4 API): holds its values; no forces, no gravity.
 namespace UnityEngine
 {
 	public class Rigidbody : Component
