@@ -82,6 +82,7 @@ public static class LevelScene
 		gm.particlePlayer.particles = LevelPrefabs.Particles();
 		Kit.Add<PoolManager>("PoolManager").pools = LevelPrefabs.Pools();
 		LevelTowers.Build(gm, map);
+		LevelEnemies.Build(gm);
 	}
 
 	// One wave: two chickens, a pig and a cow, each from its own pen.

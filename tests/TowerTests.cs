@@ -61,4 +61,17 @@ public class TowerTests
 		Assert.True(pig == null && Level.Game.meatBlobs.All(b => !b.gameObject.activeSelf));
 		Assert.Contains("MeatText: 18 / 20 lbs.", Level.Do("wait 2"));
 	}
+
+	[Fact]
+	public void L10_TheProtesterShutsTheNearestTowerTillChasedOffAndTheDroneTheDearest()
+	{
+		Level.Start();
+		Level.Do("tap ChickenPad", "click CornButton", "tap CowPad", "click HormoneButton", "wait 2.5", "click StartWaveButton", "wait 8", "tap ChickenPad", "click SecurityButton", "wait 5.5");
+		Tower corn = Level.Game.towerPlacements[0].myTower, hormone = Level.Game.towerPlacements[2].myTower;
+		Assert.Equal((corn, hormone), (Level.Game.protesters[0].myTower, Level.Game.protesterDrones[0].myTower));
+		Assert.True(corn.isShutdown);
+		// The guard arrives and chases the protester off; the drone stays.
+		Level.Do("wait 3");
+		Assert.True(!corn.isShutdown && hormone.isShutdown);
+	}
 }
