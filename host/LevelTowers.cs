@@ -20,8 +20,13 @@ public static class LevelTowers
 		gm.hiredHandPrefabs = new List<HiredHand>(hands);
 		PoolManager pool = GameObject.Find("PoolManager").GetComponent<PoolManager>();
 		pool.pools = pool.pools.Concat(shots.Select(s => new PoolManager.PoolEntry { prefab = s, count = 4 })).ToArray();
+		// Each pad's prodder waits 3 units from it toward the path it watches, within reach of the animals.
 		TowerPlacementArea[] pads = map.GetComponentsInChildren<TowerPlacementArea>();
-		for (int i = 0; i < pads.Length; i++) pads[i].name = new[] { "ChickenPad", "PigPad", "CowPad" }[i];
+		for (int i = 0; i < pads.Length; i++)
+		{
+			pads[i].name = new[] { "ChickenPad", "PigPad", "CowPad" }[i];
+			pads[i].prodderHangoutZone.localPosition = 3f * (i < 2 ? Vector3.back : Vector3.left);
+		}
 
 		// The truck finds the slaughterhouse itself at Start, so the slaughterhouse does not hide it before then.
 		Slaughterhouse house = gm.levelManager.slaughterhouse;
@@ -90,6 +95,7 @@ public static class LevelTowers
 	static HiredHand Prodder()
 	{
 		CattleProdder p = Hand<CattleProdder>("Prodder", 10);
+		p.moveSpeed = 5f;
 		p.anim = Kit.Anim(p.gameObject, "Char_NewWalk_Prodder", 1f, true);
 		p.anim.AddClip("Char_Prodder_Prod", 0.5f);
 		p.myLight = Kit.Obj("ProdLight", p.transform, typeof(Light)).GetComponent<Light>();

@@ -75,8 +75,9 @@ public class ProtesterDrone : FlakTarget
 			}
 		}
 		
-		// Kept current before each move, so a crash heads on from where the drone last was.
-		lastPosition = transform.position;
+		// Kept current before each move, so a crash heads on from where the drone last was. A hovering
+		// drone keeps the point it flew in from, or its crash would have no direction.
+		if(state != DroneState.Protesting) lastPosition = transform.position;
 		
 		if(state == DroneState.Spawning)
 		{

@@ -74,4 +74,20 @@ public class TowerTests
 		Level.Do("wait 3");
 		Assert.True(!corn.isShutdown && hormone.isShutdown);
 	}
+
+	[Fact]
+	public void L6_TheGuardChasesTheProtesterOffAndShootsTheDroneDownAndTheProdderSpeedsTheCowOn()
+	{
+		Level.Start();
+		string s = Level.Do("tap CowPad", "click HormoneButton", "wait 2.5", "tap CowPad", "click ProdderButton", "tap CowPad", "click SecurityButton", "tap CowPad", "click SecurityButton", "tap CowPad");
+		Assert.Contains("MurderbuxText: $100\n", s);
+		Assert.Contains("SecurityText: max\n", s);
+		Level.Do("click StartWaveButton", "wait 8.5");
+		Creep cow = Cow;
+		Assert.True(cow.currentspeedBoost() > 0f && cow.immunity < 0.5f, "prodded");
+		Level.Do("wait 14.5");
+		StatTracker t = StatTracker.instance;
+		Assert.Equal((1, 1, 1), (t.cowsProdded, t.protestorsRunOff, t.protestorDronesDestroyed));
+		Assert.False(Level.Game.towerPlacements[2].myTower.isShutdown);
+	}
 }
