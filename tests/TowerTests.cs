@@ -90,4 +90,18 @@ public class TowerTests
 		Assert.Equal((1, 1, 1), (t.cowsProdded, t.protestorsRunOff, t.protestorDronesDestroyed));
 		Assert.False(Level.Game.towerPlacements[2].myTower.isShutdown);
 	}
+
+	[Fact]
+	public void L11_WithTheMadScientistAUfoAbductsTheCowAndFlakShootsItDownDroppingTheCow()
+	{
+		Level.Start(("ActiveHero", (int)PersistentData.FarmHero.MadScientist));
+		Level.Do("click StartWaveButton", "wait 9");
+		Creep cow = Cow;
+		Ufo ufo = Level.Game.ufos[0];
+		Assert.Equal((CreepState.BeingAbducted, ufo), (cow.creepState, cow.targetedBy));
+		// Downed with the cow aboard, the UFO drops it to its death: meat on the ground, no cow lost to UFOs.
+		Level.Do("tap CowPad", "click FlakButton", "wait 6");
+		Assert.True(ufo == null && cow == null);
+		Assert.Equal((1, 0, true), (StatTracker.instance.ufosDestroyed, Level.Game.numCowsLostToUFOs, Level.Game.meatBlobs.Count > 0));
+	}
 }
