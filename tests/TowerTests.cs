@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using S = ProtesterSpawnPoint.ProtesterSpawnType;
 
 public class TowerTests
 {
@@ -103,5 +104,17 @@ public class TowerTests
 		Level.Do("tap CowPad", "click FlakButton", "wait 6");
 		Assert.True(ufo == null && cow == null);
 		Assert.Equal((1, 0, true), (StatTracker.instance.ufosDestroyed, Level.Game.numCowsLostToUFOs, Level.Game.meatBlobs.Count > 0));
+	}
+
+	[Fact]
+	public void SpawnTypesPickTowersByValueCountingAnUpgradeAtItsPriceAndDronesPassOverFlak()
+	{
+		Level.Start();
+		Level.Do("tap ChickenPad", "click CornButton", "tap PigPad", "click FlakButton", "tap CowPad", "click HormoneButton", "wait 2.5");
+		ProtesterSpawnPoint p = Level.Game.levelManager.protesterSpawnPoints[0];
+		Tower corn = Level.Game.towerPlacements[0].myTower, flak = Level.Game.towerPlacements[1].myTower, hormone = Level.Game.towerPlacements[2].myTower;
+		Assert.Equal((flak, hormone, corn), (p.GetTower(S.HighestValueTower), p.GetTower(S.HighestValueTower, true), p.GetTower(S.LowestValueTower)));
+		Level.Do("tap ChickenPad", "click UpgradeButton");
+		Assert.Equal((corn, corn, hormone), (p.GetTower(S.HighestValueTower), p.GetTower(S.HighestValueTower, true), p.GetTower(S.LowestValueTower)));
 	}
 }
