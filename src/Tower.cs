@@ -179,7 +179,9 @@ public class Tower : MouseoverPiece
 			// the tower.
 			shutdownClock.GetComponent<PooledObject>().ReturnToPool();
 		}
-		myBase.towerShutdownEffect.Stop();
+		// A tower still building has no base yet.
+		if (myBase != null)
+			myBase.towerShutdownEffect.Stop();
 	}
 
 	public virtual void Tick()

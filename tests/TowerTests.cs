@@ -43,6 +43,8 @@ public class TowerTests
 		// Before the first wave a sale gives back all that was paid.
 		Assert.Contains("MurderbuxText: $200\n", Level.Do("tap PigPad", "click SellButton", "wait 1.5"));
 		Assert.True(corn == null && Level.Game.towerPlacements.All(p => p.towerState == TowerState.Empty));
+		// A tower still building goes with the level when it restarts.
+		Level.Do("tap PigPad", "click CornButton", "click PauseButton", "click RestartLevel", "wait 0.1");
 	}
 
 	[Fact]
