@@ -132,8 +132,8 @@ public static class LevelPrefabs
 		m.topMutation = Mesh("TopMutation", g.transform, false);
 		m.rightMutation = Mesh("RightMutation", g.transform, false);
 		m.leftMutation = Mesh("LeftMutation", g.transform, false);
-		m.topMutationStart = m.rightMutationStart = m.leftMutationStart = g.transform;
-		m.topMutationEnd = m.rightMutationEnd = m.leftMutationEnd = m.topMutation.transform;
+		m.topMutationStart = m.rightMutationStart = m.leftMutationStart = Kit.Obj("MutationStart", g.transform).transform;
+		m.topMutationEnd = m.rightMutationEnd = m.leftMutationEnd = Kit.At("MutationEnd", g.transform, Vector3.up).transform;
 		return m;
 	}
 
