@@ -77,6 +77,8 @@ public static class LevelScene
 		gm.particlePlayer = Kit.Add<ParticlePlayer>("ParticlePlayer");
 		gm.particlePlayer.particles = LevelPrefabs.Particles();
 		Kit.Add<PoolManager>("PoolManager").pools = LevelPrefabs.Pools();
+		LevelTowers.Build(gm, map);
+		LevelEnemies.Build(gm);
 	}
 
 	// One wave: two chickens, a pig and a cow, each from its own pen.
