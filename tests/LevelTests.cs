@@ -16,7 +16,7 @@ public static class Level
 		PizzaPrefs.SaveToDisk();
 		Session.DropMemoryPrefs();
 		Environment.SetEnvironmentVariable("GAME_SCENE", "modesto_ca_01");
-		Player.Start(PlayerPrefs.filePath);
+		Session.Start(PlayerPrefs.filePath);
 		Environment.SetEnvironmentVariable("GAME_SCENE", null);
 		PersistentData.data.chanceBabyChicken = PersistentData.data.chanceBabyPig = PersistentData.data.chanceBabyCow = new[] { births };
 		return Do("wait 0.02");

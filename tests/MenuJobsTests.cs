@@ -9,7 +9,7 @@ public class MenuJobsTests
 	// Starts the game in this process and carries out the commands; for what the output can't show.
 	static void Run(string prefs, params string[] commands)
 	{
-		if (prefs != null) Player.Start(prefs);
+		if (prefs != null) Session.Start(prefs);
 		foreach (string c in commands) Player.Execute(c);
 		Assert.Empty(PlayerLoop.exceptions);
 	}

@@ -1,7 +1,9 @@
 // Runs the host program as a player would: typed commands in, what it prints out; or starts it in this process.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -40,6 +42,27 @@ public static class Session
 			Assert.True(err.Result == "", "the game threw:\n" + err.Result);
 			return output;
 		}
+	}
+
+	// The game's statics as a new run has them, read when the tests load, before any game code runs.
+	static List<(FieldInfo field, object value)> firstValues;
+
+	[System.Runtime.CompilerServices.ModuleInitializer]
+	internal static void ReadFirstValues() => firstValues = typeof(GameManager).Assembly.GetTypes()
+		.Where(t => !t.ContainsGenericParameters && !t.Name.StartsWith("<"))
+		.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+		.Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, f.GetValue(null))).ToList();
+
+	// Starts the game in this process as a new run would: the game's statics back to their first values (collections
+	// emptied), then the host's start.
+	public static void Start(string prefs)
+	{
+		foreach ((FieldInfo field, object value) in firstValues)
+		{
+			field.SetValue(null, value);
+			value?.GetType().GetMethod("Clear", Type.EmptyTypes)?.Invoke(value, null);
+		}
+		Player.Start(prefs);
 	}
 
 	// Drops the game's in-memory prefs, so the next reads come from the prefs file.
