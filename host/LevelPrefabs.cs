@@ -1,6 +1,5 @@
 // The prefabs that a level loads through Resources (the heroes, Powerups/FatBomb, LivestockPenTrigger, RelocationCrate),
-// and those that its scene holds: the livestock, the towers, the pool's entries and the particle effects.
-using System;
+// and those that its scene holds: the livestock, the pool's entries and the particle effects.
 using UnityEngine;
 
 public static class LevelPrefabs
@@ -35,7 +34,6 @@ public static class LevelPrefabs
 	// The scene's prefabs, built once, out of the scene.
 	static Transform holder;
 	public static Creep[] creeps;
-	public static Tower[] towers;
 	static PooledObject[] pooled;
 	static int[] poolCounts;
 	static PooledParticle[] particles;
@@ -50,7 +48,6 @@ public static class LevelPrefabs
 			Creep<CreepChicken>(holder, "Chicken", 2.5f, 5, 2, "meatBlobChicken"),
 			Creep<CreepCow>(holder, "Cow", 5f, 12, 6, "meatBlobCow"),
 		};
-		towers = Towers(holder);
 		pooled = new[]
 		{
 			Bars<CreepHealthOverlay>(holder, "creepHealthOverlay"), Bars<EnemyHealthOverlay>(holder, "enemyHealthOverlay"),
@@ -135,23 +132,6 @@ public static class LevelPrefabs
 		m.topMutationStart = m.rightMutationStart = m.leftMutationStart = Kit.Obj("MutationStart", g.transform).transform;
 		m.topMutationEnd = m.rightMutationEnd = m.leftMutationEnd = Kit.At("MutationEnd", g.transform, Vector3.up).transform;
 		return m;
-	}
-
-	// Towers in TowerSelectionPanel's order: geneto, hormone, corn, water, antibiotics, flak.
-	static Tower[] Towers(Transform holder)
-	{
-		Type[] types = { typeof(Tower), typeof(HormonesTower), typeof(CornTower), typeof(WaterTower), typeof(AntibioticsTower), typeof(FlakTower) };
-		DamageTypes[] damage = { DamageTypes.Geneto, DamageTypes.GrowthHormones, DamageTypes.Food, DamageTypes.Drink, DamageTypes.Antibiotics, DamageTypes.Flak };
-		Tower[] towers = new Tower[types.Length];
-		for (int i = 0; i < types.Length; i++)
-		{
-			Tower t = (Tower)Kit.Obj(types[i].Name, holder).AddComponent(types[i]);
-			t.settings = new TowerSettings { damageType = damage[i], buildCost = 20 + 10 * i };
-			t.settingsLv2 = new TowerSettings { damageType = damage[i], buildCost = 40 + 10 * i };
-			t.settingsLv3 = new TowerSettings { damageType = damage[i], buildCost = 60 + 10 * i };
-			towers[i] = t;
-		}
-		return towers;
 	}
 
 	static PooledObject Pooled(Transform parent, string name) => Kit.Obj(name, parent).AddComponent<PooledObject>();

@@ -70,8 +70,6 @@ public static class LevelScene
 		gm.uiManager = ui;
 		gm.gameCamera = cam.GetComponent<Camera>();
 		gm.creepPrefabs = LevelPrefabs.creeps;
-		gm.towerPrefabs = new List<Tower>(LevelPrefabs.towers);
-		gm.hiredHandPrefabs = new List<HiredHand>();
 		gm.ufos = new List<Ufo>();
 		gm.targetReticule = Kit.Obj("TargetReticule", map, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
 		gm.particlePlayer = Kit.Add<ParticlePlayer>("ParticlePlayer");
