@@ -70,13 +70,13 @@ public static class LevelScene
 		gm.uiManager = ui;
 		gm.gameCamera = cam.GetComponent<Camera>();
 		gm.creepPrefabs = LevelPrefabs.creeps;
-		gm.towerPrefabs = new List<Tower>(LevelPrefabs.towers);
-		gm.hiredHandPrefabs = new List<HiredHand>();
 		gm.ufos = new List<Ufo>();
 		gm.targetReticule = Kit.Obj("TargetReticule", map, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
 		gm.particlePlayer = Kit.Add<ParticlePlayer>("ParticlePlayer");
 		gm.particlePlayer.particles = LevelPrefabs.Particles();
 		Kit.Add<PoolManager>("PoolManager").pools = LevelPrefabs.Pools();
+		LevelTowers.Build(gm, map);
+		LevelEnemies.Build(gm);
 		LevelTutorialSteps.Build(levelId, uiRoot.transform, ui, map);
 	}
 

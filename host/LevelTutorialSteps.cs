@@ -48,7 +48,7 @@ public static class LevelTutorialSteps
 		t.tutorials = new[]
 		{
 			Step(T.popupMessage, "tutWelcome"),
-			Step(T.tapTowerPlacement, "tutTapPad", map.Find("PlacementPad").gameObject, true),
+			Step(T.tapTowerPlacement, "tutTapPad", map.Find("ChickenPad").gameObject, true),
 			Step(T.tapWaveReleaseButton, "tutStartWave", ui.releaseEarlyButton),
 			Step(T.popupMessage, "tutGoodLuck"),
 		};

@@ -14,7 +14,7 @@ public class TutorialTests
 		Assert.Contains("SpeedText: 1x", s);
 		HelperArrow arrow = LevelTutorials.instance.threeDArrow;
 		Assert.True(arrow.gameObject.activeSelf && Time.timeScale == 0.25f);
-		s = Level.Do("tap PlacementPad", "wait 0.1", "click EarlyReleaseButton", "wait 0.1");
+		s = Level.Do("tap ChickenPad", "wait 0.1", "click EarlyReleaseButton", "wait 0.1");
 		Assert.Contains("WaveText: Wave #1/2", s);
 		Assert.Contains("OKLabel: GO", s);
 		Assert.False(arrow.gameObject.activeSelf);
