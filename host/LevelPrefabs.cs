@@ -198,7 +198,7 @@ public static class LevelPrefabs
 		return d;
 	}
 
-	static PooledObject Blob(Transform holder, string name)
+	public static PooledObject Blob(Transform holder, string name)
 	{
 		GameObject g = Kit.Obj(name, holder);
 		g.layer = LayerMasks.charactersLayer;

@@ -78,6 +78,7 @@ public static class LevelScene
 		LevelTowers.Build(gm, map);
 		LevelEnemies.Build(gm);
 		LevelTutorialSteps.Build(levelId, uiRoot.transform, ui, map);
+		LevelBoss.Build(levelId, lm, map);
 	}
 
 	// One wave: two chickens, a pig and a cow, each from its own pen.

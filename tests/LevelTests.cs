@@ -16,12 +16,15 @@ public static class Level
 		foreach ((string key, int value) in prefs.Prepend(("modesto_ca_01Skip", 1))) PizzaPrefs.SetInt(key, value);
 		PizzaPrefs.SaveToDisk();
 		Session.DropMemoryPrefs();
-		Environment.SetEnvironmentVariable("GAME_SCENE", "modesto_ca_01");
+		Environment.SetEnvironmentVariable("GAME_SCENE", id);
 		Session.Start(PlayerPrefs.filePath);
 		Environment.SetEnvironmentVariable("GAME_SCENE", null);
 		PersistentData.data.chanceBabyChicken = PersistentData.data.chanceBabyPig = PersistentData.data.chanceBabyCow = new[] { births };
 		return Do("wait 0.02");
 	}
+
+	// The level played: the first, unless a test sets another.
+	public static string id = "modesto_ca_01";
 
 	// The chance that a pen's last animal is born pregnant: none, so that a level's figures come out the same each run.
 	public static float births;
