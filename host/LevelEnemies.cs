@@ -1,6 +1,6 @@
 // A level's protesters, protest drones and UFOs: their prefabs, and the waves of the scene's spawn points. Each wave, a
-// protester makes for the nearest tower and a drone for the dearest; with the Mad Scientist as hero, a UFO comes for
-// the meatiest cow.
+// protester makes for the nearest tower and a drone for the dearest; a UFO comes for the meatiest cow at Roswell, and
+// elsewhere with the Mad Scientist as hero.
 using System.Collections.Generic;
 using UnityEngine;
 using P = ProtesterSpawnPoint;
@@ -12,7 +12,7 @@ public static class LevelEnemies
 	static ProtesterDrone drone;
 	static Ufo ufo;
 
-	public static void Build(GameManager gm)
+	public static void Build(GameManager gm, string levelId)
 	{
 		Make();
 		gm.protesterPrefab = gm.protesterPrefabAlt = protester;
@@ -24,7 +24,7 @@ public static class LevelEnemies
 			new P.ProtesterSpawnInstance { spawnType = P.ProtesterSpawnType.HighestValueTower, spawnTime = 2f, isDrone = true },
 		};
 		GameObject.Find("ProtesterSpawn").GetComponent<P>().waves = new List<P.ProtesterWave> { new P.ProtesterWave { protesterSpawns = march }, new P.ProtesterWave { protesterSpawns = march } };
-		List<UfoSpawnPoint.UfoSpawnInstance> raid = new List<UfoSpawnPoint.UfoSpawnInstance> { new UfoSpawnPoint.UfoSpawnInstance { spawnTime = 3f, onlyIfMadScientist = true } };
+		List<UfoSpawnPoint.UfoSpawnInstance> raid = new List<UfoSpawnPoint.UfoSpawnInstance> { new UfoSpawnPoint.UfoSpawnInstance { spawnTime = 3f, onlyIfMadScientist = !levelId.StartsWith("roswell") } };
 		GameObject.Find("UfoSpawn").GetComponent<UfoSpawnPoint>().waves = new List<UfoSpawnPoint.UfoWave> { new UfoSpawnPoint.UfoWave { ufoSpawns = raid }, new UfoSpawnPoint.UfoWave { ufoSpawns = raid } };
 	}
 

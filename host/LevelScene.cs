@@ -76,7 +76,7 @@ public static class LevelScene
 		gm.particlePlayer.particles = LevelPrefabs.Particles();
 		Kit.Add<PoolManager>("PoolManager").pools = LevelPrefabs.Pools();
 		LevelTowers.Build(gm, map);
-		LevelEnemies.Build(gm);
+		LevelEnemies.Build(gm, levelId);
 		LevelTutorialSteps.Build(levelId, uiRoot.transform, ui, map);
 		LevelBoss.Build(levelId, lm, map);
 	}

@@ -36,11 +36,11 @@ public static class MenuPrefabs
 		GameObject g = Kit.Obj("PersistentData");
 		LevelGoals[] goals =
 		{
-			Goals(10, 20, T.LoseXOrLessLivestock, 0, 28), Goals(250, 450, T.UseXOrLessTowers, 8),
-			Goals(300, 550, T.EndTheLevelWithXOrMoreBux, 500), Goals(350, 650, T.SellXOrLessTowers, 2),
-			Goals(400, 750, T.UpgradeXOrMoreTowers, 6), Goals(450, 850, T.RelocateXOrLessTowers, 1),
-			Goals(500, 950, T.UseXOrLessHiredHands, 2), Goals(550, 1050, T.LoseXOrLessLivestock, 3),
-			Goals(600, 1200, T.EndTheLevelWithXOrMoreBux, 1500),
+			Goals(10, 20, T.LoseXOrLessLivestock, 0, 28), Goals(11, 22, T.UseXOrLessTowers, 8),
+			Goals(12, 22, T.EndTheLevelWithXOrMoreBux, 200), Goals(13, 23, T.SellXOrLessTowers, 2),
+			Goals(14, 24, T.UpgradeXOrMoreTowers, 2), Goals(15, 25, T.RelocateXOrLessTowers, 1),
+			Goals(16, 26, T.UseXOrLessHiredHands, 2), Goals(17, 27, T.LoseXOrLessLivestock, 3),
+			Goals(18, 28, T.EndTheLevelWithXOrMoreBux, 300),
 		};
 		PersistentData data = g.AddComponent<PersistentData>();
 		data.levels = Levels.Select((id, i) => new LevelGoalPair { levelId = id, levelGoals = goals[i] }).ToList();

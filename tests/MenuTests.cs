@@ -48,7 +48,7 @@ public class MenuTests
 		Assert.Contains("LevelButton2", screens[2]);
 		Assert.Contains("label LevelName: modesto_ca", screens[3]);
 		Assert.Contains("label ShiftName: second_shift", screens[3]);
-		Assert.Contains("label StarReq2: 450 meatUnits", screens[3]);
+		Assert.Contains("label StarReq2: 22 meatUnits", screens[3]);
 		Assert.StartsWith("modesto_ca_02\n", screens[4]);
 	}
 
