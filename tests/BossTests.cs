@@ -1,5 +1,6 @@
 using System.Linq;
 using Xunit;
+using P = FatCatCEO.TargetPreference;
 
 public class BossTests
 {
@@ -24,5 +25,25 @@ public class BossTests
 		// Collected (the tap's pointer hovers over more than one), each pays its 30 lbs.
 		Level.Do("tap meatBlobCEOChicken(Clone)");
 		Assert.True(Level.Game.meatbux > meat && (Level.Game.meatbux - meat) % 30 == 0);
+	}
+
+	[Fact]
+	public void TheBossTakesTheMeatiestAnimalForMostMeatAndTheLeanestForLeastMeat()
+	{
+		Level.id = "washington_dc_01";
+		try { Level.Start(); }
+		finally { Level.id = "modesto_ca_01"; }
+		FatCatCEO boss = Level.Game.levelManager.bossMan;
+		Level.Do("click StartWaveButton", "wait 2.5");
+		// All in its reach: a chicken of 2 lbs, a fatter one of 4 behind it, the pig of 4 and the cow of 6.
+		boss.bossPhases[0].baseOfOperationsRadius = 99f;
+		Creep lean = Level.Game.creepsInPlay.First(c => c is CreepChicken), fat = Level.Game.creepsInPlay.Last(c => c is CreepChicken);
+		fat.currentSize = 3f;
+		Assert.Equal(new[] { Level.Game.creepsInPlay.First(c => c is CreepCow), fat, lean, lean }, new[] { P.mostMeat, P.mostMeatChicken, P.leastMeat, P.leastMeatChicken }.Select(p =>
+		{
+			boss.currentPreference = p;
+			boss.findTarget();
+			return boss.creepTarget.myCreep;
+		}));
 	}
 }

@@ -23,4 +23,22 @@ public class CameraTests
 		Level.Do("key R", "wait 1.5");
 		Assert.Equal((0, 270), (Mathf.RoundToInt(pivot.eulerAngles.x), Mathf.RoundToInt(pivot.eulerAngles.y)));
 	}
+
+	[Fact]
+	public void TheWheelZoomsWithLeftCtrlHeldAndAVerticalDragPitchesAtThePitchSpeed()
+	{
+		Level.Start();
+		GameCamera cam = Camera.main.GetComponent<GameCamera>();
+		// With Ctrl held but neither W nor S, the wheel zooms; a vertical drag pitches at rotXSpeedModifier.
+		Input.SetAxis("Mouse ScrollWheel", -0.25f);
+		Input.SetKey(KeyCode.LeftControl, true);
+		Level.Do("wait 0.02");
+		Input.SetKey(KeyCode.LeftControl, false);
+		Input.SetAxis("Mouse ScrollWheel", 0f);
+		Assert.Equal(-5f, cam.notFov);
+		cam.rotXSpeedModifier = 0.5f;
+		Gesture.onMFDraggingE(new DragInfo { delta = new Vector2(0f, 20f) });
+		Level.Do("wait 0.02");
+		Assert.Equal(10, Mathf.RoundToInt(cam.pivot.eulerAngles.x));
+	}
 }

@@ -119,4 +119,38 @@ public class TowerTests
 		Level.Do("tap ChickenPad", "click UpgradeButton");
 		Assert.Equal((corn, corn, hormone), (p.GetTower(S.HighestValueTower), p.GetTower(S.HighestValueTower, true), p.GetTower(S.LowestValueTower)));
 	}
+
+	[Fact]
+	public void FlakHitsAUfoOnceAShotAndADownedDroneGivesItsHealthBarBackToThePool()
+	{
+		Level.Start(("ActiveHero", (int)PersistentData.FarmHero.MadScientist));
+		Level.Do("tap CowPad", "click CornButton", "tap PigPad", "click FlakButton", "wait 2.5", "click StartWaveButton", "wait 3");
+		// The flak hits the UFO first, a shot taking 1 of its 3; later it downs the drone, whose bar is back in the pool once it has crashed.
+		Ufo ufo = Level.Game.ufos[0];
+		ProtesterDrone drone = Level.Game.protesterDrones[0];
+		for (int i = 0; i < 200 && ufo.health == 3f; i++) Player.Frames(0.02f);
+		Assert.Equal(2f, ufo.health);
+		for (int i = 0; i < 600 && drone; i++) Player.Frames(0.02f);
+		Assert.True(!drone.healthOverlay.gameObject.activeSelf && drone.healthOverlay.transform.parent == PoolManager.p.transform);
+	}
+
+	[Fact]
+	public void AGuardUpgradedToLevelTwoSellsAtThatLevelsValue()
+	{
+		Level.Start();
+		Assert.Contains("SellText: +$35\n", Level.Do("tap CowPad", "click CornButton", "wait 2.5", "tap CowPad", "click SecurityButton", "tap CowPad", "click SecurityButton", "click StartWaveButton", "tap CowPad"));
+	}
+
+	[Fact]
+	public void AUfoWhoseCowIsLostClaimsTheCowItTurnsTo()
+	{
+		Level.Start(("ActiveHero", (int)PersistentData.FarmHero.MadScientist));
+		Level.Do("click StartWaveButton", "wait 4");
+		Ufo ufo = Level.Game.ufos[0];
+		Level.Game.SpawnCreep((int)CreepType.Cow, 2);
+		Creep other = Level.Game.creepsInPlay.Last();
+		ufo.myCow.ApplyDamage(500f, DamageTypes.Regular);
+		Level.Do("wait 0.1");
+		Assert.Equal((other, ufo), (ufo.myCow, other.targetedBy));
+	}
 }

@@ -25,4 +25,16 @@ public class TutorialTests
 		Assert.Contains("WaveText: Wave #1/2", Level.Do("click YesButton", "tap ChickenPen"));
 		Assert.Null(LevelTutorials.instance);
 	}
+
+	[Fact]
+	public void AStepIgnoringTheCameraBoundsLeavesThemOffWhenTheLastStepIgnoresThemToo()
+	{
+		Level.Start(("modesto_ca_01Skip", 0));
+		LevelTutorials.Tutorial[] steps = LevelTutorials.instance.tutorials;
+		steps[2].cameraIgnoresBounds = steps[3].cameraIgnoresBounds = true;
+		steps[3].startTrigger = LevelTutorials.TutorialTriggers.previousTutorialFinished;
+		Transform pivot = Level.Game.gameCamera.GetComponent<GameCamera>().pivot;
+		Level.Do("click OKButton", "wait 0.1", "tap ChickenPad", "wait 0.1", "key D 2", "click EarlyReleaseButton", "wait 0.1");
+		Assert.True(pivot.position.x > 50f, "panned past the bound at x = 50");
+	}
 }
