@@ -62,6 +62,7 @@ public static class Session
 			field.SetValue(null, value);
 			value?.GetType().GetMethod("Clear", Type.EmptyTypes)?.Invoke(value, null);
 		}
+		UnityEngine.Random.seed = 1;
 		Player.Start(prefs);
 	}
 

@@ -1,11 +1,12 @@
-// Stand-in for UnityEngine.Random (Unity 4 API): random numbers from System.Random.
+// Stand-in for UnityEngine.Random (Unity 4 API): random numbers from System.Random, which seed restarts.
 using System;
 
 namespace UnityEngine
 {
 	public static class Random
 	{
-		static readonly System.Random rng = new System.Random();
+		static System.Random rng = new System.Random();
+		public static int seed { set { rng = new System.Random(value); } }
 
 		public static float value => rng.Next(0x1000001) / (float)0x1000000;
 		public static float Range(float min, float max) => min + (max - min) * value;
