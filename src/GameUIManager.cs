@@ -152,7 +152,8 @@ public class GameUIManager : MonoBehaviour {
             LevelTutorials.completeTutorial(LevelTutorials.TutorialType.tapSpeedToggleButton, LevelTutorials.TowerType.antibiotics);
             // Exact float compares drive a fixed cycle 1x -> 2x -> 4x -> 0.5x -> 1x. Any other
             // timeScale, such as the 0.25 set while paused, matches no branch, so the speed stays
-            // put but is still written to gameSpeed below.
+            // put and gameSpeed is left as it was.
+            float oldSpeed = Time.timeScale;
             if (Time.timeScale == 1.0f)
             {
                 Time.timeScale = 2.0f;
@@ -175,7 +176,8 @@ public class GameUIManager : MonoBehaviour {
             }
             // unpauseGame restores Time.timeScale from gameSpeed, so gameSpeed has to follow every
             // speed change here or a resume would drop back to the old speed.
-            GameManager.instance.gameSpeed = Time.timeScale;
+            if (Time.timeScale != oldSpeed)
+                GameManager.instance.gameSpeed = Time.timeScale;
             JalvazoAudio.PlayAndForget("HUDConfirm");
         }
         else if (o.name == "StartWaveButton")

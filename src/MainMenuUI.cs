@@ -155,11 +155,15 @@ public class MainMenuUI : MonoBehaviour {
 	{
 		if(Input.GetKeyUp(KeyCode.Escape))
 		{
-			// Escape first closes any open popup, then acts by currentScreen; the Settings and
+			// Escape first closes any open popup or the gold shop, then acts by currentScreen; the Settings and
 			// LevelSelect checks must stay in step with what ButtonPressed does.
 			if(MainMenuPopup.showing)
 			{ //popup takes priority	
 				MainMenuPopup.forceClose();
+			}
+			else if(isPremiumMenuUp)
+			{
+				ButtonPressed("ClosePremiumMenu");
 			}
 			else if(currentScreen == MainMenuScreen.Title)
 			{

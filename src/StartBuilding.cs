@@ -177,8 +177,8 @@ public class StartBuilding : MouseoverPiece
             if (GameManager.instance.gameState == GameState.WaitingForWaveStart && GameManager.instance.levelManager.currentWave == 0) {
                 GameManager.instance.uiManager.StartWave();
             }
-            //start an early spawn
-            else {
+            //start an early spawn, only while this pen holds its next livestock
+            else if (creepsCurrInPen != null && creepsCurrInPen.Count > 0) {
                 // The reward is paid first, then the pen is released, then the release button is
                 // hidden so it cannot be tapped again for this pen.
                 GameManager.instance.MurderbuxTransaction(transform.position, GameManager.instance.earlyReleaseMurderbux);

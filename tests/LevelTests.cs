@@ -64,8 +64,11 @@ public class LevelTests
 		s = Level.Do("click EarlyReleaseButton");
 		Assert.Contains("WaveText: Wave #2/2", s);
 		Assert.Contains("MurderbuxText: $" + (200 + bonus) + "\n", s);
-		// After the last wave's last spawn, a tapped pen has no wave to advance to.
-		Assert.Contains("WaveText: Wave #2/2", Level.Do("wait 3", "tap CowPen"));
+		// After the last wave's last spawn, a tapped pen has no wave to advance to and no bonus to pay.
+		Level.Do("wait 3");
+		int money = Level.Game.murderbux;
+		Assert.Contains("WaveText: Wave #2/2", Level.Do("tap CowPen"));
+		Assert.Equal(money, Level.Game.murderbux);
 	}
 
 	[Fact]
@@ -257,5 +260,13 @@ public class LevelTests
 		Animal<CreepPig>().ApplyDamage(100f, DamageTypes.Regular);
 		Level.Do("wait 15");
 		Assert.Equal((1, 14, 130), (StatTracker.instance.pigsDraggedIn, Level.Game.meatbux, Level.Game.murderbux));
+	}
+
+	[Fact]
+	public void TheSpeedButtonWhilePausedLeavesThePlayersSpeedForTheResume()
+	{
+		Level.Start();
+		Level.Do("click SpeedButton", "click PauseButton", "click SpeedButton", "click ResumeButton");
+		Assert.Equal(2f, Time.timeScale);
 	}
 }

@@ -76,6 +76,15 @@ public class MenuJobsTests
 	}
 
 	[Fact]
+	public void EscapeClosesTheGoldShopAndGoesNoFurther()
+	{
+		string[] screens = Session.Play(Session.NewPrefs(), "click PressToStart", "click Powerups", "click GoldNugs", "key Escape", "screen", "click GoldNugs", "screen").Split("scene: ");
+		Assert.Contains("BackToLevels | Settings | FarmHeroes | Powerups | Upgrades | DuplicatorButton", screens[1]);
+		Assert.DoesNotContain("ClosePremiumMenu", screens[1]);
+		Assert.Contains("ClosePremiumMenu", screens[2]);
+	}
+
+	[Fact]
 	public void MenuTutorialsOpenTheGatedButtonsAsTheirPopupsAndStepsComplete()
 	{
 		string[] screens = Session.Play(Prefs(("modesto_ca_01Stars", 1), ("modesto_ca_02Stars", 1), ("Stars", 1)),
