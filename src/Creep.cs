@@ -1483,11 +1483,12 @@ public class Creep : MouseoverPiece
     /// <summary>
     /// Routes every building effect through one entry point. Only Regular lowers health. The other
     /// types change size, hydration, immunity or limbs, and the damage value is used as their
-    /// amount. Calls on a creep already in the Dead state are ignored for every type.
+    /// amount. Calls on a creep already in the Dead state, or being hauled as a corpse, are ignored
+    /// for every type.
     /// </summary>
     public void ApplyDamage(float damage, DamageTypes damageType )
     {
-        if ( this.creepState == CreepState.Dead )
+        if ( this.creepState == CreepState.Dead || this.creepState == CreepState.Draggin )
         {
             return;
         }

@@ -253,13 +253,15 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void TheCrewsTwoManCarryPaysForTheCorpseOnce()
+	public void TheCrewsTwoManCarryPaysForTheCorpseOnceAndAThirstyCorpseIsLostOnce()
 	{
 		Level.Start();
 		Level.Do("click StartWaveButton", "tap SlaughterhouseBuilding", "click Draggers", "wait 8.5");
-		Animal<CreepPig>().ApplyDamage(100f, DamageTypes.Regular);
+		Creep pig = Animal<CreepPig>();
+		pig.currentHydration = 0f;
+		pig.ApplyDamage(100f, DamageTypes.Regular);
 		Level.Do("wait 15");
-		Assert.Equal((1, 14, 130), (StatTracker.instance.pigsDraggedIn, Level.Game.meatbux, Level.Game.murderbux));
+		Assert.Equal((1, 1, 14, 130), (Level.Game.livestockLost, StatTracker.instance.pigsDraggedIn, Level.Game.meatbux, Level.Game.murderbux));
 	}
 
 	[Fact]
