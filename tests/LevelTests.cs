@@ -114,8 +114,9 @@ public class LevelTests
 		Assert.Contains("StarReq1: 10 meatUnits", s);
 		Assert.Contains("ResumeButton", s);
 		Assert.Equal(0.25f, Time.timeScale);
-		s = Level.Do("click SettingsButton");
+		s = Level.Do("click SettingsButton", "set MusicSlider 0.3");
 		Assert.Contains("SettingsXOut", s);
+		Assert.Equal(0.3f, PizzaPrefs.GetFloat("MusicVolume", 1f));
 		Assert.DoesNotContain("ResumeButton", s);
 		Assert.Contains("ResumeButton", Level.Do("click SettingsXOut"));
 		Assert.DoesNotContain("ResumeButton", Level.Do("click ResumeButton"));
