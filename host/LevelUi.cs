@@ -152,10 +152,10 @@ public static class LevelUi
 		power.barrelOMeatCountLabel = Kit.Label("MeatBarrelCount", power.powerupButtons[3].transform);
 		power.bagOMurderbuxCountLabel = Kit.Label("BuxBagCount", power.powerupButtons[4].transform);
 		power.infoStuff = Kit.Obj("PowerupInfo", power.transform);
-		power.powerupName = Kit.Label("PowerupName", power.infoStuff.transform);
-		power.powerupDesc = Kit.Label("PowerupDesc", power.infoStuff.transform);
-		power.powerupCost = Kit.Label("PowerupCost", power.infoStuff.transform);
-		power.activateText = Kit.Label("ActivateText", power.infoStuff.transform);
+		power.powerupName = Kit.Label("PowerupName", power.transform);
+		power.powerupDesc = Kit.Label("PowerupDesc", power.transform);
+		power.powerupCost = Kit.Label("PowerupCost", power.transform);
+		power.activateText = Kit.Label("ActivateText", power.transform);
 		power.playerNugz = Kit.Label("PlayerGold", power.transform);
 		power.cancelButton = Btn("CancelButton", power.transform, pg);
 		power.confirmIndicator = Kit.Obj("ConfirmIndicator", power.transform);

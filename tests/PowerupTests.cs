@@ -8,8 +8,10 @@ public class PowerupTests
 	{
 		Level.Start(("Gold", 2000), ("MurderBuxBagsOwned", 1), ("PensOwned", 1));
 		// Before the first wave only the meat barrel and the bag are allowed.
-		Assert.Contains("HelperLabel: powerUpNotAllowed", Level.Do("click PowerupsButton", "click FatBombButton", "tap PlainsField"));
-		string s = Level.Do("click FatBombButton", "click GimmeBuxButton", "click GimmeBuxButton", "click PowerupsButton", "click GimmeMeatButton", "click GimmeMeatButton");
+		string s = Level.Do("click PowerupsButton", "click FatBombButton", "tap PlainsField");
+		Assert.Contains("HelperLabel: powerUpNotAllowed", s);
+		Assert.Contains("PowerupCost: -900\n", s);
+		s = Level.Do("click FatBombButton", "click GimmeBuxButton", "click GimmeBuxButton", "click PowerupsButton", "click GimmeMeatButton", "click GimmeMeatButton");
 		Assert.Contains("MurderbuxText: $300\n", s);
 		Assert.Contains("MeatText: 50 / ", s);
 		Assert.Equal((0, 1625), (PizzaPrefs.GetInt("MurderBuxBagsOwned", 9), PlayerValues.getGold()));
