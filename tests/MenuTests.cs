@@ -49,6 +49,7 @@ public class MenuTests
 		Assert.Contains("label LevelName: modesto_ca", screens[3]);
 		Assert.Contains("label ShiftName: second_shift", screens[3]);
 		Assert.Contains("label StarReq2: 22 meatUnits", screens[3]);
+		Assert.Contains("label StarReq3: 22 lbs. and use 8 or fewer towers\n", screens[3]);
 		Assert.StartsWith("modesto_ca_02\n", screens[4]);
 	}
 
