@@ -77,6 +77,7 @@ public static class Player
 		PlayerLoop.Step();
 	}
 
+	// Presses the keys for that long, lets go, and runs the frame of the release and the one after it.
 	static void Key(string rest)
 	{
 		string[] p = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -84,6 +85,7 @@ public static class Player
 		foreach (KeyCode k in keys) Input.SetKey(k, true);
 		Frames(p.Length > 1 ? Seconds(p[1]) : PlayerLoop.step);
 		foreach (KeyCode k in keys) Input.SetKey(k, false);
+		PlayerLoop.Step();
 		PlayerLoop.Step();
 	}
 

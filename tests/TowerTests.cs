@@ -30,7 +30,9 @@ public class TowerTests
 	public void L5_ATappedTowerIsUpgradedRelocatedAndSoldThroughItsPanel()
 	{
 		Level.Start();
-		string s = Level.Do("tap CowPad", "click CornButton", "wait 2.5", "tap CowPad");
+		// The corn button's hotkey builds as its click does.
+		Assert.Contains("MurderbuxText: $170\n", Level.Do("tap CowPad", "key Alpha1"));
+		string s = Level.Do("wait 2.5", "tap CowPad");
 		Assert.Contains("UpgradeText: $60\n", s);
 		Assert.Contains("SellText: +$30\n", s);
 		s = Level.Do("click UpgradeButton", "wait 2.5", "tap CowPad");
