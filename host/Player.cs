@@ -1,4 +1,4 @@
-// Starts the game as the Unity player does, and carries out the typed commands (click, tap, key, wait, screen, quit).
+// Starts the game as the Unity player does, and carries out the typed commands (click, tap, key, hold, release, wait, screen, quit).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -8,10 +8,14 @@ using UnityEngine;
 
 public static class Player
 {
+	static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+
 	// Starts afresh: prefs from the named file, the host's scenes and prefabs, then the first scene (or GAME_SCENE's).
 	public static void Start(string prefsFile)
 	{
 		PlayerLoop.Reset();
+		foreach (KeyCode k in held) Input.SetKey(k, false);
+		held.Clear();
 		PlayerPrefs.filePath = prefsFile;
 		PlayerLoop.sceneLoader = Scenes.Load;
 		PlayerLoop.assetLoader = Prefabs.Load;
@@ -44,11 +48,13 @@ public static class Player
 			case "click": Click(Find(rest, true)); break;
 			case "tap": Tap(Find(rest, false)); break;
 			case "key": Key(rest); break;
+			case "hold": Hold(rest); break;
+			case "release": Release(); break;
 			case "wait": Frames(Seconds(rest)); break;
 			case "set": Set(rest); break;
 			case "screen": Console.Write(Screen()); break;
 			case "quit": PlayerLoop.quitRequested = true; break;
-			default: Console.WriteLine("unknown command: " + verb + " (click NAME, tap NAME, key KEY [SECONDS], wait SECONDS, set NAME VALUE, screen, quit)"); break;
+			default: Console.WriteLine("unknown command: " + verb + " (click NAME, tap NAME, key KEY [SECONDS], hold KEY, release, wait SECONDS, set NAME VALUE, screen, quit)"); break;
 		}
 	}
 
@@ -77,15 +83,36 @@ public static class Player
 		PlayerLoop.Step();
 	}
 
-	// Presses the keys for that long, lets go, and runs the frame of the release and the one after it.
+	static KeyCode[] Keys(string s) => s.Split('+').Select(k => (KeyCode)Enum.Parse(typeof(KeyCode), k, true)).ToArray();
+
+	// Presses the keys for that long, lets go of those not held, and runs the frame of the release and the one after it.
 	static void Key(string rest)
 	{
 		string[] p = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-		KeyCode[] keys = p[0].Split('+').Select(k => (KeyCode)Enum.Parse(typeof(KeyCode), k, true)).ToArray();
+		KeyCode[] keys = Keys(p[0]);
 		foreach (KeyCode k in keys) Input.SetKey(k, true);
 		Frames(p.Length > 1 ? Seconds(p[1]) : PlayerLoop.step);
-		foreach (KeyCode k in keys) Input.SetKey(k, false);
+		foreach (KeyCode k in keys.Except(held)) Input.SetKey(k, false);
 		PlayerLoop.Step();
+		PlayerLoop.Step();
+	}
+
+	// Presses the keys and keeps them down while later commands run; a frame runs.
+	static void Hold(string rest)
+	{
+		foreach (KeyCode k in Keys(rest))
+		{
+			held.Add(k);
+			Input.SetKey(k, true);
+		}
+		PlayerLoop.Step();
+	}
+
+	// Lets all held keys go, then runs a frame.
+	static void Release()
+	{
+		foreach (KeyCode k in held) Input.SetKey(k, false);
+		held.Clear();
 		PlayerLoop.Step();
 	}
 

@@ -158,13 +158,11 @@ public class LevelTests
 	{
 		Level.Start();
 		Level.Do("click StartWaveButton", "wait 5");
-		Input.SetKey(KeyCode.Space, true);
-		string s = Level.Do("wait 0.1");
-		Input.SetKey(KeyCode.Space, false);
+		string s = Level.Do("hold Space", "wait 0.1");
 		// On each path: the animals on it out of this wave's; at the slaughterhouse, the cow's meat now and at its potential.
 		foreach (string count in new[] { "PenCount: 2/2", "PenCount: 1/1", "SlaughterhouseCount: 6/6" }) Assert.Contains(count, s);
 		Assert.Equal(4, s.Split("SizeLabel: ").Length - 1);
-		s = Level.Do("wait 0.1");
+		s = Level.Do("release");
 		Assert.DoesNotContain("PenCount", s);
 		Assert.DoesNotContain("SizeLabel", s);
 	}
