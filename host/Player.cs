@@ -134,12 +134,12 @@ public static class Player
 		PlayerLoop.Step();
 	}
 
-	// The active object of that name; for a click, one that answers a click first.
+	// The active object of that name; for a click, as NGUI's camera finds it, one with an enabled collider (one that answers a click first).
 	public static GameObject Find(string name, bool clickable)
 	{
 		List<GameObject> all = Active().Where(g => g.name == name).ToList();
-		GameObject go = all.FirstOrDefault(g => !clickable || IsButton(g)) ?? all.FirstOrDefault();
-		if (go == null) throw new ArgumentException("no active object named '" + name + "'");
+		GameObject go = clickable ? all.FirstOrDefault(IsButton) ?? all.FirstOrDefault(Hit) : all.FirstOrDefault();
+		if (go == null) throw new ArgumentException("no active object named '" + name + "'" + (clickable ? " with an enabled collider" : ""));
 		return go;
 	}
 
@@ -148,11 +148,16 @@ public static class Player
 
 	static readonly string[] handlers = { "OnClick", "OnPress" };
 
+	static bool Hit(GameObject g)
+	{
+		Collider c = g.GetComponent<Collider>();
+		return c != null && c.enabled;
+	}
+
 	// A button: an active object with an enabled collider and a component that answers a click or a press.
 	public static bool IsButton(GameObject g)
 	{
-		Collider c = g.GetComponent<Collider>();
-		if (c == null || !c.enabled) return false;
+		if (!Hit(g)) return false;
 		foreach (MonoBehaviour m in g.GetComponents<MonoBehaviour>())
 			foreach (string h in handlers)
 				if (m.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(x => x.Name == h)) return true;

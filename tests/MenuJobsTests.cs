@@ -67,7 +67,7 @@ public class MenuJobsTests
 	[Fact]
 	public void PurchasesAnswerUnpaidAndOnlyATestsOwnPurchaseIsGrantedOnRestore()
 	{
-		Run(Prefs(), "click PressToStart", "click GoldNugs", "click NuggetsSmall", "click FarmBundle", "click RestorePurchases", "click ClosePremiumMenu");
+		Run(Prefs(), "click PressToStart", "click Powerups", "click GoldNugs", "click NuggetsSmall", "click FarmBundle", "click RestorePurchases", "click ClosePremiumMenu");
 		Assert.Contains("label GoldLabel: 2000", Player.Screen());
 		Unibiller.RecordPurchaseForTest("farmbundle");
 		Run(null, "click GoldNugs", "click RestorePurchases", "click ClosePremiumMenu");
