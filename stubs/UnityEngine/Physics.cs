@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Physics (Unity 4 API): raycasts against active colliders' world bounds, and trigger enter/exit messages; no forces.
+// Stand-in for UnityEngine.Physics (Unity 4 API): raycasts against active colliders' world bounds, trigger enter/exit messages,
+// and gravity on Rigidbodies; no other forces, no collisions.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -35,10 +36,18 @@ namespace UnityEngine
 			return true;
 		}
 
-		// Once a frame: a trigger and another collider, one of them with a Rigidbody, get OnTriggerEnter when their bounds
-		// start to overlap and OnTriggerExit when they stop. A collider that is disabled, deactivated or destroyed leaves silently.
+		// Once a frame: an active Rigidbody that is not kinematic and has useGravity on speeds up downward under gravity and
+		// moves by its velocity. Then a trigger and another collider, one of them with a Rigidbody, get OnTriggerEnter when their
+		// bounds start to overlap and OnTriggerExit when they stop. A collider that is disabled, deactivated or destroyed leaves silently.
 		internal static void Simulate()
 		{
+			foreach (Object o in Object.FindObjectsOfType(typeof(Rigidbody)))
+			{
+				Rigidbody r = (Rigidbody)o;
+				if (r.isKinematic || !r.useGravity) continue;
+				r.velocity += new Vector3(0f, -9.81f, 0f) * Time.deltaTime;
+				r.transform.position += r.velocity * Time.deltaTime;
+			}
 			List<Collider> live = Live();
 			int n = live.Count;
 			Bounds[] b = new Bounds[n];

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Rigidbody (Unity 4 API): holds its values; no forces, no gravity.
+// Stand-in for UnityEngine.Rigidbody (Unity 4 API): holds its values; Physics moves it under gravity (see Physics.Simulate); no other forces.
 namespace UnityEngine
 {
 	public class Rigidbody : Component
