@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.NavMeshAgent (Unity 4 API): no navmesh; each frame it moves its transform in a straight line
-// toward the destination at speed, facing along the move. Stop halts it; Resume or a new SetDestination sets it going again.
+// toward the destination at speed, keeping its own height (as on a flat navmesh), facing along the move. Stop halts it;
+// Resume or a new SetDestination sets it going again.
 namespace UnityEngine
 {
 	public class NavMeshAgent : Behaviour
@@ -25,11 +26,10 @@ namespace UnityEngine
 
 		void Update()
 		{
-			Vector3 p = transform.position, d = target - p;
+			Vector3 p = transform.position, d = new Vector3(target.x, p.y, target.z) - p;
 			if (!hasPath || stopped || d == Vector3.zero) { velocity = Vector3.zero; return; }
 			velocity = d.normalized * speed;
-			transform.position = Vector3.MoveTowards(p, target, speed * Time.deltaTime);
-			d.y = 0f;
+			transform.position = Vector3.MoveTowards(p, p + d, speed * Time.deltaTime);
 			if (d != Vector3.zero) transform.rotation = Quaternion.LookRotation(d);
 		}
 	}
