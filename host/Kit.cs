@@ -63,6 +63,9 @@ public static class Kit
 		return g;
 	}
 
+	// A widget's change callback, as a scene sets it: the named method on target.
+	public static EventDelegate Call(MonoBehaviour target, string method) => new EventDelegate { target = target, methodName = method };
+
 	// An Animation with one clip (name and length in seconds).
 	public static Animation Anim(GameObject g, string clip, float length, bool loop = false)
 	{

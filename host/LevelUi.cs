@@ -83,10 +83,9 @@ public static class LevelUi
 		ui.captainBulkModel = Kit.Obj("CaptainBulkModel", ui.heroStuff.transform);
 		ui.heroStuffNone = Kit.Obj("NoHero", popup);
 		MainMenuSettings settings = ui.mainMenuSettings = Kit.Add<MainMenuSettings>("Settings", pause);
-		EventDelegate Changed(string method) => new EventDelegate { target = settings, methodName = method };
-		(settings.musicSlider = Kit.Add<UISlider>("MusicSlider", settings.transform)).onChange.Add(Changed("musicSliderChanged"));
-		(settings.sfxSlider = Kit.Add<UISlider>("SfxSlider", settings.transform)).onChange.Add(Changed("sfxSliderChanged"));
-		(settings.fullscreenToggle = Kit.Add<UIToggle>("FullscreenToggle", settings.transform)).onChange.Add(Changed("ToggleFullscreen"));
+		(settings.musicSlider = Kit.Add<UISlider>("MusicSlider", settings.transform)).onChange.Add(Kit.Call(settings, "musicSliderChanged"));
+		(settings.sfxSlider = Kit.Add<UISlider>("SfxSlider", settings.transform)).onChange.Add(Kit.Call(settings, "sfxSliderChanged"));
+		(settings.fullscreenToggle = Kit.Add<UIToggle>("FullscreenToggle", settings.transform)).onChange.Add(Kit.Call(settings, "ToggleFullscreen"));
 		settings.towerOptionsLabel = Kit.Label("TowerOptions", settings.transform);
 		Btn("SettingsXOut", settings.transform, go);
 		ui.pauseObject.SetActive(false);

@@ -14,8 +14,7 @@ public static class Player
 	public static void Start(string prefsFile)
 	{
 		PlayerLoop.Reset();
-		foreach (KeyCode k in held) Input.SetKey(k, false);
-		held.Clear();
+		LetGo();
 		PlayerPrefs.filePath = prefsFile;
 		PlayerLoop.sceneLoader = Scenes.Load;
 		PlayerLoop.assetLoader = Prefabs.Load;
@@ -111,9 +110,14 @@ public static class Player
 	// Lets all held keys go, then runs a frame.
 	static void Release()
 	{
+		LetGo();
+		PlayerLoop.Step();
+	}
+
+	static void LetGo()
+	{
 		foreach (KeyCode k in held) Input.SetKey(k, false);
 		held.Clear();
-		PlayerLoop.Step();
 	}
 
 	// Moves a slider to VALUE (0..1), picks VALUE in a popup list or sets a toggle (true/false); then its onChange runs, and a frame.

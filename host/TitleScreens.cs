@@ -32,14 +32,13 @@ public static partial class TitleScene
 	{
 		MainMenuSettings s = Page<MainMenuSettings>("SettingsMenu", m);
 		Transform t = s.transform;
-		EventDelegate Changed(string method) => new EventDelegate { target = s, methodName = method };
-		(s.musicSlider = Kit.Add<UISlider>("MusicSlider", t)).onChange.Add(Changed("musicSliderChanged"));
-		(s.sfxSlider = Kit.Add<UISlider>("SfxSlider", t)).onChange.Add(Changed("sfxSliderChanged"));
-		(s.voiceSlider = Kit.Add<UISlider>("VoiceSlider", t)).onChange.Add(Changed("voiceSliderChanged"));
+		(s.musicSlider = Kit.Add<UISlider>("MusicSlider", t)).onChange.Add(Kit.Call(s, "musicSliderChanged"));
+		(s.sfxSlider = Kit.Add<UISlider>("SfxSlider", t)).onChange.Add(Kit.Call(s, "sfxSliderChanged"));
+		(s.voiceSlider = Kit.Add<UISlider>("VoiceSlider", t)).onChange.Add(Kit.Call(s, "voiceSliderChanged"));
 		GameObject resolution = Kit.Obj("Resolution", t);
 		resolution.SetActive(false);
-		(s.resolutionList = Kit.Add<UIPopupList>("ResolutionList", resolution.transform)).onChange.Add(Changed("ResolutionChanged"));
-		(s.fullscreenToggle = Kit.Add<UIToggle>("FullscreenToggle", t)).onChange.Add(Changed("ToggleFullscreen"));
+		(s.resolutionList = Kit.Add<UIPopupList>("ResolutionList", resolution.transform)).onChange.Add(Kit.Call(s, "ResolutionChanged"));
+		(s.fullscreenToggle = Kit.Add<UIToggle>("FullscreenToggle", t)).onChange.Add(Kit.Call(s, "ToggleFullscreen"));
 		s.towerOptionsLabel = Kit.Label("TowerOptionsLabel", t, "towerOptions");
 		s.restorePurchasesButton = Kit.Button("RestorePurchases", t);
 		s.restorePurchasesButton.AddComponent<RestorePurchasesButton>();
