@@ -515,13 +515,17 @@ public class Creep : MouseoverPiece
                 ApplyDamage(50, DamageTypes.Regular);
             }
 
-            myHealthOverlay.SetHealthPercentages(health/myMaxHealth
-                                                  , (currentMaxSize - settings.startMaxSize)/(settings.maxMaxSize)*2
-                                                  , currentSize/currentMaxSize*2
-                                                  , currentHydration / this.settings.maxHydration
-                                                  , immunity
-                                                  , GetSizeText()
-                                                  );
+            // A death just above has already returned the overlay to the pool.
+            if ( myHealthOverlay != null )
+            {
+                myHealthOverlay.SetHealthPercentages(health/myMaxHealth
+                                                      , (currentMaxSize - settings.startMaxSize)/(settings.maxMaxSize)*2
+                                                      , currentSize/currentMaxSize*2
+                                                      , currentHydration / this.settings.maxHydration
+                                                      , immunity
+                                                      , GetSizeText()
+                                                      );
+            }
             
             // While still inside the current spline, the creep snaps to the spline pose. Only yaw
             // is kept, so slopes never tilt the model.

@@ -63,11 +63,11 @@ public class CreepWave
 
 
 		//Choose a pen to guarantee a baby chick
-		if(PersistentData.data.Cherub)
+		if(PersistentData.data.Cherub && System.Array.Exists(maxTimes, t => t >= 0))
 		{
 
 			int randomLevelChosen = Random.Range(0, penSpawns.Count);
-			// Picks only pens that have spawns; with no spawns in any pen this loop never ends.
+			// Picks only pens that have spawns; a wave with no spawns in any pen has no baby.
 			while(maxTimes[randomLevelChosen] < 0)
 			{
 				randomLevelChosen = Random.Range(0, penSpawns.Count);

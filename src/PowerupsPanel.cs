@@ -503,7 +503,6 @@ public class PowerupsPanel : MonoBehaviour
 					// The pen snaps to the nearest path point, keeping the clicked height; clicks
 					// farther than distanceToTapPath from any path are ignored.
 					Vector3 a = GameManager.instance.levelManager.closestPointOnPaths(raycastHit2.point);
-					this.penPath = GameManager.instance.levelManager.pathClicked(raycastHit2.point);
 					float num = Vector3.Distance(point, a);
 					if (num <= PersistentData.data.distanceToTapPath)
 					{
@@ -514,6 +513,7 @@ public class PowerupsPanel : MonoBehaviour
 						return;
 					}
 					this.penLocation = point;
+					this.penPath = GameManager.instance.levelManager.pathClicked(raycastHit2.point);
 					this.setXMark(point);
 					this.isPenPlaced = true;
 					this.refresh();

@@ -210,10 +210,14 @@ public class StartBuilding : MouseoverPiece
     }
 
     public void showWaypoint() {
-        myWaypoint.showWaypoint();
+        if (myWaypoint != null) {
+            myWaypoint.showWaypoint();
+        }
     }
 
     public void hideWaypoint() {
-        myWaypoint.hideWaypoint();
+        if (myWaypoint != null) {
+            myWaypoint.hideWaypoint();
+        }
     }
 }

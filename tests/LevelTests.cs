@@ -227,6 +227,29 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void AnAnimalKilledOnItsPathDiesThere()
+	{
+		Level.Start();
+		Level.Do("click StartWaveButton", "wait 3");
+		Creep cow = Animal<CreepCow>();
+		cow.instaKill = true;
+		Level.Do("wait 0.1");
+		Assert.Equal(CreepState.Dead, cow.creepState);
+	}
+
+	[Fact]
+	public void APenWithoutAWaypointAndACherubsWaveWithNoSpawnsLetTheWavesRun()
+	{
+		Level.Start(("ActiveHero", (int)PersistentData.FarmHero.Cherub));
+		CreepWave empty = new CreepWave { spawns = new System.Collections.Generic.List<CreepSpawn>() };
+		System.Threading.Thread readying = new System.Threading.Thread(empty.PreInit) { IsBackground = true };
+		readying.Start();
+		Assert.True(readying.Join(5000), "an empty wave is readied");
+		Level.Game.levelManager.startBuildings[2].myWaypoint = null;
+		Assert.Contains("WaveText: Wave #1/2", Level.Do("click StartWaveButton", "wait 3"));
+	}
+
+	[Fact]
 	public void SizeClassFiveIsPaidAndLabelledXlAndAnXlBodyPulses()
 	{
 		Level.Start(("ActiveHero", (int)PersistentData.FarmHero.CaptainBulk));

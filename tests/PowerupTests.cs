@@ -15,8 +15,8 @@ public class PowerupTests
 		Assert.Contains("MurderbuxText: $300\n", s);
 		Assert.Contains("MeatText: 50 / ", s);
 		Assert.Equal((0, 1625), (PizzaPrefs.GetInt("MurderBuxBagsOwned", 9), PlayerValues.getGold()));
-		// The pen catches the chickens on its path and lets them out; the tapped cow is doubled; the bomb fattens the chickens.
-		Level.Do("click StartWaveButton", "wait 2.5", "click PowerupsButton", "click PenButton", "tap PlainsField", "click PenButton", "wait 4");
+		// The pen, placed by their path (a later tap far from any path is ignored), catches the chickens on it and lets them out; the tapped cow is doubled; the bomb fattens the chickens.
+		Level.Do("click StartWaveButton", "wait 2.5", "click PowerupsButton", "click PenButton", "tap PlainsField", "tap UfoSpawn", "click PenButton", "wait 4");
 		Creep[] chickens = Level.Game.creepsInPlay.Where(c => c is CreepChicken).ToArray();
 		Assert.All(chickens, c => Assert.Equal(CreepState.InOuterPen, c.creepState));
 		Level.Do("click PowerupsButton", "click DuplicatorButton", "tap Cow(Clone)", "click DuplicatorButton");
