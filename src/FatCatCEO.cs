@@ -140,6 +140,9 @@ public class FatCatCEO : MonoBehaviour {
                 characterAnim.Play("FatCatCEO_IdleV2");
             }
             if (isMovingToSleep) {
+                // The agent is off after path following or a pause, so it is turned on here, as
+                // the modes below do.
+                agent.enabled = true;
                 agent.SetDestination(sleepTarget.position);
                 float d = FunkyEx.XZDist(transform.position, sleepTarget.position);
                 // Sleep begins once the boss is within 0.2 units of the sleep target on the ground

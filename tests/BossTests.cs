@@ -46,4 +46,22 @@ public class BossTests
 			return boss.creepTarget.myCreep;
 		}));
 	}
+
+	[Fact]
+	public void TheBossGoesToBedAfterItsMealWhenFollowingAPathOrPausedOnItsWay()
+	{
+		foreach (bool onPath in new[] { true, false })
+		{
+			Level.id = "washington_dc_01";
+			try { Level.Start(); }
+			finally { Level.id = "modesto_ca_01"; }
+			FatCatCEO boss = Level.Game.levelManager.bossMan;
+			if (onPath) boss.currentMode = FatCatCEO.BossMode.followPath;
+			Level.Do("click StartWaveButton");
+			for (int i = 0; i < 1000 && !boss.isMovingToSleep; i++) Player.Frames(0.02f);
+			if (!onPath) Level.Do("key Escape", "click ResumeButton");
+			Level.Do("wait 6");
+			Assert.True(boss.isResting, onPath ? "from the path" : "after the pause");
+		}
+	}
 }
