@@ -1966,7 +1966,7 @@ public class Creep : MouseoverPiece
 	}
 
     /// <summary>
-    /// The baby uses the parent's path and spline point and starts at size 0.5. It flips, and when
+    /// The baby uses the parent's path, spline and point and starts at size 0.5. It flips, and when
     /// the flip ends it is set to walk back to its point on the path. Type indices 1, 2 and 0
     /// select chicken, cow and pig in creepPrefabs.
     /// </summary>
@@ -1995,7 +1995,9 @@ public class Creep : MouseoverPiece
         }
         JalvazoAudio.PlayAndForget("BabyBorn", transform.position);
         Creep newCreep = (Creep)Instantiate(GameManager.instance.creepPrefabs[type], Vector3.zero, Quaternion.identity);
-        // Init comes before doAFlip so the flip starts from the baby's place on the path.
+        // Init comes before doAFlip so the flip starts from the baby's place on the path, on the
+        // parent's spline.
+        newCreep.currSpline = currSpline;
         newCreep.Init(myPath, pointOnSpline);
         newCreep.doAFlip();
         newCreep.currentSize = 0.5f;

@@ -227,6 +227,21 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void ABabyBornOnItsPathsSecondSplineIsPutOnThatSpline()
+	{
+		Level.Start();
+		Level.Do("click StartWaveButton", "wait 3");
+		// The pig's path made of the cow's spline, then its own, on which the pig walks.
+		Creep pig = Animal<CreepPig>();
+		pig.myPath.splines = new[] { Level.Game.levelManager.paths[2].mySpline, pig.myPath.mySpline };
+		pig.currSpline = 1;
+		pig.GiveBirth();
+		Creep baby = Level.Game.creepsInPlay.Last();
+		Level.Do("wait 4.5");
+		Assert.Equal((CreepState.WalkingOnPath, pig.myPath.mySpline.GetPositionOnSpline(baby.pointOnSpline)), (baby.creepState, baby.transform.position));
+	}
+
+	[Fact]
 	public void AnAnimalKilledOnItsPathDiesThere()
 	{
 		Level.Start();
