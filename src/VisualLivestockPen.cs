@@ -85,14 +85,16 @@ Tick
 		penWidth = Mathf.RoundToInt((tileUpperRight.position.x - tileBottomLeft.position.x)*0.5f);
 		penHeight = Mathf.RoundToInt((tileUpperRight.position.z - tileBottomLeft.position.z)*0.5f);
 
-		//	If the pen would be less than 2 x 2, don't do anything
-		if (penWidth < 2 || penHeight < 2) { return false; }
+		//	If the pen would be less than 2 x 2, don't do anything, nor keep its corners
+		if (penWidth < 2 || penHeight < 2) { tileUpperRight = tileBottomLeft = null; return false; }
 
 		// Example: a 5 x 4 pen at 3 per plot shows "3$/Sq. Plot ($60)".
 		GameManager.instance.uiManager.towerSelectionPanel.towerText.text = 
 			GameManager.instance.levelManager.penCostPerSqUnit + "$/Sq. Plot ($" + (penWidth*penHeight*GameManager.instance.levelManager.penCostPerSqUnit) + ")" + 
 				"\nTap, drag, and release to build a pen.";
 		
+		this.bottomLeft = bottomLeft.position;
+		this.upperRight = upperRight.position;
 		// Old pieces are cleared before the rebuild so previews don't stack.
 		Clear();
 		BuildPen();
@@ -121,8 +123,8 @@ BuildPen
 
 		//	Find how many corners we've got and make that many
 		penWidth = Mathf.RoundToInt((upperRight.x - bottomLeft.x)*0.5f);
-		// Uses the bottomLeft/upperRight Vector3 fields, not the tiles picked in Tick, whose
-		// locals share those names.
+		// Uses the bottomLeft/upperRight Vector3 fields, which Tick sets to the positions of the
+		// tiles it picked.
 		penHeight = Mathf.RoundToInt((upperRight.z - bottomLeft.z)*0.5f);
 		
 		for (int x = 0; x < penWidth; x++) {
