@@ -490,7 +490,7 @@ public class Creep : MouseoverPiece
                     isBlinkOn = false;
 					foreach(Material myMaterial in mainMesh.renderer.materials)
 					{
-                        myMaterial.SetColor("_DiffuseColor", defaultColor);
+                        myMaterial.color = defaultColor;
 					}
                 }
                 lastFedOrSlowTime = Time.time;

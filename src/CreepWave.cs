@@ -132,8 +132,8 @@ public class CreepWave
 			}
 			int j = lastSpawns[i];
 			float passedTime = Time.time - penStartTimes[i];
-			// Spawns are assumed sorted by time within a pen. The loop continues past a future
-			// spawn, so an earlier entry listed later can still fire.
+			// Spawns fire in list order within a pen. The loop stops at the first one not yet due,
+			// so an earlier-timed entry listed after it waits for it instead of being skipped.
 			for(; j < penSpawns[i].Count; j++)
 			{
 				
@@ -146,6 +146,10 @@ public class CreepWave
 					}
 					GameManager.instance.SpawnCreep((int)penSpawns[i][j].creepType,penSpawns[i][j].path, penSpawns[i][j].isLastCreep, penSpawns[i][j].isGuaranteedBaby);
 					lastSpawns[i] = j+1;
+				}
+				else
+				{
+					break;
 				}
 
 				

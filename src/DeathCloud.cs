@@ -14,6 +14,7 @@ public class DeathCloud : PooledObject {
 		// Expires once lifetime seconds have passed since startTime; the list is emptied before
 		// returning so a pooled cloud starts with no creeps.
 		if (Time.time - lifetime > startTime) {
+			for (int i = 0; i < gotMyCreps.Count; i++) gotMyCreps[i].deathClouds.Remove(this);
 			gotMyCreps.Clear();
 			ReturnToPool();
 			return;

@@ -84,6 +84,7 @@ public class MeatBlob : PooledObject {
 			pickUpCollider.enabled = false;
 			physicsOn = rb.detectCollisions = true;
 			inPlay = false;
+			GameManager.instance.meatBlobs.Remove( this );
 			
 			// The rot cloud is spawned at ground level, unparented, and ticked by the pool
 			// manager.

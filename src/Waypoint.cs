@@ -59,11 +59,11 @@ public class Waypoint : MonoBehaviour {
 		}
 		positionInView = Camera.main.WorldToViewportPoint(target.position);
 		
-		// Points behind the camera have negative z and mirrored x and y; negating them keeps the
-		// arrow on the correct side.
+		// Points behind the camera have negative z and x and y mirrored about the viewport's
+		// centre; mirroring them back keeps the arrow on the correct side.
 		if(positionInView.z < 0)
 		{
-			positionInView *= -1;
+			positionInView = new Vector3(1f - positionInView.x, 1f - positionInView.y, -positionInView.z);
 		}
 		
 		// The inner 80% of the viewport counts as "in view", matching the 0.1 to 0.9 clamp below.
