@@ -76,13 +76,13 @@ public class ProtesterDrone : FlakTarget
 		}
 		
 		// Kept current before each move, so a crash heads on from where the drone last was. A hovering
-		// drone keeps the point it flew in from, or its crash would have no direction.
+		// drone keeps the point it flew in from, so its crash still heads on.
 		if(state != DroneState.Protesting) lastPosition = transform.position;
 		
 		if(state == DroneState.Spawning)
 		{
 			// Rises straight up to hoverHeight, then starts moving once within 1 unit.
-			transform.position = Vector3.MoveTowards(transform.position, new Vector3(transform.position.x, hoverHeight, transform.position.z), Time.deltaTime * standardSpeed);
+			transform.position = Vector3.MoveTowards(transform.position, new Vector3(transform.position.x, hoverHeight, transform.position.z), Time.deltaTime * spawnSpeed);
 			if(Mathf.Abs(transform.position.y - hoverHeight) < 1.0f)
 			{
 				state = DroneState.MovingToTower;
@@ -243,8 +243,10 @@ public class ProtesterDrone : FlakTarget
 		
 		Vector3 dir = (transform.position - lastPosition).normalized;
 		
-		// Crash speed is fixed at 5 units per second along that direction.
+		// Crash speed is fixed at 5 units per second along that direction. A drone that rose (still
+		// spawning) or stood still since then falls straight down instead.
 		crashVelocity = dir * 5;
+		if(crashVelocity.y >= 0) crashVelocity = Vector3.down * 5;
 		
 		hackingParticle.SetActive(false);
 	}

@@ -61,7 +61,7 @@ void Init
 		xWobble = Random.Range(0, wobbleAmount);
 		zWobble = Random.Range(0, wobbleAmount);
 		
-		// Seeds the crash direction in case the saucer is shot before it has moved.
+		// Seeds lastPosition; a saucer shot before it has moved falls straight down (StartCrashing).
 		lastPosition = transform.position;
 		
 		health = startingHealth;
@@ -335,6 +335,8 @@ StartCrashing
 		Vector3 vel = transform.position - lastPosition;
 		crashVelocity = vel.normalized;
 		crashVelocity *= 5f;
+		// A saucer that climbed or stood still since lastPosition falls straight down instead.
+		if (crashVelocity.y >= 0) crashVelocity = Vector3.down*5f;
 
 		state = UfoState.Dying;
 		dyingParticle.SetActive(true);

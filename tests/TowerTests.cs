@@ -137,6 +137,18 @@ public class TowerTests
 	}
 
 	[Fact]
+	public void ADroneShotDownWhileStillRisingFromItsSpawnFallsToTheGround()
+	{
+		Level.Start();
+		Level.Do("tap ChickenPad", "click FlakButton", "tap CowPad", "click HormoneButton", "wait 2.5", "click StartWaveButton", "wait 2");
+		ProtesterDrone drone = Level.Game.protesterDrones[0];
+		for (int i = 0; i < 150 && drone.state != ProtesterDrone.DroneState.Dying; i++) Player.Frames(0.02f);
+		Assert.True(drone.transform.position.y < 7f, "the flak by the spawn hits it as it rises");
+		Level.Do("wait 1.5");
+		Assert.True(drone == null && StatTracker.instance.protestorDronesDestroyed == 1);
+	}
+
+	[Fact]
 	public void AGuardUpgradedToLevelTwoSellsAtThatLevelsValue()
 	{
 		Level.Start();
