@@ -191,7 +191,9 @@ public class CattleProdder : HiredHand
 		
 		else if (state == CattleProdderState.ProddedCooldown)
 		{
-			transform.eulerAngles = FunkyEx.GetLookEulerAngles(transform, target.transform, Time.deltaTime * 180f, true);
+			// The prodded creep may be gone (slaughtered or killed) before the cooldown ends.
+			if (target != null)
+				transform.eulerAngles = FunkyEx.GetLookEulerAngles(transform, target.transform, Time.deltaTime * 180f, true);
 			
 			if (myLight.enabled) {
 				// Shrinks 8 units per second, so the starting range of 5 reaches zero in about 0.6
