@@ -41,7 +41,8 @@ public class WaterTowerTrigger : MonoBehaviour {
 		if(creep.waterTowerTriggers==null) {
 			return;
 		}
-		// This add is not guarded, so the creep's list can hold this trigger more than once.
+		// This add is not guarded, so the creep's list holds this trigger once for each of its
+		// colliders inside; OnTriggerExit counts them.
 		creep.waterTowerTriggers.Add(this);
 	}
 
@@ -51,9 +52,9 @@ public class WaterTowerTrigger : MonoBehaviour {
 			return;
 		}
 		Creep creep = creepMesh.myCreep;
-		// A null creep is looked up here before the null check below; List.Remove simply returns
-		// false when nothing matches.
-		if(containedCreeps.Contains(creep)) {
+		// A null creep is looked up here before the null check below and is never contained. The
+		// creep stays while the trigger is still listed for another of its colliders.
+		if(containedCreeps.Contains(creep) && creep.waterTowerTriggers.IndexOf(this) == creep.waterTowerTriggers.LastIndexOf(this)) {
 			containedCreeps.Remove(creep);
 		}
 		if(creep==null) {

@@ -137,6 +137,22 @@ public class TowerTests
 	}
 
 	[Fact]
+	public void AWaterSprayKeepsADuplicatedAnimalTillItsLastBodyLeaves()
+	{
+		Level.Start();
+		Level.Do("tap CowPad", "click WaterButton", "wait 2.5", "click StartWaveButton", "wait 0.1");
+		WaterTowerTrigger spray = ((WaterTower)Level.Game.towerPlacements[2].myTower).lv1Triggers[0];
+		Creep cow = Cow;
+		cow.DuplicateMesh();
+		spray.SendMessage("OnTriggerEnter", cow.mainMesh.collider);
+		spray.SendMessage("OnTriggerEnter", cow.dupedMesh.collider);
+		spray.SendMessage("OnTriggerExit", cow.mainMesh.collider);
+		Assert.Contains(cow, spray.containedCreeps);
+		spray.SendMessage("OnTriggerExit", cow.dupedMesh.collider);
+		Assert.DoesNotContain(cow, spray.containedCreeps);
+	}
+
+	[Fact]
 	public void ADroneShotDownWhileStillRisingFromItsSpawnFallsToTheGround()
 	{
 		Level.Start();
