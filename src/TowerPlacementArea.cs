@@ -47,7 +47,7 @@ public class TowerPlacementArea : MouseoverPiece {
 		cartoonPuff.Play();
 		
 		// Launch speed for the relocation arc, derived from the height and gravity. With the
-		// defaults (height 5, gravity 6) this gives 2*5 + 6/2 = 13. Editing relocationHeight or
+		// defaults (height 5, gravity 20) this gives 2*5 + 20/2 = 20. Editing relocationHeight or
 		// relocationGravity in the inspector only takes effect here, at Awake.
 		relocationVelocity = 2f * relocationHeight + relocationGravity / 2f;
 	}
@@ -331,7 +331,7 @@ public class TowerPlacementArea : MouseoverPiece {
 			
 			// ok first get the percent we're through the lerp - thats the same as the distance percent!
 			float xzDist = FunkyEx.XZDist(myTower.transform.position,transform.position);
-			float DistPercent = (relocationDist - xzDist) / xzDist;
+			float DistPercent = (relocationDist - xzDist) / relocationDist;
 			
 			// then lerp where we're trying to be
 			Vector3 tryPos = Vector3.MoveTowards(myTower.transform.position, transform.position, myTower.moveSpeed * Time.deltaTime);
@@ -339,9 +339,8 @@ public class TowerPlacementArea : MouseoverPiece {
 			// if we're not done, apply gravity
 			if(DistPercent < 1) {
 				// Parabola in the lerp fraction: y = -g*p^2 + v*p + pad height. At p = 0 the tower
-				// sits at pad height. With the defaults it is 13 - 6 = 7 units above the pad at p
-				// = 1. Once p reaches 1, gravity is no longer applied and tryPos keeps the height
-				// from MoveTowards.
+				// sits at pad height, at p = 0.5 (halfway over) relocationHeight above it, and at
+				// p = 1 back on it when gravity is four times the height, as with the defaults.
 				tryPos.y = (-1f * relocationGravity * DistPercent * DistPercent) + (relocationVelocity * DistPercent) + transform.position.y;
 			}
 			
@@ -507,7 +506,7 @@ public class TowerPlacementArea : MouseoverPiece {
 	public float[] springFrameScales = new float[]{0f, 100f, 50f, 75f, 25f, 50f, 0f};
 
 	// relocation physics
-	public float relocationGravity = 6f;
+	public float relocationGravity = 20f;
 	public float relocationHeight = 5f;
 	public float relocationVelocity = 1f;
 	

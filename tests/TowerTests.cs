@@ -40,7 +40,10 @@ public class TowerTests
 		Assert.Contains("UpgradeText: max\n", s);
 		Tower corn = Level.Game.towerPlacements[2].myTower;
 		Assert.Equal(2, corn.currentLevel);
-		Level.Do("click RelocateButton", "tap PigPad", "wait 4");
+		// Halfway over, the tower flies at the arc's height, 5 above the pads; then it lands.
+		Level.Do("click RelocateButton", "tap PigPad", "wait 2.8");
+		Assert.InRange(corn.transform.position.y, 4.8f, 5.2f);
+		Level.Do("wait 1.3");
 		Assert.Equal(corn, Level.Game.towerPlacements[1].myTower);
 		// Before the first wave a sale gives back all that was paid.
 		Assert.Contains("MurderbuxText: $200\n", Level.Do("tap PigPad", "click SellButton", "wait 1.5"));
