@@ -36,6 +36,8 @@ public class CircleLineRenderer : MonoBehaviour {
 			if (lineRenderer == null)
 			{
 				lineRenderer = gameObject.AddComponent<LineRenderer>();
+				// An added renderer draws in world space by default; the points below are local.
+				lineRenderer.useWorldSpace = false;
 			}
 		}
 		
