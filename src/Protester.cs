@@ -88,7 +88,9 @@ public class Protester : MonoBehaviour
 		{
 			if(state != ProtesterState.RunningAway)
 			{
-				// This branch returns early, so the state checks below wait until the next Tick.
+				// This branch returns early, so the state checks below wait until the next Tick. A moved
+				// tower's list is left first, so it never holds this protester twice.
+				if(myTower) myTower.protesters.Remove(this);
 				myTower = GetTower();
 				if(myTower)
 				{
@@ -249,7 +251,7 @@ public class Protester : MonoBehaviour
 				}
 				else if(t1.monetaryValue == t2.monetaryValue)
 				{
-					return FunkyEx.XZDist(transform.position, t2.transform.position).CompareTo(FunkyEx.XZDist(transform.position, t1.transform.position));
+					return FunkyEx.XZDist(transform.position, t1.transform.position).CompareTo(FunkyEx.XZDist(transform.position, t2.transform.position));
 				}
 				else
 				{

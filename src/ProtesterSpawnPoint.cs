@@ -193,7 +193,7 @@ public class ProtesterSpawnPoint : MonoBehaviour
 				}
 				else if(t1.monetaryValue == t2.monetaryValue)
 				{
-					return FunkyEx.XZDist(transform.position, t2.transform.position).CompareTo(FunkyEx.XZDist(transform.position, t1.transform.position));
+					return FunkyEx.XZDist(transform.position, t1.transform.position).CompareTo(FunkyEx.XZDist(transform.position, t2.transform.position));
 				}
 				else
 				{
