@@ -300,7 +300,8 @@ public class PaulBlart : HiredHand
 		else if (state == PaulBlartState.Shooting)
 		{
 			
-			if (target == null)
+			// A target gone or flown out of shooting range is dropped.
+			if (target == null || FunkyEx.XZDist(target.transform.position, transform.position) > shootingRange)
 			{
 				state = PaulBlartState.Patroling;
 			}
