@@ -307,6 +307,8 @@ Damage
 			//	Classic drop-behavior
 			else if (state == UfoState.AbductingCow) {
 				myCow.creepState = CreepState.BeingReturnedToPath;
+				tractorBeam.SetActive(false);
+				tractorBeam.transform.parent = transform;
 				StartCrashing();
 			}
 			//	The cow is already pulled up, drop it
