@@ -489,7 +489,7 @@ public class Tower : MouseoverPiece
 					// only tracks and grows.
 					if(Time.time - activeProjectiles[i].attackTime > .75f)
 					{
-						if (CurrSettings.projectileImpactEffect != string.Empty && GameManager.instance.particlePlayer.hasParticle (CurrSettings.projectileImpactEffect + "_alt"))
+						if (CurrSettings.projectileImpactEffect != string.Empty)
 						{
 							if (activeProjectiles[i].target.currParticleEffect == null)
 							{
