@@ -93,9 +93,8 @@ public class FarmHero : MonoBehaviour {
 				startWalking();
 			}
 			if (!myAnimation.isPlaying) {
-				// This only restarts the walk clip if the idle clip has finished during a long
-				// pause.
-				myAnimation.Play(walkAnim);
+				// Restarts the idle clip if it has finished during a long pause.
+				myAnimation.Play(idleAnim);
 			}
 		} else if (myState == HeroState.doingAction) {
 
