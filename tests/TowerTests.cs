@@ -40,7 +40,10 @@ public class TowerTests
 		Assert.Contains("UpgradeText: max\n", s);
 		Tower corn = Level.Game.towerPlacements[2].myTower;
 		Assert.Equal(2, corn.currentLevel);
-		Level.Do("click RelocateButton", "tap PigPad", "wait 4");
+		// Halfway over, the tower flies at the arc's height, 5 above the pads; then it lands.
+		Level.Do("click RelocateButton", "tap PigPad", "wait 2.8");
+		Assert.InRange(corn.transform.position.y, 4.8f, 5.2f);
+		Level.Do("wait 1.3");
 		Assert.Equal(corn, Level.Game.towerPlacements[1].myTower);
 		// Before the first wave a sale gives back all that was paid.
 		Assert.Contains("MurderbuxText: $200\n", Level.Do("tap PigPad", "click SellButton", "wait 1.5"));
@@ -134,6 +137,34 @@ public class TowerTests
 		Assert.Equal(2f, ufo.health);
 		for (int i = 0; i < 600 && drone; i++) Player.Frames(0.02f);
 		Assert.True(!drone.healthOverlay.gameObject.activeSelf && drone.healthOverlay.transform.parent == PoolManager.p.transform);
+	}
+
+	[Fact]
+	public void AWaterSprayKeepsADuplicatedAnimalTillItsLastBodyLeaves()
+	{
+		Level.Start();
+		Level.Do("tap CowPad", "click WaterButton", "wait 2.5", "click StartWaveButton", "wait 0.1");
+		WaterTowerTrigger spray = ((WaterTower)Level.Game.towerPlacements[2].myTower).lv1Triggers[0];
+		Creep cow = Cow;
+		cow.DuplicateMesh();
+		spray.SendMessage("OnTriggerEnter", cow.mainMesh.collider);
+		spray.SendMessage("OnTriggerEnter", cow.dupedMesh.collider);
+		spray.SendMessage("OnTriggerExit", cow.mainMesh.collider);
+		Assert.Contains(cow, spray.containedCreeps);
+		spray.SendMessage("OnTriggerExit", cow.dupedMesh.collider);
+		Assert.DoesNotContain(cow, spray.containedCreeps);
+	}
+
+	[Fact]
+	public void ADroneShotDownWhileStillRisingFromItsSpawnFallsToTheGround()
+	{
+		Level.Start();
+		Level.Do("tap ChickenPad", "click FlakButton", "tap CowPad", "click HormoneButton", "wait 2.5", "click StartWaveButton", "wait 2");
+		ProtesterDrone drone = Level.Game.protesterDrones[0];
+		for (int i = 0; i < 150 && drone.state != ProtesterDrone.DroneState.Dying; i++) Player.Frames(0.02f);
+		Assert.True(drone.transform.position.y < 7f, "the flak by the spawn hits it as it rises");
+		Level.Do("wait 1.5");
+		Assert.True(drone == null && StatTracker.instance.protestorDronesDestroyed == 1);
 	}
 
 	[Fact]
