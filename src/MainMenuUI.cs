@@ -548,6 +548,9 @@ public class MainMenuUI : MonoBehaviour {
         //level select screen
         //submenu select screen
 
+        // Each caller has hidden the gold shop (or it was not up), so the shop's flag goes down with it.
+        isPremiumMenuUp = false;
+
         ///////////title screen
         if (mms == MainMenuScreen.Title) {
             startScreenStuff.SetActive(true);

@@ -76,12 +76,14 @@ public class MenuJobsTests
 	}
 
 	[Fact]
-	public void EscapeClosesTheGoldShopAndGoesNoFurther()
+	public void EscapeClosesTheGoldShopAndGoesNoFurtherAndAnotherPageLeavesItToOpenAgain()
 	{
-		string[] screens = Session.Play(Session.NewPrefs(), "click PressToStart", "click Powerups", "click GoldNugs", "key Escape", "screen", "click GoldNugs", "screen").Split("scene: ");
+		string[] screens = Session.Play(Session.NewPrefs(), "click PressToStart", "click Powerups", "click GoldNugs", "key Escape", "screen", "click GoldNugs", "screen",
+			"click Upgrades", "click Powerups", "click GoldNugs", "screen").Split("scene: ");
 		Assert.Contains("BackToLevels | Settings | FarmHeroes | Powerups | Upgrades | DuplicatorButton", screens[1]);
 		Assert.DoesNotContain("ClosePremiumMenu", screens[1]);
 		Assert.Contains("ClosePremiumMenu", screens[2]);
+		Assert.Contains("ClosePremiumMenu", screens[3]);
 	}
 
 	[Fact]
