@@ -251,9 +251,13 @@ public class GameCamera : MonoBehaviour
 					eulerAngles.x += 360;
 				}
 				// Returning to free eases both angles back toward the last free-view rotation
-				// recorded in lastPwnage.
+				// recorded in lastPwnage, and is free again once both have reached it.
 				eulerAngles.x = Mathf.MoveTowardsAngle(eulerAngles.x , lastPwnage.x , FunkyTimer.funkyTime * 80);
 				eulerAngles.y = Mathf.MoveTowardsAngle(eulerAngles.y , lastPwnage.y , FunkyTimer.funkyTime * 80);
+				if(eulerAngles.x == lastPwnage.x && eulerAngles.y == lastPwnage.y)
+				{
+					state = CameraState.FunkyCamFree;
+				}
 			}
             else
             {
@@ -381,7 +385,8 @@ public class GameCamera : MonoBehaviour
     {
         Vector3 location = transform.position;
         // Following only starts when the move tween completes (movedToTransToFollow), so the
-        // camera does not snap mid-flight.
+        // camera does not snap mid-flight; a target followed before is let go now.
+        followingTransform = false;
         thingFollowing = transform;
         location = new Vector3(location.x,pivot.position.y,location.z);
         iTween.MoveTo(pivot.gameObject,iTween.Hash(
@@ -764,10 +769,11 @@ public class GameCamera : MonoBehaviour
 
     public void UpdateFocus(float val)
     {
-        // Flagging the change lets LateUpdate re-anchor the view, as with manual zoom.
+        // Flagging the change, with the ground point under the cursor recorded before the arm
+        // moves, lets LateUpdate re-anchor the view, as with manual zoom.
         if(notFov != val)
         {
-            changedZoom = true;
+            markZoomChanged();
         }
         notFov = val;
     }

@@ -22,6 +22,9 @@ public class CameraTests
 		Assert.Equal((30, 0), (Mathf.RoundToInt(pivot.eulerAngles.x), Mathf.RoundToInt(pivot.eulerAngles.y) % 360));
 		Level.Do("key R", "wait 1.5");
 		Assert.Equal((0, 270), (Mathf.RoundToInt(pivot.eulerAngles.x), Mathf.RoundToInt(pivot.eulerAngles.y)));
+		// Back in the free view, Q/E turn it again and it stays turned.
+		Level.Do("key Q 0.5", "wait 1");
+		Assert.Equal(180, Mathf.RoundToInt(pivot.eulerAngles.y));
 	}
 
 	[Fact]
@@ -40,5 +43,19 @@ public class CameraTests
 		Gesture.onMFDraggingE(new DragInfo { delta = new Vector2(0f, 20f) });
 		Level.Do("wait 0.02");
 		Assert.Equal(10, Mathf.RoundToInt(cam.pivot.eulerAngles.x));
+	}
+
+	[Fact]
+	public void AFocusAfterAPanZoomsOnTheSpotWithoutAJump()
+	{
+		Level.Start();
+		GameCamera cam = Camera.main.GetComponent<GameCamera>();
+		Transform pivot = cam.pivot;
+		// A zoom, then a pan: a focus on the spot where the camera now is zooms there, anchored on the pointer, not on the zoom's old spot.
+		Level.Do("key LeftControl+S", "key D 0.5");
+		Vector3 at = pivot.position;
+		cam.IsoFocus(at, cam.notFov + 10f);
+		Level.Do("wait 0.1");
+		Assert.InRange((pivot.position - at).magnitude, 0f, 2f);
 	}
 }
