@@ -40,6 +40,8 @@ public class OverlayManager : MonoBehaviour
                 o.GetComponent<PooledObject>().ReturnToPool();
             }
         }
+        // Entries back in the pool leave the list, so one spawned again is listed once.
+        overlayElements.RemoveAll(o => !o.GetComponent<PooledObject>().inPlay);
     }
     #endregion
 
@@ -60,8 +62,8 @@ public class OverlayManager : MonoBehaviour
         overlay.transform.localScale = new Vector3(1f, 1f, 1f);
         overlayElements.Add(overlay);
 
-        // Count already includes the new entry, and it counts inactive entries too. The 1st
-        // element gets 9.8, the 5th 9.0 and the 51st -0.2.
+        // Count already includes the new entry. The 1st element gets 9.8, the 5th 9.0 and the
+        // 51st -0.2.
         overlay.zDepth = 10f - (overlayElements.Count * 0.2f);
 
         //very important to Tick immediately after instantiation

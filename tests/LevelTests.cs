@@ -151,6 +151,9 @@ public class LevelTests
 		Assert.Contains("murderbuxPopup(Clone): [FF0000]-100[FFFFFF]", Level.Do("tap SlaughterhouseBuilding", "click Draggers"));
 		Assert.DoesNotContain("murderbuxPopup", Level.Do("wait 15"));
 		Assert.True(!bars.gameObject.activeSelf && bars.transform.parent == PoolManager.p.transform && cow == null);
+		// What went back to the pool is no longer ticked, and what came out again is listed once.
+		var listed = OverlayManager.m.overlayElements;
+		Assert.True(!listed.Contains(bars) && listed.Distinct().Count() == listed.Count);
 	}
 
 	[Fact]
