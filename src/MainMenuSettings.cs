@@ -41,16 +41,19 @@ public class MainMenuSettings : MonoBehaviour
 
 		if( resolutionList != null )
 		{
-			// Lists every resolution Screen.resolutions reports as "WxH" and selects the current
+			// Lists each size Screen.resolutions reports, once, as "WxH" and selects the current
 			// one. ResolutionChanged parses the same format back.
 			resolutionList.transform.parent.gameObject.SetActive( true );
 			Resolution[] supportedResolutions = Screen.resolutions;
 			foreach( Resolution res in supportedResolutions )
 			{
-				resolutionList.items.Add( res.width.ToString() + "x" + res.height.ToString() );
+				string size = res.width.ToString() + "x" + res.height.ToString();
+				if( !resolutionList.items.Contains( size ) )
+					resolutionList.items.Add( size );
 			}
 			resolutionList.value = Screen.width.ToString() + "x" + Screen.height.ToString();
 			fullscreenToggle.startsActive = Screen.fullScreen;
+			isFullscreen = Screen.fullScreen;
 		}
 	}
 	private void OnEnable()
@@ -104,8 +107,7 @@ public class MainMenuSettings : MonoBehaviour
 		int height = int.Parse( res[ 1 ] );
 		if( width != Screen.width || height != Screen.height )
 		{
-			// isFullscreen starts as true and only changes through ToggleFullscreen, so it may not
-			// match Screen.fullScreen until the toggle is used.
+			// isFullscreen starts as the window's mode and then follows ToggleFullscreen.
 			Screen.SetResolution( width, height, isFullscreen );
 		}
 	}

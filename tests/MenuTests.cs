@@ -93,8 +93,10 @@ public class MenuTests
 		string prefs = Session.NewPrefs();
 		string first = Session.Play(prefs, "click Settings", "set MusicSlider 0.25", "set FullscreenToggle true", "set ResolutionList 1920x1080", "screen", "click BackHome");
 		Assert.Contains("window: 1920x1080 fullscreen", first);
-		string second = Session.Play(prefs, "click Settings", "screen");
+		// A windowed game picks another size and stays windowed.
+		string second = Session.Play(prefs, "click Settings", "set ResolutionList 1366x768", "screen");
 		Assert.Contains("value MusicSlider: 0.25", second);
+		Assert.Contains("window: 1366x768 windowed", second);
 	}
 
 	[Fact]
