@@ -27,12 +27,11 @@ public class PlayerValues : MonoBehaviour {
     }
 
     /// <summary>
-    /// Works from the cached total. That total matches storage only after getGold or setGold has
-    /// run in this session; before that it starts from 0.
+    /// Adds to the stored total, so gold saved in an earlier session is kept.
     /// </summary>
     public static void addGold(int amount)
     {
-        gold += amount;
+        gold = getGold() + amount;
         PizzaPrefs.SetInt("Gold", gold);
         if (MainMenuUI.mainMenuUi != null && MainMenuUI.mainMenuUi.goldLabel != null)
         {
@@ -42,7 +41,7 @@ public class PlayerValues : MonoBehaviour {
 
     public static void removeGold(int amount)
     {
-        gold -= amount;
+        gold = getGold() - amount;
         PizzaPrefs.SetInt("Gold", gold);
         if (MainMenuUI.mainMenuUi != null && MainMenuUI.mainMenuUi.goldLabel != null)
         {
@@ -66,11 +65,11 @@ public class PlayerValues : MonoBehaviour {
     }
 
     /// <summary>
-    /// Works from the cached total, which starts at 0 until getStars or setStars has run.
+    /// Adds to the stored total, so stars saved in an earlier session are kept.
     /// </summary>
     public static void addStars(int amount)
     {
-        stars += amount;
+        stars = getStars() + amount;
         PizzaPrefs.SetInt("Stars", stars);
         if (MainMenuUI.mainMenuUi != null && MainMenuUI.mainMenuUi.starsLabel != null)
         {
@@ -80,7 +79,7 @@ public class PlayerValues : MonoBehaviour {
 
     public static void removeStars(int amount)
     {
-        stars -= amount;
+        stars = getStars() - amount;
         PizzaPrefs.SetInt("Stars", stars);
         if (MainMenuUI.mainMenuUi != null && MainMenuUI.mainMenuUi.starsLabel != null)
         {
