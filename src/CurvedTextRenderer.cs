@@ -52,6 +52,9 @@ public class CurvedTextRenderer : MonoBehaviour {
 		
 		for (int i = 0; i < text.Length; ++i) {
 			BMGlyph glyph = font.bmFont.GetGlyph((int)text[i]);
+			// A character the font lacks, such as a newline, gets no quad.
+			if (glyph == null)
+				continue;
 
 			Rect normGlyph = NormalizedGlyph(glyph);
 			
@@ -84,13 +87,14 @@ public class CurvedTextRenderer : MonoBehaviour {
 			uv.Add(new Vector2(normGlyph.x + normGlyph.width, normGlyph.y + normGlyph.height));
 			uv.Add(new Vector2(normGlyph.x + normGlyph.width, normGlyph.y));
 			
-			//putting the verts together
-			tris.Add(i * 4);//1
-			tris.Add(i * 4 + 1);//2
-			tris.Add(i * 4 + 2);//3
-			tris.Add(i * 4);//1
-			tris.Add(i * 4 + 2);//3
-			tris.Add(i * 4 + 3);//4
+			//putting the verts together; this quad's four are the last added
+			int firstVertex = vertices.Count - 4;
+			tris.Add(firstVertex);//1
+			tris.Add(firstVertex + 1);//2
+			tris.Add(firstVertex + 2);//3
+			tris.Add(firstVertex);//1
+			tris.Add(firstVertex + 2);//3
+			tris.Add(firstVertex + 3);//4
 
 			// The angle step in degrees comes from glyph width and offset times the multiplier,
 			// and is never below minStepOffset.
