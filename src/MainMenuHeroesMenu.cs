@@ -137,9 +137,9 @@ public class MainMenuHeroesMenu : MonoBehaviour {
 				positionSubmenuOnRight(submenus[i]);
 			}
 			else if (i == prevPrevIndex) {
-				// With few submenus, prevPrev and nextNext can be the same index; the motion
-				// direction then decides which side it leaves by.
-				if (movingRight && i == nextNextIndex) {
+				// With few submenus, prevPrev and nextNext can be the same index; it then leaves
+				// by the side it was on, behind the motion: left when moving right.
+				if (!movingRight && i == nextNextIndex) {
 					hideSubMenuOnRight(submenus[i]);		
 				}
 				else {

@@ -166,9 +166,9 @@ public class MainMenuLevelSelect : MonoBehaviour
 		}
 
 		float wheelAxis = Input.GetAxis( "Mouse ScrollWheel" ) * 1.0f;
-		// The wheel value is added without a clamp; zoomLerp is only clamped while a pinch zoom is
-		// running, and Mathf.Lerp below clamps its input anyway.
-		zoomLerp += wheelAxis;
+		// The wheel value is clamped into 0..1 as the pinch's is, so scrolling past a limit
+		// stores no overshoot.
+		zoomLerp = Mathf.Clamp01( zoomLerp + wheelAxis );
 		if ( wheelAxis != 0.0f ) {
 			markZoomChanged();
 		}

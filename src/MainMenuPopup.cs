@@ -50,26 +50,25 @@ public class MainMenuPopup : MonoBehaviour
     void ClickOK()
     {
         JalvazoAudio.PlayAndForget("HUDActivatePowerup");
-        // The popup is hidden before the callback runs, so a callback may open a new popup.
+        // The popup is hidden, and `showing` cleared, before the callback runs, so a callback may
+        // open a new popup.
         instance.popupStuff.SetActive(false);
+        showing = false;
         if(onOK != null)
         {
             onOK.Invoke();
         }
-        // Cleared after the callback, so `showing` ends up false even if the callback opened a new
-        // popup.
-        showing = false;
     }
 
     void ClickCancel()
     {
         JalvazoAudio.PlayAndForget("HUDCancelBack");
         instance.popupStuff.SetActive(false);
+        showing = false;
         if(onCancel != null)
         {
             onCancel.Invoke();
         }
-        showing = false;
     }
     
     /// <summary>

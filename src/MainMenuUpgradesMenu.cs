@@ -258,8 +258,8 @@ public class MainMenuUpgradesMenu : MonoBehaviour {
             else if (i == prevPrevIndex)
             {
                 // Example with 4 submenus, moving right from index 0 to 1: prev=0, next=2, and 3
-                // is both prevPrev and nextNext, so it exits to the right.
-                if (movingRight && i == nextNextIndex)
+                // is both prevPrev and nextNext; it was on the left, so it exits to the left.
+                if (!movingRight && i == nextNextIndex)
                 {
                     hideSubMenuOnRight(submenus[i]);
                 }

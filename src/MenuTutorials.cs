@@ -416,7 +416,7 @@ public class MenuTutorials : MonoBehaviour {
 	/// late does not advance the tutorial.
 	/// </summary>
 	private void _completeTutorialStep(TutorialType tutType) {
-		if (runningTutorial && tutorialIndex < tutorials.Length) {
+		if (runningTutorial && tutorialIndex < tutorials.Length && !tutorials[tutorialIndex].isAlreadyCompleted()) {
 			TutorialType curType = tutorials[tutorialIndex].getCurrentStepType();
 			if (curType == tutType) {
 				tutorials[tutorialIndex].completeStep();
