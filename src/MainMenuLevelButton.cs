@@ -8,15 +8,15 @@ public class MainMenuLevelButton : MonoBehaviour {
 	public UISprite[] stars;
 	public GameObject mySlaughterhouse;
 	
-	LevelGoals[] lgp;
+	LevelGoals[] levelGoals;
 
 	void OnEnable()
 	{
 		// Goals are read again on each enable so progress from a finished level shows.
-		lgp = new LevelGoals[levelIds.Length];
+		levelGoals = new LevelGoals[levelIds.Length];
 		for(int i = 0; i < levelIds.Length; i++)
 		{
-			lgp[i] = PersistentData.data.GetLevelGoals(levelIds[i]);
+			levelGoals[i] = PersistentData.data.GetLevelGoals(levelIds[i]);
 		}
 		mapName.text = Language.Get(locationID,"Level Names");
 		checkAvailablity();
@@ -88,12 +88,12 @@ public class MainMenuLevelButton : MonoBehaviour {
 		for(int i = 0; i < levelIds.Length; i++)
 		{
 			int starTotal = LevelList.getStars(levelIds[i]);
-			bool a = LevelList.isLevelUnlocked(levelIds[i]);
+			bool isUnlocked = LevelList.isLevelUnlocked(levelIds[i]);
 			// stars holds 3 sprites per level id, so level 1 uses stars[3..5]; earned stars are
 			// white and the rest black.
 			for (int j = 0; j < 3; j++)
 			{
-				stars[(i*3)+j].gameObject.SetActive(a);
+				stars[(i*3)+j].gameObject.SetActive(isUnlocked);
 				if ( starTotal > j)
 				{
 					stars[(i*3)+j].color = Color.white;
