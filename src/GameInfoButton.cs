@@ -8,7 +8,6 @@ public class GameInfoButton : MonoBehaviour
     /// </summary>
     void OnPress(bool isDown)
     {
-        LevelManager level = GameManager.instance.levelManager;
         if(isDown)
         {
             GameManager.instance.showPathInfos();
