@@ -103,7 +103,7 @@ public class MainMenuUI : MonoBehaviour {
         // The gold indicator starts with its collider off and its plus sign hidden, so it cannot
         // be tapped.
         goldIndicator.collider.enabled = false;
-        plusObject.gameObject.SetActive(false);
+        plusObject.SetActive(false);
 
     }
 	
@@ -219,7 +219,7 @@ public class MainMenuUI : MonoBehaviour {
 			mml.transform.localScale = Vector3.one;
 			// Rows sit 130 units apart going down from y=80: row 0 at 80, row 1 at -50, row 2 at
 			// -180.
-			mml.transform.localPosition = new Vector3(-262f, 80f-130f*(float)i, 0);
+			mml.transform.localPosition = new Vector3(-262f, 80f-130f*i, 0);
 	        mml.levelName.text = levelSettings[i].name;
 			mml.starReqs[0].text = levelSettings[i].levelGoals.requiredMeatLbs1 + " " + Language.Get("meatUnits", "General Strings"); 
 			mml.starReqs[1].text = levelSettings[i].levelGoals.requiredMeatLbs2 + " " + Language.Get("meatUnits", "General Strings");
