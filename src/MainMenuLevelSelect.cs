@@ -78,9 +78,9 @@ public class MainMenuLevelSelect : MonoBehaviour
 	{
 		instance = this;
 
-		Vector3 pos1 = new Vector3( 0.0f, 1.0f, 0.0f);
-		Vector3 pos2 = new Vector3( 0.0f, 0.0f, 0.0f );
-		groundPlane = new Plane( pos1, pos2 );
+		Vector3 planeNormal = new Vector3( 0.0f, 1.0f, 0.0f);
+		Vector3 planePoint = new Vector3( 0.0f, 0.0f, 0.0f );
+		groundPlane = new Plane( planeNormal, planePoint );
 
 		// hasFocused is never set to true in this file, so this check and the one in focusOnLevel
 		// always pass.
