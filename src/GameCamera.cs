@@ -79,11 +79,9 @@ public class GameCamera : MonoBehaviour
         clampX = new Vector2(GameManager.instance.levelManager.cameraMinimumPosition.x,GameManager.instance.levelManager.cameraMaximumPosition.x);
         clampZ = new Vector2(GameManager.instance.levelManager.cameraMinimumPosition.z,GameManager.instance.levelManager.cameraMaximumPosition.z);
         state = CameraState.FunkyCamFree;
-        Vector3 n = new Vector3(0,1,0);
-        Vector3 v = new Vector3(0,0,0);
         // Horizontal plane through the origin (y = 0). Every screen-to-world conversion for
         // panning and zoom anchoring raycasts onto it.
-        groundPlane = new Plane(n, v);
+        groundPlane = new Plane(new Vector3(0,1,0), new Vector3(0,0,0));
     }
 
 	bool changedZoom = false;
@@ -127,7 +125,7 @@ public class GameCamera : MonoBehaviour
         }
         // Zoom is applied before rotation. If it changed, markZoomChanged records the ground point
         // under the cursor so LateUpdate can re-anchor the pivot.
-        OverLocked();
+        ApplyZoomInput();
         
         // Zoom velocity decays by the factor 1 - 4*funkyTime per frame. For example, funkyTime
         // 0.02 gives 0.92. The factor reaches zero or goes negative once funkyTime is 0.25 or
@@ -251,10 +249,10 @@ public class GameCamera : MonoBehaviour
 					eulerAngles.x += 360;
 				}
 				// Returning to free eases both angles back toward the last free-view rotation
-				// recorded in lastPwnage, and is free again once both have reached it.
-				eulerAngles.x = Mathf.MoveTowardsAngle(eulerAngles.x , lastPwnage.x , FunkyTimer.funkyTime * 80);
-				eulerAngles.y = Mathf.MoveTowardsAngle(eulerAngles.y , lastPwnage.y , FunkyTimer.funkyTime * 80);
-				if(eulerAngles.x == lastPwnage.x && eulerAngles.y == lastPwnage.y)
+				// recorded in freeViewEulerAngles, and is free again once both have reached it.
+				eulerAngles.x = Mathf.MoveTowardsAngle(eulerAngles.x , freeViewEulerAngles.x , FunkyTimer.funkyTime * 80);
+				eulerAngles.y = Mathf.MoveTowardsAngle(eulerAngles.y , freeViewEulerAngles.y , FunkyTimer.funkyTime * 80);
+				if(eulerAngles.x == freeViewEulerAngles.x && eulerAngles.y == freeViewEulerAngles.y)
 				{
 					state = CameraState.FunkyCamFree;
 				}
@@ -283,7 +281,7 @@ public class GameCamera : MonoBehaviour
                     eulerAngles.x = Mathf.Clamp(eulerAngles.x , 345 , 360);
                 }
 				// Recorded so a later transition back to free can ease to this rotation.
-				lastPwnage = eulerAngles;
+				freeViewEulerAngles = eulerAngles;
             }
             pivot.eulerAngles = eulerAngles;
         }
@@ -381,13 +379,13 @@ public class GameCamera : MonoBehaviour
         iTween.ValueTo(gameObject,iTween.Hash("from",notFov,"to",zoomLevel,"easetype",iTween.EaseType.easeOutExpo,"time",moveTime,"onupdate","UpdateZoom","ignoretimescale",true));
     }
 
-    public void moveCenterOnTransformToFollow(Transform transform, float zoomLevel, float moveTime)
+    public void moveCenterOnTransformToFollow(Transform target, float zoomLevel, float moveTime)
     {
-        Vector3 location = transform.position;
+        Vector3 location = target.position;
         // Following only starts when the move tween completes (movedToTransToFollow), so the
         // camera does not snap mid-flight; a target followed before is let go now.
         followingTransform = false;
-        thingFollowing = transform;
+        thingFollowing = target;
         location = new Vector3(location.x,pivot.position.y,location.z);
         iTween.MoveTo(pivot.gameObject,iTween.Hash(
             "position",location,
@@ -403,11 +401,11 @@ public class GameCamera : MonoBehaviour
     public void setCameraLocationAndRotation(Vector3 location, Vector3 eulerAngles)
     {
         location = new Vector3(location.x,location.y,location.z);
-        pivot.transform.position = location;
+        pivot.position = location;
         pivot.eulerAngles = eulerAngles;
     }
 
-	Vector3 lastPwnage = new Vector3();
+	Vector3 freeViewEulerAngles = new Vector3();
     /// <summary>
     /// Entering the transition state makes Update ease the pivot rotation toward eulerAngles while
     /// the position tweens.
@@ -425,7 +423,7 @@ public class GameCamera : MonoBehaviour
             ));
         iTween.ValueTo(gameObject,iTween.Hash("from",notFov,"to",zoomLevel,"easetype",iTween.EaseType.easeOutExpo,"time",moveTime,"onupdate","UpdateZoom","ignoretimescale",true));
 		state = CameraState.FunkyTransitionToFree;
-		lastPwnage = eulerAngles;
+		freeViewEulerAngles = eulerAngles;
     }
 
     public void movedToLocation()
@@ -590,7 +588,7 @@ public class GameCamera : MonoBehaviour
 	float DragMultiplier()
 	{
 		float multVal = 1.75f;
-		if(UnityEngine.Screen.dpi >= 300.0f)
+		if(Screen.dpi >= 300.0f)
 			multVal *= 0.5f;
 
 		float val = Mathf.InverseLerp(zoomMin,-zoomMax,notFov);
@@ -634,7 +632,7 @@ public class GameCamera : MonoBehaviour
         changedZoom = true;
     }
 
-	private void OnRotation(RotateInfo RI)
+	private void OnRotation(RotateInfo rotateInfo)
 	{
         // Held Q/E keys take priority over twist gestures.
         if(Input.GetKey(KeyCode.Q) || Input.GetKey(KeyCode.E))
@@ -644,7 +642,7 @@ public class GameCamera : MonoBehaviour
 		
         if(!funFree())
         {
-            orbitSpeed.y = RI.magnitude * rotYSpeedModifier;
+            orbitSpeed.y = rotateInfo.magnitude * rotYSpeedModifier;
 
             // A noticeable twist damps any zoom in progress so pinch and twist do not fight each
             // other.
@@ -818,7 +816,7 @@ public class GameCamera : MonoBehaviour
         orbitSpeed = Vector2.zero;
     }
 
-    private void OverLocked()
+    private void ApplyZoomInput()
     {
         float oldZoom = notFov;
         // Pinch velocity is applied first; keyboard and wheel input are added on top.
