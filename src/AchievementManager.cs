@@ -256,10 +256,10 @@ public class AchievementManager : MonoBehaviour
                     var myUpgrades = PersistentData.HowManyFarmUpgrades();
                     // x is a percentage threshold. For example, 12 of the 48 upgrades is 25
                     // percent, so an x of 50 gives progress 0.5.
-                    float percent = (((float)myUpgrades / AllFarmUpgrades) * 100);
-                    percComplete = ((float)percent / x);
+                    float percent = ((myUpgrades / AllFarmUpgrades) * 100);
+                    percComplete = (percent / x);
 
-                    isCompleted = ((float)percent >= x);
+                    isCompleted = (percent >= x);
                     break;
 
                 case AchievementType.runOffXProtestorsOverall:
@@ -318,7 +318,7 @@ public class AchievementManager : MonoBehaviour
     /// </summary>
     public static List<Achievement> checkNewlyUnlockedAchievements()
     {
-        List<Achievement> newelyUnlocked = new List<Achievement>();
+        List<Achievement> newlyUnlocked = new List<Achievement>();
         for (int i = 0; i < instance.achievements.Length; i++)
         {
             if (instance.achievements[i].isCompleted)
@@ -328,7 +328,7 @@ public class AchievementManager : MonoBehaviour
             else if (instance.achievements[i].checkIfConditionsMet())
             {
                 instance.achievements[i].unlock();
-                newelyUnlocked.Add(instance.achievements[i]);
+                newlyUnlocked.Add(instance.achievements[i]);
                 instance.achievements[i].saveAchievement();
                 AchievementPopup.addAchievementToPop(instance.achievements[i]);
             }
@@ -338,11 +338,11 @@ public class AchievementManager : MonoBehaviour
             }
         }
 
-        if (newelyUnlocked.Count > 0)
+        if (newlyUnlocked.Count > 0)
         {
             PizzaPrefs.SaveToDisk();
         }
-        return newelyUnlocked;
+        return newlyUnlocked;
     }
 
     //This is the list of achievements that will be displayed on the achievements page.
