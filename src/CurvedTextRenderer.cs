@@ -51,7 +51,7 @@ public class CurvedTextRenderer : MonoBehaviour {
 		float stepOffset = 0f;
 		
 		for (int i = 0; i < text.Length; ++i) {
-			BMGlyph glyph = font.bmFont.GetGlyph((int)text[i]);
+			BMGlyph glyph = font.bmFont.GetGlyph(text[i]);
 			// A character the font lacks, such as a newline, gets no quad.
 			if (glyph == null)
 				continue;

@@ -491,7 +491,7 @@ public class GameUIManager : MonoBehaviour {
         // timeScale is forced to 1 so the WaitForSeconds steps below run in real time. The tweens
         // ignore timescale anyway.
         Time.timeScale = 1f;
-        mainUIGroup.gameObject.SetActive(false);
+        mainUIGroup.SetActive(false);
         int stars = GameManager.instance.CurrStarCount();
         NGUITools.SetActive(gameOverPopup, true);
 
@@ -608,7 +608,7 @@ public class GameUIManager : MonoBehaviour {
         yield return new WaitForSeconds(0.5f);
 
         JalvazoAudio.PlayAndForget("GoldStar1");
-        iTween.ShakePosition(UnityEngine.Camera.main.gameObject, new Vector3(0.5f, 0.5f, 0.5f), 0.3f);
+        iTween.ShakePosition(Camera.main.gameObject, new Vector3(0.5f, 0.5f, 0.5f), 0.3f);
 
         continueResetText.text = Language.Get("next");
 
