@@ -57,7 +57,7 @@ public class TowerSelectionPanel : MonoBehaviour
 		LevelManager levelManager = GameManager.instance.levelManager;
 		// Starts hidden off to the left. Update later eases it between x = -135 (hidden) and x = 0
 		// (shown).
-		base.transform.localPosition = new Vector3(-135f, 0f, 0f);
+		transform.localPosition = new Vector3(-135f, 0f, 0f);
 		// towerButtons, towerCosts, popouts and towerPrefabs are all indexed the same way: 0
 		// geneto, 1 hormone, 2 corn, 3 water, 4 antibio, 5 flak. The selectedTowerType values used
 		// below follow the same order.
@@ -71,42 +71,42 @@ public class TowerSelectionPanel : MonoBehaviour
 		// Buttons are stacked upward 84 units apart starting at y = -275, in the order geneto,
 		// water, flak, antibio, hormone, corn. A disabled tower still uses up its slot, so the
 		// gaps stay fixed.
-		float num = -275f;
-		float num2 = 84f;
+		float buttonY = -275f;
+		float buttonSpacing = 84f;
 		if (towerButtons[0].gameObject.activeSelf)
 		{
-			towerButtons[0].localPosition = new Vector3(16f, num, 0f);
+			towerButtons[0].localPosition = new Vector3(16f, buttonY, 0f);
 			// Hotkeys run from top to bottom of the stack: corn is 1 and geneto is 6.
 			SetTowerButtonHotkey(towerButtons[0], KeyCode.Alpha6);
 		}
-		num += num2;
+		buttonY += buttonSpacing;
 		if (towerButtons[3].gameObject.activeSelf)
 		{
-			towerButtons[3].localPosition = new Vector3(16f, num, 0f);
+			towerButtons[3].localPosition = new Vector3(16f, buttonY, 0f);
 			SetTowerButtonHotkey(towerButtons[3], KeyCode.Alpha5);
 		}
-		num += num2;
+		buttonY += buttonSpacing;
 		if (towerButtons[5].gameObject.activeSelf)
 		{
-			towerButtons[5].localPosition = new Vector3(16f, num, 0f);
+			towerButtons[5].localPosition = new Vector3(16f, buttonY, 0f);
 			SetTowerButtonHotkey(towerButtons[5], KeyCode.Alpha4);
 		}
-		num += num2;
+		buttonY += buttonSpacing;
 		if (towerButtons[4].gameObject.activeSelf)
 		{
-			towerButtons[4].localPosition = new Vector3(16f, num, 0f);
+			towerButtons[4].localPosition = new Vector3(16f, buttonY, 0f);
 			SetTowerButtonHotkey(towerButtons[4], KeyCode.Alpha3);
 		}
-		num += num2;
+		buttonY += buttonSpacing;
 		if (towerButtons[1].gameObject.activeSelf)
 		{
-			towerButtons[1].localPosition = new Vector3(16f, num, 0f);
+			towerButtons[1].localPosition = new Vector3(16f, buttonY, 0f);
 			SetTowerButtonHotkey(towerButtons[1], KeyCode.Alpha2);
 		}
-		num += num2;
+		buttonY += buttonSpacing;
 		if (towerButtons[2].gameObject.activeSelf)
 		{
-			towerButtons[2].localPosition = new Vector3(16f, num, 0f);
+			towerButtons[2].localPosition = new Vector3(16f, buttonY, 0f);
 			SetTowerButtonHotkey(towerButtons[2], KeyCode.Alpha1);
 		}
 		selectedTowerType = 2;
@@ -121,10 +121,9 @@ public class TowerSelectionPanel : MonoBehaviour
 	public void SetTowerButtonHotkey(Transform buttonTransform, KeyCode newKey)
 	{
 		// Assumes any button passed in has a SetButtonHotkeyAndLabel component.
-		if (!(buttonTransform == null))
+		if (buttonTransform != null)
 		{
-			SetButtonHotkeyAndLabel component = buttonTransform.GetComponent<SetButtonHotkeyAndLabel>();
-			component.SetNewHotkeyForButtonAndUpdateLabel(newKey);
+			buttonTransform.GetComponent<SetButtonHotkeyAndLabel>().SetNewHotkeyForButtonAndUpdateLabel(newKey);
 		}
 	}
 
@@ -140,7 +139,7 @@ public class TowerSelectionPanel : MonoBehaviour
 		{
 			return;
 		}
-		if (buttonId == "AntibioButton")
+		if (buttonId == ButtonName_AntibioButton)
 		{
 			if (LevelTutorials.canBuildTower(LevelTutorials.TowerType.antibiotics))
 			{
@@ -162,7 +161,7 @@ public class TowerSelectionPanel : MonoBehaviour
 				JalvazoAudio.PlayAndForget("HUDNull");
 			}
 		}
-		else if (buttonId == "CornButton")
+		else if (buttonId == ButtonName_CornButton)
 		{
 			if (LevelTutorials.canBuildTower(LevelTutorials.TowerType.corn))
 			{
@@ -182,7 +181,7 @@ public class TowerSelectionPanel : MonoBehaviour
 				JalvazoAudio.PlayAndForget("HUDNull");
 			}
 		}
-		else if (buttonId == "FlakButton")
+		else if (buttonId == ButtonName_FlakButton)
 		{
 			if (LevelTutorials.canBuildTower(LevelTutorials.TowerType.flak))
 			{
@@ -202,7 +201,7 @@ public class TowerSelectionPanel : MonoBehaviour
 				JalvazoAudio.PlayAndForget("HUDNull");
 			}
 		}
-		else if (buttonId == "GenetoButton")
+		else if (buttonId == ButtonName_GenetoButton)
 		{
 			if (LevelTutorials.canBuildTower(LevelTutorials.TowerType.geneto))
 			{
@@ -222,7 +221,7 @@ public class TowerSelectionPanel : MonoBehaviour
 				JalvazoAudio.PlayAndForget("HUDNull");
 			}
 		}
-		else if (buttonId == "HormoneButton")
+		else if (buttonId == ButtonName_HormoneButton)
 		{
 			if (LevelTutorials.canBuildTower(LevelTutorials.TowerType.hormone))
 			{
@@ -242,7 +241,7 @@ public class TowerSelectionPanel : MonoBehaviour
 				JalvazoAudio.PlayAndForget("HUDNull");
 			}
 		}
-		else if (buttonId == "WaterButton")
+		else if (buttonId == ButtonName_WaterButton)
 		{
 			if (LevelTutorials.canBuildTower(LevelTutorials.TowerType.water))
 			{
@@ -304,45 +303,45 @@ public class TowerSelectionPanel : MonoBehaviour
 		{
 			// Each card's sprite name is built from its base name. Adding "_Inactive" switches to
 			// the greyed-out version when the tower is unaffordable or locked by the tutorial.
-			UISprite component = towerButtons[i].gameObject.GetComponent<UISprite>();
-			string text = string.Empty;
+			UISprite sprite = towerButtons[i].gameObject.GetComponent<UISprite>();
+			string spriteName = string.Empty;
 			LevelTutorials.TowerType towerType = LevelTutorials.TowerType.water;
 			switch (i)
 			{
 			case 0:
 				towerType = LevelTutorials.TowerType.geneto;
-				text = "FCInGame_Towers_Gene Card";
+				spriteName = "FCInGame_Towers_Gene Card";
 				break;
 			case 1:
 				towerType = LevelTutorials.TowerType.hormone;
-				text = "FCInGame_Towers_Syringe Card";
+				spriteName = "FCInGame_Towers_Syringe Card";
 				break;
 			case 2:
 				towerType = LevelTutorials.TowerType.corn;
-				text = "FCInGame_Towers_Corn Card";
+				spriteName = "FCInGame_Towers_Corn Card";
 				break;
 			case 3:
 				towerType = LevelTutorials.TowerType.water;
-				text = "FCInGame_Towers_Water Card";
+				spriteName = "FCInGame_Towers_Water Card";
 				break;
 			case 4:
 				towerType = LevelTutorials.TowerType.antibiotics;
-				text = "FCInGame_Towers_Pill Card";
+				spriteName = "FCInGame_Towers_Pill Card";
 				break;
 			case 5:
 				towerType = LevelTutorials.TowerType.flak;
-				text = "FCInGame_Towers_Ammo Card";
+				spriteName = "FCInGame_Towers_Ammo Card";
 				break;
 			}
 			if (!canAffordTower(i))
 			{
-				text += "_Inactive";
+				spriteName += "_Inactive";
 			}
 			else if (!LevelTutorials.canBuildTower(towerType))
 			{
-				text += "_Inactive";
+				spriteName += "_Inactive";
 			}
-			component.spriteName = text;
+			sprite.spriteName = spriteName;
 		}
 	}
 
@@ -359,19 +358,19 @@ public class TowerSelectionPanel : MonoBehaviour
 		{
 			// The panel moves at 2200 units per second of funkyTime, so the 135-unit slide takes
 			// about 0.06 s.
-			base.transform.localPosition = Vector3.MoveTowards(base.transform.localPosition, new Vector3(-135f, 0f, -400f), FunkyTimer.funkyTime * 2200f);
+			transform.localPosition = Vector3.MoveTowards(transform.localPosition, new Vector3(-135f, 0f, -400f), FunkyTimer.funkyTime * 2200f);
 		}
 		else
 		{
-			base.transform.localPosition = Vector3.MoveTowards(base.transform.localPosition, new Vector3(0f, 0f, -400f), FunkyTimer.funkyTime * 2200f);
+			transform.localPosition = Vector3.MoveTowards(transform.localPosition, new Vector3(0f, 0f, -400f), FunkyTimer.funkyTime * 2200f);
 		}
 		// Clicks over any UI element must not count as a click outside the panel. Returning early
 		// here also pauses the pop-out animations while something is hovered.
-		if ((bool)UICamera.hoveredObject)
+		if (UICamera.hoveredObject)
 		{
 			return;
 		}
-		if (isExtended && !(bool)UICamera.hoveredObject && !GameCamera.isBeingUsed && Input.GetMouseButtonUp(0) && !LevelTutorials.isTutorialUp())
+		if (isExtended && !UICamera.hoveredObject && !GameCamera.isBeingUsed && Input.GetMouseButtonUp(0) && !LevelTutorials.isTutorialUp())
 		{
 			deselect();
 			JalvazoAudio.PlayAndForget("HUDTowerPadDeselection");
@@ -385,7 +384,7 @@ public class TowerSelectionPanel : MonoBehaviour
 			towerButtons[i].localScale = Vector3.one * Mathf.Lerp(0.5f, 0.7f, popLerps[i]);
 			if (popLerps[i] == 0f && popouts[i].gameObject.activeSelf)
 			{
-				popouts[i].gameObject.SetActive(value: false);
+				popouts[i].gameObject.SetActive(false);
 			}
 			else if (popLerps[i] > 0f && popouts[i].gameObject.activeSelf)
 			{
