@@ -31,16 +31,16 @@ public class TowerPlacementRadialMenu : OverlayElement
 	private float lerpy;
 	
 	/// <summary>
-	/// Converts degrees to radians once; 0.0174532924 is pi / 180.
+	/// Converts degrees to radians once.
 	/// </summary>
 	private void Awake()
 	{
-		this.cornAngle *= 0.0174532924f;
-		this.waterAngle *= 0.0174532924f;
-		this.hormoneAngle *= 0.0174532924f;
-		this.antibioticsAngle *= 0.0174532924f;
-		this.genetoAngle *= 0.0174532924f;
-		this.flakAngle *= 0.0174532924f;
+		this.cornAngle *= Mathf.Deg2Rad;
+		this.waterAngle *= Mathf.Deg2Rad;
+		this.hormoneAngle *= Mathf.Deg2Rad;
+		this.antibioticsAngle *= Mathf.Deg2Rad;
+		this.genetoAngle *= Mathf.Deg2Rad;
+		this.flakAngle *= Mathf.Deg2Rad;
 	}
 	
 	/// <summary>
@@ -48,25 +48,25 @@ public class TowerPlacementRadialMenu : OverlayElement
 	/// hormone, 2 corn, 3 water, 4 antibiotics, 5 flak, and towerPrefabs needs at least six
 	/// entries.
 	/// </summary>
-	public void Initialize(TowerPlacementArea aTower)
+	public void Initialize(TowerPlacementArea aPlacement)
 	{
-		this.associatedTowerPlacement = aTower;
+		this.associatedTowerPlacement = aPlacement;
 		this.Hide();
-		Tower tower = GameManager.instance.towerPrefabs[0];
-		Tower tower2 = GameManager.instance.towerPrefabs[1];
-		Tower tower3 = GameManager.instance.towerPrefabs[2];
-		Tower tower4 = GameManager.instance.towerPrefabs[3];
-		Tower tower5 = GameManager.instance.towerPrefabs[4];
-		Tower tower6 = GameManager.instance.towerPrefabs[5];
-		this.genetoText.text = "$" + tower.settings.BuildCost;
-		this.hormoneText.text = "$" + tower2.settings.BuildCost;
-		this.cornText.text = "$" + tower3.settings.BuildCost;
-		this.waterText.text = "$" + tower4.settings.BuildCost;
-		this.antibioticsText.text = "$" + tower5.settings.BuildCost;
-		this.flakText.text = "$" + tower6.settings.BuildCost;
+		Tower genetoPrefab = GameManager.instance.towerPrefabs[0];
+		Tower hormonePrefab = GameManager.instance.towerPrefabs[1];
+		Tower cornPrefab = GameManager.instance.towerPrefabs[2];
+		Tower waterPrefab = GameManager.instance.towerPrefabs[3];
+		Tower antibioticsPrefab = GameManager.instance.towerPrefabs[4];
+		Tower flakPrefab = GameManager.instance.towerPrefabs[5];
+		this.genetoText.text = "$" + genetoPrefab.settings.BuildCost;
+		this.hormoneText.text = "$" + hormonePrefab.settings.BuildCost;
+		this.cornText.text = "$" + cornPrefab.settings.BuildCost;
+		this.waterText.text = "$" + waterPrefab.settings.BuildCost;
+		this.antibioticsText.text = "$" + antibioticsPrefab.settings.BuildCost;
+		this.flakText.text = "$" + flakPrefab.settings.BuildCost;
 		// Red marks a price above current money; the other colour is the normal price colour. Cost
 		// equal to money counts as affordable.
-		if (tower.settings.BuildCost > GameManager.instance.murderbux)
+		if (genetoPrefab.settings.BuildCost > GameManager.instance.murderbux)
 		{
 			this.genetoText.color = Color.red;
 		}
@@ -74,7 +74,7 @@ public class TowerPlacementRadialMenu : OverlayElement
 		{
 			this.genetoText.color = new Color(249f / 255f, 202f / 255f, 57f / 255f);
 		}
-		if (tower2.settings.BuildCost > GameManager.instance.murderbux)
+		if (hormonePrefab.settings.BuildCost > GameManager.instance.murderbux)
 		{
 			this.hormoneText.color = Color.red;
 		}
@@ -82,7 +82,7 @@ public class TowerPlacementRadialMenu : OverlayElement
 		{
 			this.hormoneText.color = new Color(249f / 255f, 202f / 255f, 57f / 255f);
 		}
-		if (tower3.settings.BuildCost > GameManager.instance.murderbux)
+		if (cornPrefab.settings.BuildCost > GameManager.instance.murderbux)
 		{
 			this.cornText.color = Color.red;
 		}
@@ -90,7 +90,7 @@ public class TowerPlacementRadialMenu : OverlayElement
 		{
 			this.cornText.color = new Color(249f / 255f, 202f / 255f, 57f / 255f);
 		}
-		if (tower4.settings.BuildCost > GameManager.instance.murderbux)
+		if (waterPrefab.settings.BuildCost > GameManager.instance.murderbux)
 		{
 			this.waterText.color = Color.red;
 		}
@@ -98,7 +98,7 @@ public class TowerPlacementRadialMenu : OverlayElement
 		{
 			this.waterText.color = new Color(249f / 255f, 202f / 255f, 57f / 255f);
 		}
-		if (tower5.settings.BuildCost > GameManager.instance.murderbux)
+		if (antibioticsPrefab.settings.BuildCost > GameManager.instance.murderbux)
 		{
 			this.antibioticsText.color = Color.red;
 		}
@@ -106,7 +106,7 @@ public class TowerPlacementRadialMenu : OverlayElement
 		{
 			this.antibioticsText.color = new Color(249f / 255f, 202f / 255f, 57f / 255f);
 		}
-		if (tower6.settings.BuildCost > GameManager.instance.murderbux)
+		if (flakPrefab.settings.BuildCost > GameManager.instance.murderbux)
 		{
 			this.flakText.color = Color.red;
 		}
@@ -215,13 +215,13 @@ public class TowerPlacementRadialMenu : OverlayElement
 		this.genetoButton.gameObject.SetActive(GameManager.instance.levelManager.allowGenetoCannon);
 		this.hormoneButton.gameObject.SetActive(GameManager.instance.levelManager.allowHormoneTower);
 		this.flakButton.gameObject.SetActive(GameManager.instance.levelManager.allowFlakTower);
-		Tower tower = GameManager.instance.towerPrefabs[0];
-		Tower tower2 = GameManager.instance.towerPrefabs[1];
-		Tower tower3 = GameManager.instance.towerPrefabs[2];
-		Tower tower4 = GameManager.instance.towerPrefabs[3];
-		Tower tower5 = GameManager.instance.towerPrefabs[4];
-		Tower tower6 = GameManager.instance.towerPrefabs[5];
-		if (tower.settings.BuildCost > GameManager.instance.murderbux)
+		Tower genetoPrefab = GameManager.instance.towerPrefabs[0];
+		Tower hormonePrefab = GameManager.instance.towerPrefabs[1];
+		Tower cornPrefab = GameManager.instance.towerPrefabs[2];
+		Tower waterPrefab = GameManager.instance.towerPrefabs[3];
+		Tower antibioticsPrefab = GameManager.instance.towerPrefabs[4];
+		Tower flakPrefab = GameManager.instance.towerPrefabs[5];
+		if (genetoPrefab.settings.BuildCost > GameManager.instance.murderbux)
 		{
 			this.genetoText.color = Color.red;
 		}
@@ -229,7 +229,7 @@ public class TowerPlacementRadialMenu : OverlayElement
 		{
 			this.genetoText.color = new Color(249f / 255f, 202f / 255f, 57f / 255f);
 		}
-		if (tower2.settings.BuildCost > GameManager.instance.murderbux)
+		if (hormonePrefab.settings.BuildCost > GameManager.instance.murderbux)
 		{
 			this.hormoneText.color = Color.red;
 		}
@@ -237,7 +237,7 @@ public class TowerPlacementRadialMenu : OverlayElement
 		{
 			this.hormoneText.color = new Color(249f / 255f, 202f / 255f, 57f / 255f);
 		}
-		if (tower3.settings.BuildCost > GameManager.instance.murderbux)
+		if (cornPrefab.settings.BuildCost > GameManager.instance.murderbux)
 		{
 			this.cornText.color = Color.red;
 		}
@@ -245,7 +245,7 @@ public class TowerPlacementRadialMenu : OverlayElement
 		{
 			this.cornText.color = new Color(249f / 255f, 202f / 255f, 57f / 255f);
 		}
-		if (tower4.settings.BuildCost > GameManager.instance.murderbux)
+		if (waterPrefab.settings.BuildCost > GameManager.instance.murderbux)
 		{
 			this.waterText.color = Color.red;
 		}
@@ -253,7 +253,7 @@ public class TowerPlacementRadialMenu : OverlayElement
 		{
 			this.waterText.color = new Color(249f / 255f, 202f / 255f, 57f / 255f);
 		}
-		if (tower5.settings.BuildCost > GameManager.instance.murderbux)
+		if (antibioticsPrefab.settings.BuildCost > GameManager.instance.murderbux)
 		{
 			this.antibioticsText.color = Color.red;
 		}
@@ -261,7 +261,7 @@ public class TowerPlacementRadialMenu : OverlayElement
 		{
 			this.antibioticsText.color = new Color(249f / 255f, 202f / 255f, 57f / 255f);
 		}
-		if (tower6.settings.BuildCost > GameManager.instance.murderbux)
+		if (flakPrefab.settings.BuildCost > GameManager.instance.murderbux)
 		{
 			this.flakText.color = Color.red;
 		}
