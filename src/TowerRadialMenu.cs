@@ -135,11 +135,11 @@ public class TowerRadialMenu : OverlayElement
 
 	public void Hide()
 	{
-		upgradeButton.gameObject.SetActive(value: false);
-		sellButton.gameObject.SetActive(value: false);
-		detailsButton.gameObject.SetActive(value: false);
-		moveButton.gameObject.SetActive(value: false);
-		paulBlartButton.gameObject.SetActive(value: false);
+		upgradeButton.gameObject.SetActive(false);
+		sellButton.gameObject.SetActive(false);
+		detailsButton.gameObject.SetActive(false);
+		moveButton.gameObject.SetActive(false);
+		paulBlartButton.gameObject.SetActive(false);
 		lerpy = 0f;
 		// The range circle stays on while the tower is showing its info panel, because that panel
 		// also uses it.
@@ -160,7 +160,7 @@ public class TowerRadialMenu : OverlayElement
 		TowerSettings upgradeSettings = associatedTower.UpgradeSettings;
 		isVisible = true;
 		lerpy = 0f;
-		upgradeButton.gameObject.SetActive(value: true);
+		upgradeButton.gameObject.SetActive(true);
 		// A null upgradeSettings leaves the button active with whatever text and state it had last
 		// time.
 		if (upgradeSettings != null)
@@ -185,13 +185,13 @@ public class TowerRadialMenu : OverlayElement
 				upgradeButton.color = Color.white;
 			}
 		}
-		sellButton.gameObject.SetActive(value: true);
+		sellButton.gameObject.SetActive(true);
 		sellText.text = "SELL +$" + associatedTower.CashMoneyValU;
 		// Relocate and security are priced in murderbux from PersistentData, separate from the
 		// build cost.
 		if (GameManager.instance.levelManager.allowRelocate)
 		{
-			moveButton.gameObject.SetActive(value: true);
+			moveButton.gameObject.SetActive(true);
 			if (GameManager.instance.murderbux >= PersistentData.data.RelocationCost)
 			{
 				moveText.text = "RELOCATE $" + PersistentData.data.RelocationCost;
@@ -207,16 +207,16 @@ public class TowerRadialMenu : OverlayElement
 		}
 		if (GameManager.instance.levelManager.allowSecurity)
 		{
-			int level = 0;
+			int guardLevel = 0;
 			if (associatedTower.myPaulBlart != null)
 			{
-				level = associatedTower.myPaulBlart.level;
+				guardLevel = associatedTower.myPaulBlart.level;
 			}
 			// The security cap is the length of the paulBlartUpgradeCost array. For example, a
 			// 3-entry array means level 3 shows as fully upgraded.
-			if (associatedTower.myPaulBlart != null && level >= PersistentData.data.paulBlartUpgradeCost.Length)
+			if (associatedTower.myPaulBlart != null && guardLevel >= PersistentData.data.paulBlartUpgradeCost.Length)
 			{
-				paulBlartButton.gameObject.SetActive(value: true);
+				paulBlartButton.gameObject.SetActive(true);
 				// The disabled cap state does not set a colour, so the button keeps whichever
 				// colour Show applied previously.
 				paulBlartButton.collider.enabled = false;
@@ -224,21 +224,21 @@ public class TowerRadialMenu : OverlayElement
 			}
 			else
 			{
-				paulBlartButton.gameObject.SetActive(value: true);
+				paulBlartButton.gameObject.SetActive(true);
 				paulBlartButton.collider.enabled = true;
 				paulBlartButton.color = Color.white;
 				if (associatedTower.myPaulBlart != null)
 				{
 					// Going past level 2 requires the MallCopSegway unlock.
-					if (level == 2 && !PersistentData.data.MallCopSegway)
+					if (guardLevel == 2 && !PersistentData.data.MallCopSegway)
 					{
 						paulBlartText.text = "CAN'T UPGRADE SECURITY FURTHER";
 						paulBlartButton.collider.enabled = false;
 						paulBlartButton.color = Color.gray;
 					}
-					else if (GameManager.instance.murderbux >= PersistentData.data.SecurityCost(level))
+					else if (GameManager.instance.murderbux >= PersistentData.data.SecurityCost(guardLevel))
 					{
-						paulBlartText.text = "UPGRADE SECURITY $" + PersistentData.data.SecurityCost(level);
+						paulBlartText.text = "UPGRADE SECURITY $" + PersistentData.data.SecurityCost(guardLevel);
 					}
 					else
 					{
@@ -247,9 +247,9 @@ public class TowerRadialMenu : OverlayElement
 						paulBlartButton.color = Color.gray;
 					}
 				}
-				else if (GameManager.instance.murderbux >= PersistentData.data.SecurityCost(level))
+				else if (GameManager.instance.murderbux >= PersistentData.data.SecurityCost(guardLevel))
 				{
-					paulBlartText.text = "SECURITY $" + PersistentData.data.SecurityCost(level);
+					paulBlartText.text = "SECURITY $" + PersistentData.data.SecurityCost(guardLevel);
 				}
 				else
 				{
@@ -265,34 +265,34 @@ public class TowerRadialMenu : OverlayElement
 		{
 			return;
 		}
-		int level2 = 0;
+		int prodderLevel = 0;
 		if (associatedTower.prodder != null)
 		{
-			level2 = associatedTower.prodder.level;
+			prodderLevel = associatedTower.prodder.level;
 		}
 		detailsButton.color = Color.white;
 		// Prodder levels are capped at 3. Going from 2 to 3 requires the MegaProd unlock.
-		if (associatedTower.prodder != null && level2 >= 3)
+		if (associatedTower.prodder != null && prodderLevel >= 3)
 		{
-			detailsButton.gameObject.SetActive(value: true);
+			detailsButton.gameObject.SetActive(true);
 			detailsButton.collider.enabled = false;
 			detailsText.text = "PRODDER FULLY UPGRADED";
 			detailsButton.color = Color.gray;
 			return;
 		}
-		detailsButton.gameObject.SetActive(value: true);
+		detailsButton.gameObject.SetActive(true);
 		detailsButton.collider.enabled = true;
 		if (associatedTower.prodder != null)
 		{
-			if (level2 == 2 && !PersistentData.data.MegaProd)
+			if (prodderLevel == 2 && !PersistentData.data.MegaProd)
 			{
 				detailsText.text = "CAN'T UPGRADE PRODDER FURTHER";
 				detailsButton.collider.enabled = false;
 				detailsButton.color = Color.gray;
 			}
-			else if (GameManager.instance.murderbux >= PersistentData.data.ProdderCost(level2))
+			else if (GameManager.instance.murderbux >= PersistentData.data.ProdderCost(prodderLevel))
 			{
-				detailsText.text = "UPGRADE PRODDER $" + PersistentData.data.ProdderCost(level2);
+				detailsText.text = "UPGRADE PRODDER $" + PersistentData.data.ProdderCost(prodderLevel);
 			}
 			else
 			{
@@ -301,9 +301,9 @@ public class TowerRadialMenu : OverlayElement
 				detailsButton.color = Color.gray;
 			}
 		}
-		else if (GameManager.instance.murderbux >= PersistentData.data.ProdderCost(level2))
+		else if (GameManager.instance.murderbux >= PersistentData.data.ProdderCost(prodderLevel))
 		{
-			detailsText.text = "PRODDER $" + PersistentData.data.ProdderCost(level2);
+			detailsText.text = "PRODDER $" + PersistentData.data.ProdderCost(prodderLevel);
 		}
 		else
 		{
