@@ -110,15 +110,15 @@ public class TowerPlacementArea : MouseoverPiece {
 		}
 		
 		// can select main tp conditions
-		bool tprelo = LevelTutorials.canSelectTowerPlacement();
-		bool treloc = LevelTutorials.canTapToRelocate();
-		if(tprelo || treloc) {
+		bool canSelectPlacement = LevelTutorials.canSelectTowerPlacement();
+		bool canRelocate = LevelTutorials.canTapToRelocate();
+		if(canSelectPlacement || canRelocate) {
 
 			// either tower placement or tower conditions
 			if(towerState == TowerState.Empty) {
 
 				// DID WE JUST TAP A TOWER WE WANT TO MOVE? ON THE SAME FRAME? DONT DESELECT IT
-				if(!tprelo && treloc && tsp.towerSelectedForMove == myTower) {
+				if(!canSelectPlacement && canRelocate && tsp.towerSelectedForMove == myTower) {
 					// DO NOTHING
 					return;
 				}
@@ -129,8 +129,6 @@ public class TowerPlacementArea : MouseoverPiece {
 
 				highlighted = true;
 				frameLastOver = Time.frameCount;
-
-				int tilesTsp = tsp.selectedTowerType;
 
 				// Relocation only lands on a pad with no tower. Otherwise the pad is selected and
 				// the selection panel opens.
@@ -263,13 +261,12 @@ public class TowerPlacementArea : MouseoverPiece {
 
 	public void BuyTower() {
 		TowerSelectionPanel tsp = GameManager.instance.uiManager.towerSelectionPanel;
-		int tilesTsp = tsp.selectedTowerType;
+		int towerType = tsp.selectedTowerType;
 		// Affordability is checked against the prefab before anything is instantiated, so a failed
 		// purchase leaves nothing behind.
-		if(myTower == null && GameManager.instance.murderbux >= GameManager.instance.towerPrefabs[tilesTsp].CurrSettings.BuildCost) {
-			Tower newTower = Instantiate(GameManager.instance.towerPrefabs[tilesTsp], Vector3.zero, Quaternion.identity) as Tower;
-			myTower = newTower;
-			myTower.monetaryValue = GameManager.instance.towerPrefabs[tilesTsp].CurrSettings.BuildCost;
+		if(myTower == null && GameManager.instance.murderbux >= GameManager.instance.towerPrefabs[towerType].CurrSettings.BuildCost) {
+			myTower = Instantiate(GameManager.instance.towerPrefabs[towerType], Vector3.zero, Quaternion.identity) as Tower;
+			myTower.monetaryValue = GameManager.instance.towerPrefabs[towerType].CurrSettings.BuildCost;
 			// Parenting to the pad makes every later localPosition in the build and move
 			// animations relative to the pad.
 			myTower.transform.parent = transform;
@@ -435,12 +432,12 @@ public class TowerPlacementArea : MouseoverPiece {
 		
 		// The refund value is read before the tower starts sinking. It is credited immediately,
 		// not when the removal finishes.
-		int tmp = myTower.CashMoneyValU;
+		int refund = myTower.CashMoneyValU;
 		JalvazoAudio.PlayAndForget("HUDPurchase");
 		
 		buildSound = JalvazoAudio.PlayFollow("SellTower",transform);
 		
-		GameManager.instance.MurderbuxTransaction(transform.position, tmp, false);
+		GameManager.instance.MurderbuxTransaction(transform.position, refund, false);
 	}
 	
 	public void relocateHere() {
