@@ -94,19 +94,19 @@ public class TowerSettings {
 			{
 				case DamageTypes.Food:
 					// Rounded to a whole cost: 20 with a multiplier of 0.85 gives 17.
-					return Mathf.RoundToInt((float)buildCost*PersistentData.data.CheapoFeed );
+					return Mathf.RoundToInt(buildCost*PersistentData.data.CheapoFeed );
 				
 				case DamageTypes.Drink:
-					return Mathf.RoundToInt((float)buildCost*PersistentData.data.WaterRights);
+					return Mathf.RoundToInt(buildCost*PersistentData.data.WaterRights);
 				
 				case DamageTypes.GrowthHormones:
-					return Mathf.RoundToInt((float)buildCost*PersistentData.data.CheapMeds);
+					return Mathf.RoundToInt(buildCost*PersistentData.data.CheapMeds);
 				
 				case DamageTypes.Antibiotics:
-					return Mathf.RoundToInt((float)buildCost*PersistentData.data.GeneriTech);
+					return Mathf.RoundToInt(buildCost*PersistentData.data.GeneriTech);
 				
 				case DamageTypes.Flak:
-					return Mathf.RoundToInt((float)buildCost*PersistentData.data.FlakCoupon);
+					return Mathf.RoundToInt(buildCost*PersistentData.data.FlakCoupon);
 				
 				default:
 					return buildCost;
@@ -127,7 +127,7 @@ public class TowerSettings {
 					return buildTime;
 				
 				case DamageTypes.Flak:
-					return (float)buildTime*PersistentData.data.FastErection;
+					return buildTime*PersistentData.data.FastErection;
 			} 
 		}
 	}
