@@ -17,19 +17,19 @@ public class SetButtonHotkeyAndLabel : MonoBehaviour
 	{
 		if (this.LabelToUpdate == null)
 		{
-			this.LabelToUpdate = base.GetComponent<UILabel>();
+			this.LabelToUpdate = GetComponent<UILabel>();
 		}
 		if (this.LabelToUpdate == null)
 		{
-			Debug.LogWarning("Failed to find LabelToUpdate for:" + base.GetType().Name + " on gameobject:" + base.gameObject.name);
+			Debug.LogWarning("Failed to find LabelToUpdate for:" + GetType().Name + " on gameobject:" + gameObject.name);
 		}
 		if (this.KeyBindingToWatch == null)
 		{
-			this.KeyBindingToWatch = base.GetComponent<UIKeyBinding>();
+			this.KeyBindingToWatch = GetComponent<UIKeyBinding>();
 		}
 		if (this.KeyBindingToWatch == null)
 		{
-			Debug.LogWarning("Failed to find KeyBindingToWatch for:" + base.GetType().Name + " on gameobject:" + base.gameObject.name);
+			Debug.LogWarning("Failed to find KeyBindingToWatch for:" + GetType().Name + " on gameobject:" + gameObject.name);
 		}
 	}
 

@@ -26,7 +26,7 @@ public class TowerUpgradeSelectionPanel : MonoBehaviour
 	private void Start()
 	{
 		// Starts hidden off to the left, like the tower selection panel.
-		base.transform.localPosition = new Vector3(-135f, 0f, 0f);
+		transform.localPosition = new Vector3(-135f, 0f, 0f);
 		isExtended = false;
 	}
 
@@ -117,14 +117,14 @@ public class TowerUpgradeSelectionPanel : MonoBehaviour
 	{
 		if (!isExtended)
 		{
-			base.transform.localPosition = Vector3.MoveTowards(base.transform.localPosition, new Vector3(-135f, 0f, -400f), FunkyTimer.funkyTime * 2200f);
+			transform.localPosition = Vector3.MoveTowards(transform.localPosition, new Vector3(-135f, 0f, -400f), FunkyTimer.funkyTime * 2200f);
 		}
 		else
 		{
-			base.transform.localPosition = Vector3.MoveTowards(base.transform.localPosition, new Vector3(0f, 0f, -400f), FunkyTimer.funkyTime * 2200f);
+			transform.localPosition = Vector3.MoveTowards(transform.localPosition, new Vector3(0f, 0f, -400f), FunkyTimer.funkyTime * 2200f);
 		}
 		// A click outside the UI closes the panel, unless a tutorial is up.
-		if (isExtended && !(bool)UICamera.hoveredObject && !GameCamera.isBeingUsed && Input.GetMouseButtonUp(0) && !LevelTutorials.isTutorialUp())
+		if (isExtended && !UICamera.hoveredObject && !GameCamera.isBeingUsed && Input.GetMouseButtonUp(0) && !LevelTutorials.isTutorialUp())
 		{
 			deselect();
 			JalvazoAudio.PlayAndForget("HUDTowerPadDeselection");
