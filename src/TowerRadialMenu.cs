@@ -50,11 +50,11 @@ public class TowerRadialMenu : OverlayElement
 	{
 		// Angles are set in degrees in the inspector and converted to radians once here. Awake
 		// must run only once per instance or the angles get converted twice.
-		upgradeAngle *= (float)Math.PI / 180f;
-		sellAngle *= (float)Math.PI / 180f;
-		detailsAngle *= (float)Math.PI / 180f;
-		moveAngle *= (float)Math.PI / 180f;
-		paulBlartAngle *= (float)Math.PI / 180f;
+		upgradeAngle *= Mathf.Deg2Rad;
+		sellAngle *= Mathf.Deg2Rad;
+		detailsAngle *= Mathf.Deg2Rad;
+		moveAngle *= Mathf.Deg2Rad;
+		paulBlartAngle *= Mathf.Deg2Rad;
 	}
 
 	public void Initialize(Tower aTower)
