@@ -94,10 +94,10 @@ public class TowerUpgradeSelectionPanel : MonoBehaviour
 		LevelManager lm = GameManager.instance.levelManager;
 		int guard = t.myPaulBlart != null ? t.myPaulBlart.level : 0;
 		int prod = t.prodder != null ? t.prodder.level : 0;
-		bool up = t.currentLevel == 1 || t.CanBuildLevel3();
+		bool canUpgrade = t.currentLevel == 1 || t.CanBuildLevel3();
 		bool moreGuard = guard < d.paulBlartUpgradeCost.Length && (guard != 2 || d.MallCopSegway);
 		bool moreProd = prod < 3 && (prod != 2 || d.MegaProd);
-		SetButton(0, true, up, up ? t.UpgradeSettings.buildCost : 0, LevelTutorials.canUpgradeTower());
+		SetButton(0, true, canUpgrade, canUpgrade ? t.UpgradeSettings.buildCost : 0, LevelTutorials.canUpgradeTower());
 		SetButton(1, true, true, -t.CashMoneyValU, LevelTutorials.canSellTower());
 		SetButton(2, lm.allowRelocate, true, d.RelocationCost, LevelTutorials.canChooseRelocateOption());
 		SetButton(3, lm.allowSecurity, moreGuard, moreGuard ? d.SecurityCost(guard) : 0, LevelTutorials.canPurchaseSecurity());
