@@ -26,7 +26,7 @@ public class TowerUpgradeSelectionPanel : MonoBehaviour
 	private void Start()
 	{
 		// Starts hidden off to the left, like the tower selection panel.
-		base.transform.localPosition = new Vector3(-135f, 0f, 0f);
+		transform.localPosition = new Vector3(-135f, 0f, 0f);
 		isExtended = false;
 	}
 
@@ -94,10 +94,10 @@ public class TowerUpgradeSelectionPanel : MonoBehaviour
 		LevelManager lm = GameManager.instance.levelManager;
 		int guard = t.myPaulBlart != null ? t.myPaulBlart.level : 0;
 		int prod = t.prodder != null ? t.prodder.level : 0;
-		bool up = t.currentLevel == 1 || t.CanBuildLevel3();
+		bool canUpgrade = t.currentLevel == 1 || t.CanBuildLevel3();
 		bool moreGuard = guard < d.paulBlartUpgradeCost.Length && (guard != 2 || d.MallCopSegway);
 		bool moreProd = prod < 3 && (prod != 2 || d.MegaProd);
-		SetButton(0, true, up, up ? t.UpgradeSettings.buildCost : 0, LevelTutorials.canUpgradeTower());
+		SetButton(0, true, canUpgrade, canUpgrade ? t.UpgradeSettings.buildCost : 0, LevelTutorials.canUpgradeTower());
 		SetButton(1, true, true, -t.CashMoneyValU, LevelTutorials.canSellTower());
 		SetButton(2, lm.allowRelocate, true, d.RelocationCost, LevelTutorials.canChooseRelocateOption());
 		SetButton(3, lm.allowSecurity, moreGuard, moreGuard ? d.SecurityCost(guard) : 0, LevelTutorials.canPurchaseSecurity());
@@ -117,14 +117,14 @@ public class TowerUpgradeSelectionPanel : MonoBehaviour
 	{
 		if (!isExtended)
 		{
-			base.transform.localPosition = Vector3.MoveTowards(base.transform.localPosition, new Vector3(-135f, 0f, -400f), FunkyTimer.funkyTime * 2200f);
+			transform.localPosition = Vector3.MoveTowards(transform.localPosition, new Vector3(-135f, 0f, -400f), FunkyTimer.funkyTime * 2200f);
 		}
 		else
 		{
-			base.transform.localPosition = Vector3.MoveTowards(base.transform.localPosition, new Vector3(0f, 0f, -400f), FunkyTimer.funkyTime * 2200f);
+			transform.localPosition = Vector3.MoveTowards(transform.localPosition, new Vector3(0f, 0f, -400f), FunkyTimer.funkyTime * 2200f);
 		}
 		// A click outside the UI closes the panel, unless a tutorial is up.
-		if (isExtended && !(bool)UICamera.hoveredObject && !GameCamera.isBeingUsed && Input.GetMouseButtonUp(0) && !LevelTutorials.isTutorialUp())
+		if (isExtended && !UICamera.hoveredObject && !GameCamera.isBeingUsed && Input.GetMouseButtonUp(0) && !LevelTutorials.isTutorialUp())
 		{
 			deselect();
 			JalvazoAudio.PlayAndForget("HUDTowerPadDeselection");
