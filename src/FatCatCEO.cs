@@ -144,10 +144,10 @@ public class FatCatCEO : MonoBehaviour {
                 // the modes below do.
                 agent.enabled = true;
                 agent.SetDestination(sleepTarget.position);
-                float d = FunkyEx.XZDist(transform.position, sleepTarget.position);
+                float distToSleepTarget = FunkyEx.XZDist(transform.position, sleepTarget.position);
                 // Sleep begins once the boss is within 0.2 units of the sleep target on the ground
                 // plane, ignoring height.
-                if (d < 0.2f) {
+                if (distToSleepTarget < 0.2f) {
                     goToSleep();
                 }
             } else if (isResting) {
@@ -195,8 +195,8 @@ public class FatCatCEO : MonoBehaviour {
                             // Splines are walked backwards, from 1 down to 0, at agent.speed units
                             // per second. For example, a spline 20 units long at speed 4 with a
                             // 0.02 s frame moves 4 * 0.02 / 20 = 0.004 of the spline.
-                            float unitsPerSec = 1f / myPath.splines[currSpline].Length;
-                            float percentageToDec = Time.deltaTime * agent.speed * unitsPerSec;
+                            float splineFractionPerUnit = 1f / myPath.splines[currSpline].Length;
+                            float percentageToDec = Time.deltaTime * agent.speed * splineFractionPerUnit;
                             pointOnSpline -= percentageToDec;
                             // At the end of a spline the boss snaps to its start point, then
                             // continues from point 1 of the previous spline.
@@ -250,10 +250,10 @@ public class FatCatCEO : MonoBehaviour {
                 if (creepTarget == null && currentMode != BossMode.followPath && currentMode != BossMode.movingToPath) {
                     goToNearestBaseOfOperations();
                 } else if (creepTarget != null) {
-                    float fatTime = FunkyEx.XZDist(transform.position, creepTarget.transform.position);
+                    float distToTarget = FunkyEx.XZDist(transform.position, creepTarget.transform.position);
                     // Inside 1 unit the agent's own turning is not relied on, so the boss is
                     // turned by hand to face its meal.
-                    if (fatTime < 1) {
+                    if (distToTarget < 1) {
                         RotateTowards(creepTarget.transform);
                     }
                 }
@@ -336,20 +336,20 @@ public class FatCatCEO : MonoBehaviour {
             // give a blend of 0.4. That yields fat 0 + 50 * 0.4 = 20 and speed 3.5 - 1.5 * 0.4 =
             // 2.9.
             if (meatEaten < end) {
-                float myVal = meatEaten - start;
-                float totalVal = end - start;
+                float meatIntoBand = meatEaten - start;
+                float bandSize = end - start;
 
 
-                float fatStart = meatLevels[i].fatValue;
-                float fatEnd = meatLevels[i - 1].fatValue;
+                float fatEnd = meatLevels[i].fatValue;
+                float fatStart = meatLevels[i - 1].fatValue;
 
-                float speedStart = meatLevels[i].speed;
-                float speedEnd = meatLevels[i - 1].speed;
+                float speedEnd = meatLevels[i].speed;
+                float speedStart = meatLevels[i - 1].speed;
 
-                float avg = myVal / totalVal;
+                float blend = meatIntoBand / bandSize;
 
-                float currentFat = fatEnd + ((fatStart - fatEnd) * avg);
-                float newSpeed = speedEnd + ((speedStart - speedEnd) * avg);
+                float currentFat = fatStart + ((fatEnd - fatStart) * blend);
+                float newSpeed = speedStart + ((speedEnd - speedStart) * blend);
 
                 agent.speed = newSpeed;
                 setFattness(currentFat);
@@ -471,8 +471,8 @@ public class FatCatCEO : MonoBehaviour {
                 break;
 
             case BossMode.roaming:
-                List<CreepMesh> deadCreeps2 = allAnimalMeshes();
-                if (deadCreeps2.Count == 0) {
+                List<CreepMesh> creepsInRange = allAnimalMeshes();
+                if (creepsInRange.Count == 0) {
                     creepTarget = null;
                     return;
                 }
@@ -481,7 +481,7 @@ public class FatCatCEO : MonoBehaviour {
                 // wanted kind is in range, the first creep of another kind is taken.
                 switch (currentPreference) {
                     case TargetPreference.leastMeat:
-                        deadCreeps2.Sort(delegate(CreepMesh c1, CreepMesh c2) {
+                        creepsInRange.Sort(delegate(CreepMesh c1, CreepMesh c2) {
                             float meat1 = c1.myCreep.GetMeatReward();
                             float meat2 = c2.myCreep.GetMeatReward();
                             if (meat1 == meat2) {
@@ -493,7 +493,7 @@ public class FatCatCEO : MonoBehaviour {
                         break;
 
                     case TargetPreference.leastMeatChicken:
-                        deadCreeps2.Sort(delegate(CreepMesh c1, CreepMesh c2) {
+                        creepsInRange.Sort(delegate(CreepMesh c1, CreepMesh c2) {
                             CreepChicken chick1 = c1.myCreep as CreepChicken;
                             CreepChicken chick2 = c2.myCreep as CreepChicken;
                             if (chick1 == null && chick2 != null) {
@@ -514,7 +514,7 @@ public class FatCatCEO : MonoBehaviour {
                         break;
 
                     case TargetPreference.leastMeatCow:
-                        deadCreeps2.Sort(delegate(CreepMesh c1, CreepMesh c2) {
+                        creepsInRange.Sort(delegate(CreepMesh c1, CreepMesh c2) {
                             CreepCow cow1 = c1.myCreep as CreepCow;
                             CreepCow cow2 = c2.myCreep as CreepCow;
                             if (cow1 == null && cow2 != null) {
@@ -535,7 +535,7 @@ public class FatCatCEO : MonoBehaviour {
                         break;
 
                     case TargetPreference.leastMeatPig:
-                        deadCreeps2.Sort(delegate(CreepMesh c1, CreepMesh c2) {
+                        creepsInRange.Sort(delegate(CreepMesh c1, CreepMesh c2) {
                             CreepPig pig1 = c1.myCreep as CreepPig;
                             CreepPig pig2 = c2.myCreep as CreepPig;
                             if (pig1 == null && pig2 != null) {
@@ -556,7 +556,7 @@ public class FatCatCEO : MonoBehaviour {
                         break;
 
                     case TargetPreference.mostMeat:
-                        deadCreeps2.Sort(delegate(CreepMesh c1, CreepMesh c2) {
+                        creepsInRange.Sort(delegate(CreepMesh c1, CreepMesh c2) {
                             float meat1 = c1.myCreep.GetMeatReward();
                             float meat2 = c2.myCreep.GetMeatReward();
                             if (meat1 == meat2) {
@@ -568,7 +568,7 @@ public class FatCatCEO : MonoBehaviour {
                         break;
 
                     case TargetPreference.mostMeatChicken:
-                        deadCreeps2.Sort(delegate(CreepMesh c1, CreepMesh c2) {
+                        creepsInRange.Sort(delegate(CreepMesh c1, CreepMesh c2) {
                             CreepChicken chick1 = c1.myCreep as CreepChicken;
                             CreepChicken chick2 = c2.myCreep as CreepChicken;
                             if (chick1 == null && chick2 != null) {
@@ -589,7 +589,7 @@ public class FatCatCEO : MonoBehaviour {
                         break;
 
                     case TargetPreference.mostMeatCow:
-                        deadCreeps2.Sort(delegate(CreepMesh c1, CreepMesh c2) {
+                        creepsInRange.Sort(delegate(CreepMesh c1, CreepMesh c2) {
                             CreepCow cow1 = c1.myCreep as CreepCow;
                             CreepCow cow2 = c2.myCreep as CreepCow;
                             if (cow1 == null && cow2 != null) {
@@ -610,7 +610,7 @@ public class FatCatCEO : MonoBehaviour {
                         break;
 
                     case TargetPreference.mostMeatPig:
-                        deadCreeps2.Sort(delegate(CreepMesh c1, CreepMesh c2) {
+                        creepsInRange.Sort(delegate(CreepMesh c1, CreepMesh c2) {
                             CreepPig pig1 = c1.myCreep as CreepPig;
                             CreepPig pig2 = c2.myCreep as CreepPig;
                             if (pig1 == null && pig2 != null) {
@@ -631,14 +631,14 @@ public class FatCatCEO : MonoBehaviour {
                         break;
 
                     case TargetPreference.nearest:
-                        deadCreeps2.Sort(delegate(CreepMesh c1, CreepMesh c2) {
+                        creepsInRange.Sort(delegate(CreepMesh c1, CreepMesh c2) {
                             return FunkyEx.XZDist(transform.position, c1.transform.position).CompareTo(FunkyEx.XZDist(transform.position, c2.transform.position));
                         });
 
                         break;
 
                     case TargetPreference.nearestChicken:
-                        deadCreeps2.Sort(delegate(CreepMesh c1, CreepMesh c2) {
+                        creepsInRange.Sort(delegate(CreepMesh c1, CreepMesh c2) {
                             CreepChicken chick1 = c1.myCreep as CreepChicken;
                             CreepChicken chick2 = c2.myCreep as CreepChicken;
                             if (chick1 == null && chick2 != null) {
@@ -653,7 +653,7 @@ public class FatCatCEO : MonoBehaviour {
                         break;
 
                     case TargetPreference.nearestCow:
-                        deadCreeps2.Sort(delegate(CreepMesh c1, CreepMesh c2) {
+                        creepsInRange.Sort(delegate(CreepMesh c1, CreepMesh c2) {
                             CreepCow cow1 = c1.myCreep as CreepCow;
                             CreepCow cow2 = c2.myCreep as CreepCow;
                             if (cow1 == null && cow2 != null) {
@@ -668,7 +668,7 @@ public class FatCatCEO : MonoBehaviour {
                         break;
 
                     case TargetPreference.nearestPig:
-                        deadCreeps2.Sort(delegate(CreepMesh c1, CreepMesh c2) {
+                        creepsInRange.Sort(delegate(CreepMesh c1, CreepMesh c2) {
                             CreepPig pig1 = c1.myCreep as CreepPig;
                             CreepPig pig2 = c2.myCreep as CreepPig;
                             if (pig1 == null && pig2 != null) {
@@ -686,7 +686,7 @@ public class FatCatCEO : MonoBehaviour {
                 if (!isMovingToSleep) {
                     // The first entry after sorting becomes the target. The list is known to be
                     // non-empty at this point.
-                    creepTarget = deadCreeps2[0];
+                    creepTarget = creepsInRange[0];
                     agent.SetDestination(creepTarget.transform.position);
                 }
 
@@ -775,19 +775,19 @@ public class FatCatCEO : MonoBehaviour {
     }
 
     public void goToNearestBaseOfOperations() {
-        Vector3 min = transform.position;
-        float val = 999999;
+        Vector3 nearestCenter = transform.position;
+        float nearestDist = 999999;
         // If the phase has no base centres, the destination stays at the current position, so the
         // boss stays put.
         for (int i = 0; i < bossPhases[currentPhase].baseOfOperationsCenters.Length; i++) {
             float thisDist = FunkyEx.XZDist(transform.position, bossPhases[currentPhase].baseOfOperationsCenters[i].position);
-            if (thisDist < val) {
-                val = thisDist;
-                min = bossPhases[currentPhase].baseOfOperationsCenters[i].position;
+            if (thisDist < nearestDist) {
+                nearestDist = thisDist;
+                nearestCenter = bossPhases[currentPhase].baseOfOperationsCenters[i].position;
             }
         }
         creepTarget = null;
-        agent.SetDestination(min);
+        agent.SetDestination(nearestCenter);
     }
 
     /// <summary>
@@ -795,8 +795,8 @@ public class FatCatCEO : MonoBehaviour {
     /// baseOfOperationsRadius of any base centre of the current phase.
     /// </summary>
     public bool isCloseEnoughToTarget(Transform t) {
-        float distFromPlayer = FunkyEx.XZDist(t.position, transform.position);
-        if (distFromPlayer <= bossPhases[currentPhase].personalRadius) {
+        float distFromBoss = FunkyEx.XZDist(t.position, transform.position);
+        if (distFromBoss <= bossPhases[currentPhase].personalRadius) {
             return true;
         }
         for (int i = 0; i < bossPhases[currentPhase].baseOfOperationsCenters.Length; i++) {
