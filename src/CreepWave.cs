@@ -26,12 +26,12 @@ public class CreepWave
 	{
 
 		penStartTimes = new float[GameManager.instance.levelManager.paths.Count];
-		int[] maxTimes = new int[GameManager.instance.levelManager.paths.Count];
-		float[] maxHighmark = new float[GameManager.instance.levelManager.paths.Count];
-		for(int i = 0; i < maxHighmark.Length; i++)
+		int[] lastCreepIndices = new int[GameManager.instance.levelManager.paths.Count];
+		float[] lastCreepTimes = new float[GameManager.instance.levelManager.paths.Count];
+		for(int i = 0; i < lastCreepTimes.Length; i++)
 		{
-			maxHighmark[i] = -1f;
-			maxTimes[i] = -1;
+			lastCreepTimes[i] = -1f;
+			lastCreepIndices[i] = -1;
 		}
 		
 		lastSpawns = new int[GameManager.instance.levelManager.paths.Count];
@@ -50,10 +50,10 @@ public class CreepWave
 				{
 					// A strict > means ties keep the earliest listed spawn; with times 5, 9, 9 the
 					// first 9 is marked last.
-					if(spawns[j].spawnTime > maxHighmark[i])
+					if(spawns[j].spawnTime > lastCreepTimes[i])
 					{
-						maxHighmark[i] = spawns[j].spawnTime;
-						maxTimes[i] = penSpawns[i].Count;
+						lastCreepTimes[i] = spawns[j].spawnTime;
+						lastCreepIndices[i] = penSpawns[i].Count;
 					}
 
 					penSpawns[i].Add(spawns[j]);
@@ -63,25 +63,25 @@ public class CreepWave
 
 
 		//Choose a pen to guarantee a baby chick
-		if(PersistentData.data.Cherub && System.Array.Exists(maxTimes, t => t >= 0))
+		if(PersistentData.data.Cherub && System.Array.Exists(lastCreepIndices, index => index >= 0))
 		{
 
-			int randomLevelChosen = Random.Range(0, penSpawns.Count);
+			int babyPen = Random.Range(0, penSpawns.Count);
 			// Picks only pens that have spawns; a wave with no spawns in any pen has no baby.
-			while(maxTimes[randomLevelChosen] < 0)
+			while(lastCreepIndices[babyPen] < 0)
 			{
-				randomLevelChosen = Random.Range(0, penSpawns.Count);
+				babyPen = Random.Range(0, penSpawns.Count);
 			}
-			penSpawns[randomLevelChosen][maxTimes[randomLevelChosen]].isGuaranteedBaby = true;
+			penSpawns[babyPen][lastCreepIndices[babyPen]].isGuaranteedBaby = true;
 
 		}
 
 
-		for(int i = 0; i < maxTimes.Length; i++)
+		for(int i = 0; i < lastCreepIndices.Length; i++)
 		{
-			if(maxTimes[i] >= 0)
+			if(lastCreepIndices[i] >= 0)
 			{
-				penSpawns[i][maxTimes[i]].isLastCreep = true;
+				penSpawns[i][lastCreepIndices[i]].isLastCreep = true;
 			}
 		}
 	}
