@@ -1355,14 +1355,14 @@ public class Creep : MouseoverPiece
 
         // The named tween reports each value through UpdateSizeTween and clears isTweening in
         // EndTween. Without EndTween firing, the visual size would stay locked.
-        iTween.ValueTo(base.gameObject, iTween.Hash("name", "FullSizeTween",
+        iTween.ValueTo(gameObject, iTween.Hash("name", "FullSizeTween",
                                                     "from", currTweenValue,
                                                     "to", goal,
                                                     "time", 1.0f,
                                                     "onupdate", "UpdateSizeTween",
-                                                    "onupdatetarget", base.gameObject,
+                                                    "onupdatetarget", gameObject,
                                                     "oncomplete", "EndTween",
-                                                    "oncompletetarget", base.gameObject,
+                                                    "oncompletetarget", gameObject,
                                                     "easetype",     iTween.EaseType.easeOutElastic
         ));
     }
@@ -1662,15 +1662,15 @@ public class Creep : MouseoverPiece
     /// </summary>
     public void GotDragged(bool isDupe)
     {
-        Vector3 cowPosition = GameManager.instance.levelManager.slaughterhouse.dragginCrew.bringCorpsesHere.position;
+        Vector3 corpseDropPosition = GameManager.instance.levelManager.slaughterhouse.dragginCrew.bringCorpsesHere.position;
         if ( hasDuplicate )
         {
             if ( isDupe == false )
             {
                 if ( this.corpseDragged == false )
                 {
-                    GameManager.instance.MurderbuxTransaction(cowPosition, GetMurderbuxReward(), false);
-                    GameManager.instance.MeatTransaction(cowPosition + new Vector3(0, 3.0f, 0), GetMeatReward(), false);
+                    GameManager.instance.MurderbuxTransaction(corpseDropPosition, GetMurderbuxReward(), false);
+                    GameManager.instance.MeatTransaction(corpseDropPosition + new Vector3(0, 3.0f, 0), GetMeatReward(), false);
                     if ( this is CreepChicken )
                     {
                         StatTracker.dragInChicken();
@@ -1695,8 +1695,8 @@ public class Creep : MouseoverPiece
             {
                 if ( this.dupeDragged == false )
                 {
-                    GameManager.instance.MurderbuxTransaction(cowPosition, GetMurderbuxReward(), false);
-                    GameManager.instance.MeatTransaction(cowPosition + new Vector3(0, 3.0f, 0), GetMeatReward(), false);
+                    GameManager.instance.MurderbuxTransaction(corpseDropPosition, GetMurderbuxReward(), false);
+                    GameManager.instance.MeatTransaction(corpseDropPosition + new Vector3(0, 3.0f, 0), GetMeatReward(), false);
                     if ( this is CreepChicken )
                     {
                         StatTracker.dragInChicken();
@@ -1720,8 +1720,8 @@ public class Creep : MouseoverPiece
         }
         else
         {
-            GameManager.instance.MurderbuxTransaction(cowPosition, GetMurderbuxReward(), false);
-            GameManager.instance.MeatTransaction(cowPosition + new Vector3(0, 3.0f, 0), GetMeatReward(), false);
+            GameManager.instance.MurderbuxTransaction(corpseDropPosition, GetMurderbuxReward(), false);
+            GameManager.instance.MeatTransaction(corpseDropPosition + new Vector3(0, 3.0f, 0), GetMeatReward(), false);
             if ( this is CreepChicken )
             {
                 StatTracker.dragInChicken();
@@ -1974,22 +1974,22 @@ public class Creep : MouseoverPiece
 	{
         GameManager.birthThisRound = true;
         willSpawnBaby = false;
-        int type = 0;
+        int type = (int)CreepType.Pig;
         if ( this is CreepChicken )
         {
-            type = 1;
+            type = (int)CreepType.Chicken;
         }
         else
         {
             if ( this is CreepCow )
             {
-                type = 2;
+                type = (int)CreepType.Cow;
             }
             else
             {
                 if ( this is CreepPig )
                 {
-                    type = 0;
+                    type = (int)CreepType.Pig;
                 }
             }
         }
@@ -2023,19 +2023,19 @@ public class Creep : MouseoverPiece
 	public void doAFlip()
 	{
 		creepState = CreepState.FlippingOut;
-        iTween.RotateBy(base.gameObject, iTween.Hash("x", numFlips, "time", flipTime, "oncomplete", "flippingDone", "oncompletetarget", base.gameObject));
-		iTween.MoveTo(base.gameObject, iTween.Hash("position", new Vector3(transform.position.x, transform.position.y + flipHeight, transform.position.z),
+        iTween.RotateBy(gameObject, iTween.Hash("x", numFlips, "time", flipTime, "oncomplete", "flippingDone", "oncompletetarget", gameObject));
+		iTween.MoveTo(gameObject, iTween.Hash("position", new Vector3(transform.position.x, transform.position.y + flipHeight, transform.position.z),
                                                               "time", flipTime/3,
                                                               "easetype", iTween.EaseType.easeOutQuad,
                                                               "oncomplete", "flipDown",
-                                                              "oncompletetarget", base.gameObject
+                                                              "oncompletetarget", gameObject
 		));
         stopAnim();
     }
 
     public void flipDown()
     {
-        iTween.MoveTo(base.gameObject, iTween.Hash("position", new Vector3(transform.position.x, transform.position.y - flipHeight, transform.position.z),
+        iTween.MoveTo(gameObject, iTween.Hash("position", new Vector3(transform.position.x, transform.position.y - flipHeight, transform.position.z),
                                                               "time", flipTime*2/3,
                                                               "easetype", iTween.EaseType.easeInQuad
         ));
