@@ -784,7 +784,7 @@ public class LevelTutorials : MonoBehaviour
 
             TutorialType tutType = instance.tutorials[instance.activeTutorialIndex].tutorialType;
 
-            return !(tutType == TutorialType.tapTowerWithProdder);
+            return tutType != TutorialType.tapTowerWithProdder;
         }
         return true;
     }
@@ -800,7 +800,7 @@ public class LevelTutorials : MonoBehaviour
 
             TutorialType tutType = instance.tutorials[instance.activeTutorialIndex].tutorialType;
 
-            return !(tutType == TutorialType.tapTowerWithSecurity);
+            return tutType != TutorialType.tapTowerWithSecurity;
         }
         return true;
     }
