@@ -2055,10 +2055,8 @@ public class Creep : MouseoverPiece
     public Creep creepInFrontOfMe()
     {
         Creep funRet = null;
-        float minPathSpline = -1.0f;
+        float minPointOnSpline = -1.0f;
         float minCurrSpline = -1.0f;
-
-        List<Creep> funCreeps = new List<Creep>();
 
         for ( int i = 0; i < GameManager.instance.creepsInPlay.Count; i++ )
         {
@@ -2077,22 +2075,22 @@ public class Creep : MouseoverPiece
             {
                 if ( currCreep.currSpline > currSpline )
                 {
-                    if ( funRet == null || (currCreep.currSpline < minCurrSpline || (currCreep.currSpline == minCurrSpline && currCreep.pointOnSpline < minPathSpline)) )
+                    if ( funRet == null || (currCreep.currSpline < minCurrSpline || (currCreep.currSpline == minCurrSpline && currCreep.pointOnSpline < minPointOnSpline)) )
                     {
                         funRet = currCreep;
                         minCurrSpline = currCreep.currSpline;
-                        minPathSpline = currCreep.pointOnSpline;
+                        minPointOnSpline = currCreep.pointOnSpline;
                     }
                 }
                 else if ( currCreep.currSpline == currSpline )
                 {
                     if ( currCreep.pointOnSpline > pointOnSpline )
                     {
-                        if ( funRet == null || currCreep.pointOnSpline < minPathSpline )
+                        if ( funRet == null || currCreep.pointOnSpline < minPointOnSpline )
                         {
                             funRet = currCreep;
                             minCurrSpline = currSpline;
-                            minPathSpline = currCreep.pointOnSpline;
+                            minPointOnSpline = currCreep.pointOnSpline;
                         }
                     }
                 }
