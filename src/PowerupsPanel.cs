@@ -456,11 +456,11 @@ public class PowerupsPanel : MonoBehaviour
 		// Slides the panel between x=125 (closed) and x=0 (open) at 2200 units per scaled second.
 		if (!this.isExtended)
 		{
-			base.transform.localPosition = Vector3.MoveTowards(base.transform.localPosition, new Vector3(125f, 0f, -400f), FunkyTimer.funkyTime * 2200f);
+			transform.localPosition = Vector3.MoveTowards(transform.localPosition, new Vector3(125f, 0f, -400f), FunkyTimer.funkyTime * 2200f);
 		}
 		else
 		{
-			base.transform.localPosition = Vector3.MoveTowards(base.transform.localPosition, new Vector3(0f, 0f, -400f), FunkyTimer.funkyTime * 2200f);
+			transform.localPosition = Vector3.MoveTowards(transform.localPosition, new Vector3(0f, 0f, -400f), FunkyTimer.funkyTime * 2200f);
 			for (int i = 0; i < 5; i++)
 			{
 				// The selected button eases to full size and white, the rest to 0.75 scale and
@@ -496,24 +496,24 @@ public class PowerupsPanel : MonoBehaviour
 			}
 			else
 			{
-				RaycastHit raycastHit2;
-				if (this.selectedPowerup == PowerupsPanel.SelectedPowerup.Pen && Input.GetMouseButton(0) && UICamera.hoveredObject == null && Physics.Raycast(GameManager.instance.gameCamera.ScreenPointToRay(Input.mousePosition), out raycastHit2, 200f, LayerMasks.groundTypesOnly))
+				RaycastHit raycastHit;
+				if (this.selectedPowerup == PowerupsPanel.SelectedPowerup.Pen && Input.GetMouseButton(0) && UICamera.hoveredObject == null && Physics.Raycast(GameManager.instance.gameCamera.ScreenPointToRay(Input.mousePosition), out raycastHit, 200f, LayerMasks.groundTypesOnly))
 				{
-					Vector3 point = raycastHit2.point;
+					Vector3 point = raycastHit.point;
 					// The pen snaps to the nearest path point, keeping the clicked height; clicks
 					// farther than distanceToTapPath from any path are ignored.
-					Vector3 a = GameManager.instance.levelManager.closestPointOnPaths(raycastHit2.point);
-					float num = Vector3.Distance(point, a);
-					if (num <= PersistentData.data.distanceToTapPath)
+					Vector3 pathPoint = GameManager.instance.levelManager.closestPointOnPaths(raycastHit.point);
+					float distanceToPath = Vector3.Distance(point, pathPoint);
+					if (distanceToPath <= PersistentData.data.distanceToTapPath)
 					{
-						point = new Vector3(a.x, raycastHit2.point.y, a.z);
+						point = new Vector3(pathPoint.x, raycastHit.point.y, pathPoint.z);
 					}
 					else
 					{
 						return;
 					}
 					this.penLocation = point;
-					this.penPath = GameManager.instance.levelManager.pathClicked(raycastHit2.point);
+					this.penPath = GameManager.instance.levelManager.pathClicked(raycastHit.point);
 					this.setXMark(point);
 					this.isPenPlaced = true;
 					this.refresh();
@@ -621,7 +621,7 @@ public class PowerupsPanel : MonoBehaviour
 		switch (this.selectedPowerup)
 		{
 		case PowerupsPanel.SelectedPowerup.Duplicator:
-			return !(this.selectedCreep == null) && this.selectedCreep.isTargetable();
+			return this.selectedCreep != null && this.selectedCreep.isTargetable();
 		case PowerupsPanel.SelectedPowerup.FatBomb:
 			return this.isBombPlaced;
 		case PowerupsPanel.SelectedPowerup.MeatBarrel:
@@ -888,33 +888,33 @@ public class PowerupsPanel : MonoBehaviour
 		// The pen is spawned at the snapped location and bound to the path that was clicked.
 		LivestockPen livestockPen = UnityEngine.Object.Instantiate(Resources.Load("LivestockPenTrigger", typeof(LivestockPen)), this.penLocation, Quaternion.identity) as LivestockPen;
 		livestockPen.myPath = this.penPath;
-		Vector3 zero = Vector3.zero;
-		Vector3 zero2 = Vector3.zero;
+		Vector3 entryPoint = Vector3.zero;
+		Vector3 exitPoint = Vector3.zero;
 		Bounds bounds = livestockPen.collider.bounds;
 		// Samples the path at 150 even steps (t = 0, 1/150, ... 149/150). The first sample inside
 		// the pen bounds marks entry; the first sample outside after that becomes the exit point,
 		// shifted 1 unit along -x.
-		for (float num = 0f; num < 150f; num += 1f)
+		for (float sample = 0f; sample < 150f; sample += 1f)
 		{
-			Vector3 positionOnSpline = this.penPath.mySpline.GetPositionOnSpline(num / 150f);
+			Vector3 positionOnSpline = this.penPath.mySpline.GetPositionOnSpline(sample / 150f);
 			if (bounds.Contains(positionOnSpline))
 			{
 				// Vector3.zero doubles as "not found", so a path sample that lands exactly at
 				// (1,0,0) would look unset.
-				if (zero == Vector3.zero)
+				if (entryPoint == Vector3.zero)
 				{
-					zero = positionOnSpline - new Vector3(1f, 0f, 0f);
+					entryPoint = positionOnSpline - new Vector3(1f, 0f, 0f);
 				}
 			}
-			else if (zero != Vector3.zero && zero2 == Vector3.zero)
+			else if (entryPoint != Vector3.zero && exitPoint == Vector3.zero)
 			{
-				zero2 = positionOnSpline - new Vector3(1f, 0f, 0f);
+				exitPoint = positionOnSpline - new Vector3(1f, 0f, 0f);
 				break;
 			}
 		}
 		// If the path never leaves the bounds within the samples, the exit point stays
 		// Vector3.zero.
-		livestockPen.exitPoint = zero2;
+		livestockPen.exitPoint = exitPoint;
 		livestockPen.Initialize();
 		livestockPen.collider.enabled = true;
 		GameManager.instance.particlePlayer.playParticleEffect("penCreateCoverup", this.penLocation);
