@@ -33,7 +33,7 @@ public class SlaughterHouseButtonsPanel : MonoBehaviour
 		LevelManager levelManager = GameManager.instance.levelManager;
 		// Starts off-screen at the retracted spot; Update then slides it between x = -200 and x =
 		// 0.
-		base.transform.localPosition = new Vector3(-200f, 0f, 0f);
+		transform.localPosition = new Vector3(-200f, 0f, 0f);
 		this.meatmobileButton.gameObject.SetActive(levelManager.allowMeatletCrew);
 		this.draggersButton.gameObject.SetActive(levelManager.allowDragger);
 		SlaughterHouseButtonsPanel.isExtended = false;
@@ -234,11 +234,11 @@ public class SlaughterHouseButtonsPanel : MonoBehaviour
 		{
 			// Moves at 2200 units per second of FunkyTimer time; the 200-unit slide takes about
 			// 0.09 s.
-			base.transform.localPosition = Vector3.MoveTowards(base.transform.localPosition, new Vector3(-200f, 0f, -400f), FunkyTimer.funkyTime * 2200f);
+			transform.localPosition = Vector3.MoveTowards(transform.localPosition, new Vector3(-200f, 0f, -400f), FunkyTimer.funkyTime * 2200f);
 		}
 		else
 		{
-			base.transform.localPosition = Vector3.MoveTowards(base.transform.localPosition, new Vector3(0f, 0f, -400f), FunkyTimer.funkyTime * 2200f);
+			transform.localPosition = Vector3.MoveTowards(transform.localPosition, new Vector3(0f, 0f, -400f), FunkyTimer.funkyTime * 2200f);
 		}
 		// A click over any UI element must not close the panel, or pressing a card would retract
 		// it before the press is handled.
