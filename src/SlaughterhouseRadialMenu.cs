@@ -20,8 +20,8 @@ public class SlaughterhouseRadialMenu : OverlayElement
 	{
 		// Inspector angles are in degrees; this converts them once to radians for Sin and Cos, so
 		// Awake must run only once.
-		this.draggerAngle *= 0.0174532924f;
-		this.meatletAngle *= 0.0174532924f;
+		this.draggerAngle *= Mathf.Deg2Rad;
+		this.meatletAngle *= Mathf.Deg2Rad;
 	}
 	
 	/// <summary>
