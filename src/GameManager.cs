@@ -499,7 +499,7 @@ public class GameManager : MonoBehaviour
 
     public void CheckWorldspaceClick()
     {
-        if ((bool)UICamera.hoveredObject)
+        if (UICamera.hoveredObject)
             return;
         if (Input.GetMouseButtonDown(0))
         {
