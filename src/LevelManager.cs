@@ -173,9 +173,9 @@ public class LevelManager : MonoBehaviour {
 		CreepPath pat = null;
 		for (int i =0; i < paths.Count; i++) {
 
-			int temp2;
-			float temp3;
-			Vector3 closestPointTemp = paths[i].closestPointOnPath(point,out temp2, out temp3);
+			int splineNum;
+			float splinePos;
+			Vector3 closestPointTemp = paths[i].closestPointOnPath(point,out splineNum, out splinePos);
 			float test =Vector3.Distance(point,closestPointTemp);
 
 			if (closestDistances == -1 || test < closestDistances) {
