@@ -48,8 +48,8 @@ public class FarmHero : MonoBehaviour {
 		if (myState == HeroState.followingPath) {
 			// This is the inverse of the spline length, so speed is in world units per second. For
 			// example, a length of 20 at speed 5 advances 0.25 of the path each second.
-			float length = 1 / splineToFollow.Length;
-			float multiplier = Time.deltaTime * speed * length;
+			float inverseLength = 1 / splineToFollow.Length;
+			float multiplier = Time.deltaTime * speed * inverseLength;
 			if (!goingForward) {
 				multiplier *= -1;
 			}
