@@ -66,14 +66,14 @@ public class ProtesterSpawnPoint : MonoBehaviour
 			return;
 		}
 		
-		float spawnTime = Time.time - waveStartTime;
+		float elapsedTime = Time.time - waveStartTime;
 		
 		// Starts at lastSpawn, so each entry fires only once. Entries are expected in ascending
 		// spawnTime: a later entry that is due moves lastSpawn past an earlier one that is not yet
 		// due, and that earlier entry is never spawned.
 		for(int i = lastSpawn; i < waves[currentWave].protesterSpawns.Count; i++)
 		{
-			if(spawnTime >= waves[currentWave].protesterSpawns[i].spawnTime)
+			if(elapsedTime >= waves[currentWave].protesterSpawns[i].spawnTime)
 			{
 				if(waves[currentWave].protesterSpawns[i].onlyIfDrillSarge && !PersistentData.data.DrillSarge)
 				{
