@@ -217,24 +217,24 @@ public class PaulBlart : HiredHand
             }
 
 			//see if there are any protesters in range
-			List<Protester> theProtester = GameManager.instance.protesters;
+			List<Protester> allProtesters = GameManager.instance.protesters;
 			List<Protester> possibleProtesters = new List<Protester>();
 			List<float> distances = new List<float>();
-			for( int i = 0; i < theProtester.Count; i++ )
+			for( int i = 0; i < allProtesters.Count; i++ )
 			{
 				//getting arrested by the paulblart who got them OR running away from the mayor, ignore them.
-				if( theProtester[ i ].state == Protester.ProtesterState.BeingArrested || theProtester[ i ].state == Protester.ProtesterState.RunningAway )
+				if( allProtesters[ i ].state == Protester.ProtesterState.BeingArrested || allProtesters[ i ].state == Protester.ProtesterState.RunningAway )
 				{
 					continue;
 				}
 				
 				// Range is measured from the tower, not the guard, so the chase area stays fixed
 				// while the guard walks the patrol.
-				float distance = FunkyEx.XZDist( this.myTower.transform.position, theProtester[ i ].transform.position );
+				float distance = FunkyEx.XZDist( this.myTower.transform.position, allProtesters[ i ].transform.position );
 				if( distance <= chaseRange )
 				{
 					distances.Add( distance );
-					possibleProtesters.Add( theProtester[ i ] );
+					possibleProtesters.Add( allProtesters[ i ] );
 				}
 			}
 
@@ -425,18 +425,18 @@ public class PaulBlart : HiredHand
 	{
 		// Stats index is level - 1, clamped to the last entry of copWalkSpeedLevel; the run and
 		// chase arrays are assumed to be at least as long.
-		var level = this.level - 1;
+		var levelIndex = this.level - 1;
 
 		if (this.level >= PersistentData.data.copWalkSpeedLevel.Length)
 		{
-			level = PersistentData.data.copWalkSpeedLevel.Length - 1;
+			levelIndex = PersistentData.data.copWalkSpeedLevel.Length - 1;
 		}
 
-		walkSpeed = PersistentData.data.copWalkSpeedLevel[ level ];
+		walkSpeed = PersistentData.data.copWalkSpeedLevel[ levelIndex ];
 
-		runSpeed = PersistentData.data.copRunSpeedLevel[ level ];
+		runSpeed = PersistentData.data.copRunSpeedLevel[ levelIndex ];
 
-		chaseRange = PersistentData.data.copChaseRangeLevel[ level ];
+		chaseRange = PersistentData.data.copChaseRangeLevel[ levelIndex ];
 
 		walkSpeed *= PersistentData.data.FleetFeet * (PersistentData.data.DrillSarge ? PersistentData.data.drillSargeBoost : 1f);
 		runSpeed *= PersistentData.data.FleetFeet * (PersistentData.data.DrillSarge ? PersistentData.data.drillSargeBoost : 1f);
